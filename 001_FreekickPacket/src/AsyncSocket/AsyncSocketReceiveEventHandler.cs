@@ -1,0 +1,7 @@
+namespace AsyncSocket
+{
+    /// <summary>
+    /// Raised when data is received.
+    /// </summary>
+    public delegate void AsyncSocketReceiveEventHandler(object sender, AsyncSocketReceiveEventArgs e);
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+[RequireComponent( typeof( UIScrollList ) )]
+public class ChatScrollList : MonoBehaviour
+{
+    public GameObject _itemPrefab;
+
+    void Start()
+    {
+        UIScrollList scrollList = GetComponent<UIScrollList>();
+        scrollList.ClearList( true );
+
+        // Makes one row for each id from Chat1 to Chat10 inclusive, which relies on those enum
+        // values being consecutive.
+        for( int i = (int)StringTable.StringId.Chat1; i < (int)StringTable.StringId.Chat10+1; ++i )
+        {
+            IUIListObject item = scrollList.CreateItem( _itemPrefab );
+        
+            ChatScrollListItem chatItem = item.gameObject.GetComponent<ChatScrollListItem>();
+            chatItem._parentSL = this;
+            chatItem._textSTH.stringId = (StringTable.StringId)i;
+       }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ExerciseObjRed : MonoBehaviour
+{
+	void Start()
+	{
+	}
+	
+	/// <summary>
+	/// Counts ball hits only in training mode, which is mode 2. Other modes ignore the hit.
+	/// </summary>
+	public void OnCollisionEnter(Collision collisionInfo)
+	{
+		if (collisionInfo.gameObject == Ball.instance.gameObj)
+		{
+			Debug.Log("RedObj Collided with Ball!!");
+
+			GameMode gameMode = GameManager.instance.curGameMode;
+			
+			if (gameMode.modeID == 2)
+			{
+				TrainingMode trainingMode = (TrainingMode)gameMode;
+				trainingMode.redObjCollided++;
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+namespace FreekickPacket
+{
+    public enum ScoreChartType
+    {
+        /// <summary>
+        /// Leaderboard kinds. The explicit values 0 to 9 are wire values.
+        /// </summary>
+        SCORECHARTTYPE_SINGLEARCADE = 0,
+        SCORECHARTTYPE_SINGLEARCADEPERCOUNTRY = 1,
+        SCORECHARTTYPE_SINGLETIMEATTACK = 2,
+        SCORECHARTTYPE_SINGLETIMEATTACKPERCOUNTRY = 3,
+        SCORECHARTTYPE_SINGLEARCADERIVALS=4,
+        SCORECHARTTYPE_SINGLETIMEATTACKRIVALS=5,
+        SCORECHARTTYPE_MULTIPLAY=6,
+        SCORECHARTTYPE_MULTIPLAYRIVALS=7,
+        SCORECHARTTYPE_MULTIPLAYMYGRADE=8,
+        SCORECHARTTYPE_MULTIPLAYPERCOUNTRY=9,
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to UITextField yet.
+/// </summary>
+public class PasswordTextField : UITextField
+{
+	public PasswordTextField()
+	{
+	}
+}

@@ -1,0 +1,29 @@
+/// <summary>
+/// A screen state. Begin is required, and the other members do nothing by default.
+/// </summary>
+public abstract class Phase
+{
+	public abstract void Begin();
+
+	public virtual void End()
+	{
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void OnBackButton()
+	{
+	}
+
+	public virtual bool isOnlinePhase()
+	{
+		return true;
+	}
+
+	public virtual bool isAuthPhase()
+	{
+		return false;
+	}
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using BestHTTP;
+using UnityEngine;
+using FreekickPacket;
+
+/// <summary>
+/// Shows the arcade and time-attack leaderboards and uploads the locally saved best scores for both
+/// modes when the phase begins.
+/// </summary>
+[System.Serializable]
+public class RankingPhase : Phase
+{
+	public	UIPanel							_arcadeRankPanel;
+	public	UIPanel							_timeAtkRankPanel;
+			
+	protected	ReplyScoreChart					_replyScoreChart	= null;
+	
+	public	ReplyScoreChart replyScoreChart
+	{
+		get { return _replyScoreChart; }
+	}
+	
+	public override void Begin()
+	{
+		NetEventHandler		evtHandler = NetEventHandler.instance;
+		evtHandler._uiPanelManager.BringIn(_arcadeRankPanel);
+		
+		// The arcade panel is brought in before the upload, so it is visible while the charts are
+		// still loading.
+		RequestUpdateScoreChart();
+	}
+	
+	public delegate	void Func1();
+	
+	public void Event_ArcadeRankButton()
+	{
+		NetEventHandler		evtHandler = NetEventHandler.instance;
+		evtHandler._uiPanelManager.BringIn(_arcadeRankPanel);		
+	}
+	
+	public void Event_TimeAtkRankButton()
+	{
+		NetEventHandler		evtHandler = NetEventHandler.instance;
+		evtHandler._uiPanelManager.BringIn(_timeAtkRankPanel);
+	}
+	
+	
+	///////////////////////////////////////////////////////////////////////////////////////
+	// Request & Reply
+	
+	protected void RequestUpdateScoreChart()
+	{
+		NetEventHandler evtHandler = NetEventHandler.instance;
+		
+		// ARCADE
+		RequestUpdateScoreChart		data0 = new RequestUpdateScoreChart();
+		data0._score_update_type	= (byte)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLEARCADE;
+		data0._score				= (uint)SaveData.GetBestScore((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLEARCADE);
+		data0._score_param			= new List<byte>(SaveData.GetBestScoreBlackboxData((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLEARCADE));
+		// The length goes on the wire as a byte, so blackbox data longer than 255 bytes would wrap
+		// around here.
+		data0._score_param_len		= (byte)data0._score_param.Count;
+		
+		evtHandler.socket.Send(data0);
+		
+		// TIMEATTACK
+		RequestUpdateScoreChart		data1 = new RequestUpdateScoreChart();
+		data1._score_update_type	= (byte)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLETIMEATTACK;
+		data1._score				= (uint)SaveData.GetBestScore((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLETIMEATTACK);
+		data1._score_param			= new List<byte>(SaveData.GetBestScoreBlackboxData((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLETIMEATTACK));
+		data1._score_param_len		= (byte)data1._score_param.Count;
+		
+		evtHandler.socket.Send(data1);
+		
+		Debug.Log("RequestUpdateScoreChart");
+	}
+	
+	/// <summary>
+	/// Only logged, because the new chart arrives as a separate reply handled by
+	/// ReplyScoreChart_Received.
+	/// </summary>
+	public void ReplyUpdateScoreChart_Received(ReplyUpdateScoreChart data)
+	{
+		Debug.Log("ReplyUpdateScoreChart_Received");
+	}
+	
+	/// <summary>
+	/// Stores arcade and time-attack charts for their ranking groups and forwards matchup and rival
+	/// charts to the matchup phase.
+	/// </summary>
+	public void ReplyScoreChart_Received(ReplyScoreChart data)
+	{
+		Debug.Log("ReplyScoreChart_Received _score_chart_type=" + data._score_chart_type + ", count=" + data._top_scores.Count);
+
+		// For matchup and rival charts the server ranks are merged with the player's own entry and
+		// then renumbered from 1 in ascending server-rank order.
+		if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLEARCADE_MATCHUP || 
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLETIMEATTACK_MATCHUP ||
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL)
+		{
+			// Adding a duplicate key throws, so two entries that share a server rank, or the
+			// player also appearing in the top list, would abort this handler.
+			SortedDictionary<uint, ScoreInfo>		map = new SortedDictionary<uint, ScoreInfo>();
+			
+			map.Add(data._myself._ranking, data._myself);
+			
+			for(int i = 0; i < data._top_scores.Count; i++)
+			{
+				map.Add(data._top_scores[i]._ranking, data._top_scores[i]);
+			}
+			
+			uint ranking = 1;
+			
+			data._top_scores.Clear();
+			
+			foreach(KeyValuePair<uint, ScoreInfo> item in map)
+			{
+				item.Value._ranking = ranking;
+				data._top_scores.Add(item.Value);
+
+				// Example: server ranks 40, 41 and 57 (the player) become 1, 2 and 3, and
+				// _myself._ranking is set to 3.
+				if(item.Value._id == data._myself._id)
+				{
+					data._myself._ranking = ranking;
+				}
+				else if(item.Value._id == data._above_myself._id)
+				{
+					data._above_myself._ranking = ranking;
+				}
+				
+				ranking++;
+			}
+			
+			// Stored as a byte, so a merged list of more than 255 entries would wrap around.
+			data._top_score_num = (byte)data._top_scores.Count;
+		}
+		
+		if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLEARCADE ||
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_PUBLIC_FACEBOOK_SINGLEARCADE ||
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLEARCADE_MATCHUP)
+		{
+			Debug.Log("ReplyScoreChart_Received - SINGLEARCADE");
+			
+			// Both modes share one field, so whichever chart arrives last is the one
+			// replyScoreChart returns.
+			_replyScoreChart = data;
+			
+			// The ranking group may not exist yet; when it is created later it is expected to read
+			// replyScoreChart itself.
+			if(null != ArcadeRankingGroup._instance)
+			{
+				ArcadeRankingGroup._instance.RefreshRanking();
+			}
+		}
+		else if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLETIMEATTACK ||
+				data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_PUBLIC_FACEBOOK_SINGLETIMEATTACK ||
+				data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLETIMEATTACK_MATCHUP)
+		{
+			Debug.Log("ReplyScoreChart_Received - SINGLETIMEATTACK");
+
+			_replyScoreChart = data;
+			
+			if(null != TimeAttackRankingGroup._instance)
+			{
+				TimeAttackRankingGroup._instance.RefreshRanking();
+			}
+		}
+		else if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_MATCHUP ||
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL_PLUS ||
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL_MINUS ||
+			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL)
+		{
+			NetEventHandler		evtHandler = NetEventHandler.instance;
+			
+			evtHandler._matchupPhase.ReplyScoreChart_Received(data);
+		}
+		else
+		{
+			Debug.Log("Unsupported chart type! in ReplyScoreChart_Received");
+		}
+	}
+}

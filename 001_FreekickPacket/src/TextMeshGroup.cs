@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Mesh/Text Mesh Group")]
+public class TextMeshGroup : MonoBehaviour {
+	public TextMesh[] _textMeshes = null;
+}
