@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public static class Mathf
+    public static partial class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
@@ -36,7 +36,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector2
+    public partial struct Vector2
     {
         public float x, y;
 
@@ -53,7 +53,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector3
+    public partial struct Vector3
     {
         public float x, y, z;
 
@@ -114,7 +114,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Quaternion
+    public partial struct Quaternion
     {
         public float x, y, z, w;
 
@@ -246,7 +246,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Color
+    public partial struct Color
     {
         public float r, g, b, a;
 
@@ -274,7 +274,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Rect
+    public partial struct Rect
     {
         public float x, y, width, height;
 
