@@ -8,8 +8,8 @@ namespace UnityEngine
     public partial class Object
     {
         static int _nextId = 1;
-        internal readonly int _instanceId = _nextId++;
-        internal bool _destroyed;
+        [NoClone] internal int _instanceId = _nextId++;
+        [NoClone] internal bool _destroyed;
         string _name = "";
 
         public virtual string name { get { return _name; } set { _name = value; } }
@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public partial class Component : Object
     {
-        internal GameObject _gameObject;
+        [NoClone] internal GameObject _gameObject;
 
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject == null ? null : _gameObject.transform; } }
@@ -79,7 +79,10 @@ namespace UnityEngine
     {
         internal readonly List<Component> _components = new List<Component>();
         Transform _transform;
-        bool _active = true;
+        internal bool _active = true;
+        // _asset: a prefab template registered with Resources (no messages, not found);
+        // _ddol: kept by scene loads; _placeholder: a blank scene-default object (not found)
+        internal bool _asset, _ddol, _placeholder;
 
         public string tag = "Untagged";
         public int layer;
@@ -88,6 +91,7 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
+            _all.Add(this);
             _transform = new Transform();
             _transform._gameObject = this;
             _components.Add(_transform);
@@ -113,7 +117,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (_active == value) return;
+            if (_active == value || _destroyed) return;
             _active = value;
             OnActiveChanged(value);
         }
@@ -190,7 +194,7 @@ namespace UnityEngine
                 _transform.GetChild(i).gameObject.CollectInChildren(type, includeInactive, list);
         }
 
-        // every live root's tree, in creation order; used by Find and the frame loop
+        // every live GameObject (roots and children), in creation order; used by Find and the frame loop
         internal static readonly List<GameObject> _all = new List<GameObject>();
     }
 }

@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public partial class Transform : Component, IEnumerable
     {
-        Transform _parent;
-        internal readonly List<Transform> _children = new List<Transform>();
+        [NoClone] internal Transform _parent;
+        [NoClone] internal readonly List<Transform> _children = new List<Transform>();
 
         public Vector3 localPosition = Vector3.zero;
         public Quaternion localRotation = Quaternion.identity;
@@ -30,6 +30,8 @@ namespace UnityEngine
                 rotation = rot;
                 Vector3 ps = _parent == null ? Vector3.one : _parent.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                // moving under an (in)active parent may change what is active: OnEnable/OnDisable/Awake
+                EngineLoop.RefreshTree(gameObject);
             }
         }
 
