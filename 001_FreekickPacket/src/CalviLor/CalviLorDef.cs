@@ -45,13 +45,32 @@ public struct vector3
     public float _z;
 };
 
+/**
+*  @brief float builtin type : float * 4
+**/
+public struct quaternion
+{
+    public quaternion(float x, float y, float z, float w)
+    {
+        _x = x;
+        _y = y;
+        _z = z;
+        _w = w;
+    }
+
+    public float _x;
+    public float _y;
+    public float _z;
+    public float _w;
+};
+
 public struct field_info
 {
     /// <summary>
     /// Describes one packet field for reflection-based coding: its type, nested struct fields,
     /// array size or index of its size field, and the allowed range.
     /// </summary>
-    public field_info(FieldInfo field, data_type data_type, field_info[] struct_field_info, int array_size, int array_size_idx, data_type array_data_type, long min, long max, bool check_overflow, Type ref_type)
+    public field_info(FieldInfo field, data_type data_type, field_info[] struct_field_info, int array_size, int array_size_idx, data_type array_data_type, long min = 0, long max = 0, bool check_overflow = false, Type ref_type = null)
     {
         _field = field;
         _data_type = data_type;

@@ -46,11 +46,13 @@ public class GameData
 /// <summary>
 /// Header-only request: 4 bytes of length and ID, with no payload.
 /// </summary>
-public class RequestGameData : SendPacket
+public class RequestGameData : SendPacket, ReceivedPacket
 {
     public const ushort ID = 1013;
 
     public RequestGameData(){}
+
+    public RequestGameData( BinaryReader r ) { Read( r ); }
 
     public static readonly field_info[] finfo = new field_info[] {
     };
@@ -67,12 +69,16 @@ public class RequestGameData : SendPacket
         w.Write( Length );
         w.Write( (ushort)ID );
     }
+
+    public void Read( BinaryReader r )
+    {
+    }
 }
 
 /// <summary>
 /// The payload is a signed int count followed by that many 8-byte GameData records.
 /// </summary>
-public class ReplyGameData : ReceivedPacket
+public class ReplyGameData : SendPacket, ReceivedPacket
 {
     public const ushort ID = 1014;
 
@@ -107,6 +113,25 @@ public class ReplyGameData : ReceivedPacket
         // Non-seekable streams skip the check; a short stream then fails inside GameData.Read.
         for ( int o0 = 0; o0 < num; ++o0 ) {
             this._gameDataList.Add( new GameData( r ) );
+        }
+    }
+
+    public override ushort Length {
+        get {
+            int len = 4;
+            len += 4;
+            len += 8 * this._gameDataList.Count;
+            return System.Convert.ToUInt16( len );
+        }
+    }
+
+    public override void Write( BinaryWriter w, byte flag )
+    {
+        w.Write( Length );
+        w.Write( (ushort)ID );
+        w.Write( this._gameDataList.Count );
+        foreach ( GameData o0 in this._gameDataList ) {
+            o0.Write( w );
         }
     }
 }
