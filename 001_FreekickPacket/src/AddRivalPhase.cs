@@ -83,29 +83,29 @@ public class AddRivalPhase : Phase
         // reported, with a no-op popup action, so the current phase is not changed.
         if (this == network.curPhase)
         {
-            if (data._result == (int)FreekickPacket.ReplyAddRivalResult.ADD_RIVAL_SUCCESS)
+            if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_SUCCESS)
             {
                 network.BeginPopup(network.BeginMatchupPhase, null, StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalSuccess_Title), StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalSuccess_Message));
             }
-            else if (data._result == (int)FreekickPacket.ReplyAddRivalResult.UNKNOWN_ID)
+            else if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_UNKNOWN_ID)
             {
                 network._uiPanelManager.BringIn(_addRivalPanel);
                 _addRivalErrMsg.Refresh(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_UnknownID));
             }
-            else if (data._result == (int)FreekickPacket.ReplyAddRivalResult.ALREADY_RIVAL)
+            else if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_ALREADY_ADDED)
             {
                 network._uiPanelManager.BringIn(_addRivalPanel);
                 _addRivalErrMsg.Refresh(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_AlreadyAdded));
             }
-            else if (data._result == (int)FreekickPacket.ReplyAddRivalResult.EXCEEDED_RIVALS)
+            else if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_EXCEED_MAX_RIVAL_NUM)
             {
                 network.BeginPopup(network.BeginMatchupPhase, null, StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalFailed_ExceedMaxRivalNum_Title), StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalFailed_ExceedMaxRivalNum_Message));
             }
-            else if (data._result == (int)FreekickPacket.ReplyAddRivalResult.FAIL)
+            else if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_INTERNAL_ERROR)
             {
                 network.BeginPopup(network.BeginMatchupPhase, null, StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalFailed_InternalError_Title), StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalFailed_InternalError_Message));
             }
-            else if (data._result == (int)FreekickPacket.ReplyAddRivalResult.INVALID_ID)
+            else if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_CANNOT_ADD_SELF)
             {
                 network._uiPanelManager.BringIn(_addRivalPanel);
                 _addRivalErrMsg.Refresh(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_YourID));
@@ -114,13 +114,13 @@ public class AddRivalPhase : Phase
 		// 컬렉션에서 삭제된 직후라면 
         else
         {
-            if (data._result == (int)FreekickPacket.ReplyAddRivalResult.ADD_RIVAL_SUCCESS)
+            if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_SUCCESS)
             {
                 network.BeginPopup(()=>{}, null, StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalSuccess_Title), StringTable._instance.GetItem(StringTable.StringId.POP_RelpyAddRivalSuccess_Message));
             }
         }
 
-        if (data._result == (int)FreekickPacket.ReplyAddRivalResult.ADD_RIVAL_SUCCESS)
+        if (data._result == (int)FreekickPacket.AddRivalResult.ADDRIVALRESULT_SUCCESS)
         {
             // The list is updated on success whichever phase is current. This reads element 0 of
             // the rival arrays, which must be non-empty on success.

@@ -82,15 +82,15 @@ public class ConnectPhase : Phase
 		// a reference type; if it is a struct, info is a copy.
 		FreekickPacket.CostumeInfo info = packet._costume;
 		// Item IDs are narrowed to short, so values beyond the short range wrap.
-		info._face = (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Face);
-		info._hair= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Hair);
-		info._skin= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Skin);
-		info._jersey= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Jersey);
-		info._pants= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Pants);
-		info._shoes= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Shoes);
-		info._glove= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Gloves);
-		info._expression= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Emotion);
-		info._acc= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)CostumeManager.Category.Acc);
+		info._face = (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.FACE);
+		info._hair= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.HAIR);
+		info._skin= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SKIN);
+		info._jersey= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHIRT);
+		info._pants= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.PANTS);
+		info._shoes= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHOES);
+		info._glove= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.GLOVES);
+		info._expression= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.EXPRESSION);
+		info._acc= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.ACC);
 
 		network.socket.Send(packet);
 	}
@@ -136,15 +136,15 @@ public class ConnectPhase : Phase
         {
             network.BeginPopup(network.BeginJoinPhase, network.ReturnToBase, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidIdPassword_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidIdPassword_Message));
         }
-        else if (data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_INVALID_USER_VERSION)
+        else if (data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_INVALID_VERSION)
         {
             network.BeginPopup(network.ReturnToBase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidVersion_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidVersion_Message));
         }
-        else if (data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_ALREADY_LOGIN)
+        else if (data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_ALREADY_LOGINED)
         {
             network.BeginPopup(network.ReturnToBase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_AlreadyLogined_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_AlreadyLogined_Message));
         }
-        else if (data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_NOT_ALLOWED_USER)
+        else if (data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_BLOCKED_DEVICE)
         {
             network.BeginPopup(network.ReturnToBase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_BlockedDevice_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_BlockedDevice_Message));
         }

@@ -201,15 +201,15 @@ public class MatchReadyPhase : Phase
 
     public void PrintSavedCostume()
     {
-        Debug.Log("Saved Costume - " + "Face : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_FACE)
-            + ", Hair : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_HAIR)
-                    + ", Skin : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_SKIN)
-                    + ", Jersey : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_JERSEY)
-                    + ", Pants : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_PANTS)
-                    + ", Shoes : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_SHOES)
-                    + ", Glove : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_GLOVE)
-                    + ", Expression : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_EXPRESSION)
-                    + ", Acc : " + SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_ACC));
+        Debug.Log("Saved Costume - " + "Face : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.FACE)
+            + ", Hair : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.HAIR)
+                    + ", Skin : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SKIN)
+                    + ", Jersey : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHIRT)
+                    + ", Pants : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.PANTS)
+                    + ", Shoes : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHOES)
+                    + ", Glove : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.GLOVES)
+                    + ", Expression : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.EXPRESSION)
+                    + ", Acc : " + SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.ACC));
     }
 
     public void OnMatchStart ()
@@ -242,7 +242,7 @@ public class MatchReadyPhase : Phase
         FreekickPacket.MatchExit packet = new FreekickPacket.MatchExit();
         // Tells the server to drop its match record. The opponent then receives BroadcastMatchExit
         // with this reason.
-        packet._reason = FreekickDefine.MATCH_EXIT_REASON_USEREXIT;
+        packet._reason = (byte)FreekickPacket.MatchExitReason.MATCHEXITREASON_USER_EXIT;
         nethandler.socket.Send(packet);
 
         EndMatchReadyScene();
@@ -354,14 +354,14 @@ public class MatchReadyPhase : Phase
 
         EndMatchReadyScene();
 
-        if (data._reason == FreekickDefine.MATCH_EXIT_REASON_USEREXIT) {
+        if (data._reason == (byte)FreekickPacket.MatchExitReason.MATCHEXITREASON_USER_EXIT) {
             nethandler.BeginPopup(new PopupWindow.Func1(nethandler.BeginMatchupPhase), 
                                     null,
                                     StringTable._instance.GetItem(StringTable.StringId.POP_MatchExitReason_UserExit_Title),
                                     string.Format(StringTable._instance.GetItem(StringTable.StringId.POP_MatchExitReason_UserExit_Message),
                                                     data._id));
         }
-        else if (data._reason == FreekickDefine.MATCH_EXIT_REASON_DISCONNECTED) {
+        else if (data._reason == (byte)FreekickPacket.MatchExitReason.MATCHEXITREASON_DISCONNECTED) {
             nethandler.BeginPopup(new PopupWindow.Func1(nethandler.BeginMatchupPhase), 
                                     null,
                                     StringTable._instance.GetItem(StringTable.StringId.POP_MatchExitReason_Disconnected_Title),
@@ -442,24 +442,24 @@ public class MatchReadyPhase : Phase
         mainAthlete.PlayAnim("Idle");
 
         // 상대방 Costume refresh
-        if (Constants.instance.GetShopItem(opponentCostume._face)._gender == FreekickDefine.MALE) {
-            if (NetEventHandler.instance._oppenentKicker == null || NetEventHandler.instance._oppenentKickerGender != FreekickDefine.MALE) {
+        if (Constants.instance.GetShopItem(opponentCostume._face)._gender == ShopItemInfo.Gender.Man) {
+            if (NetEventHandler.instance._oppenentKicker == null || NetEventHandler.instance._oppenentKickerGender != (int)ShopItemInfo.Gender.Man) {
                 if (NetEventHandler.instance._oppenentKicker) {
                     Destroy(NetEventHandler.instance._oppenentKicker);
                 }
                 NetEventHandler.instance._oppenentKicker = Instantiate(NetEventHandler.instance._oppenentPrefab) as GameObject;
                 NetEventHandler.instance._oppenentKicker.name = "OppenentKicker";
-                NetEventHandler.instance._oppenentKickerGender = FreekickDefine.MALE;
+                NetEventHandler.instance._oppenentKickerGender = (int)ShopItemInfo.Gender.Man;
             }
         }
         else {
-            if (NetEventHandler.instance._oppenentKicker == null || NetEventHandler.instance._oppenentKickerGender != FreekickDefine.FEMALE) {
+            if (NetEventHandler.instance._oppenentKicker == null || NetEventHandler.instance._oppenentKickerGender != (int)ShopItemInfo.Gender.Woman) {
                 if (NetEventHandler.instance._oppenentKicker) {
                     Destroy(NetEventHandler.instance._oppenentKicker);
                 }
                 NetEventHandler.instance._oppenentKicker = Instantiate(NetEventHandler.instance._oppenentWPrefab) as GameObject;
                 NetEventHandler.instance._oppenentKicker.name = "OppenentKicker";
-                NetEventHandler.instance._oppenentKickerGender = FreekickDefine.FEMALE;
+                NetEventHandler.instance._oppenentKickerGender = (int)ShopItemInfo.Gender.Woman;
             }
         }
 
@@ -493,24 +493,24 @@ public class MatchReadyPhase : Phase
         oppenentKicker.animation.Play("Idle");
 
         // 공격수 refresh
-        if (Constants.instance.GetShopItem(opponentCostume._face)._gender == FreekickDefine.MALE) {
-            if (NetEventHandler.instance._oppenentAttacker == null || NetEventHandler.instance._oppenentAttackerGender != FreekickDefine.MALE) {
+        if (Constants.instance.GetShopItem(opponentCostume._face)._gender == ShopItemInfo.Gender.Man) {
+            if (NetEventHandler.instance._oppenentAttacker == null || NetEventHandler.instance._oppenentAttackerGender != (int)ShopItemInfo.Gender.Man) {
                 if (NetEventHandler.instance._oppenentAttacker) {
                     Destroy(NetEventHandler.instance._oppenentAttacker);
                 }
                 NetEventHandler.instance._oppenentAttacker = Instantiate(NetEventHandler.instance._oppenentPrefab) as GameObject;
                 NetEventHandler.instance._oppenentAttacker.name = "OppenentAttacker";
-                NetEventHandler.instance._oppenentAttackerGender = FreekickDefine.MALE;
+                NetEventHandler.instance._oppenentAttackerGender = (int)ShopItemInfo.Gender.Man;
             }
         }
         else {
-            if (NetEventHandler.instance._oppenentAttacker == null || NetEventHandler.instance._oppenentAttackerGender != FreekickDefine.FEMALE) {
+            if (NetEventHandler.instance._oppenentAttacker == null || NetEventHandler.instance._oppenentAttackerGender != (int)ShopItemInfo.Gender.Woman) {
                 if (NetEventHandler.instance._oppenentAttacker) {
                     Destroy(NetEventHandler.instance._oppenentAttacker);
                 }
                 NetEventHandler.instance._oppenentAttacker = Instantiate(NetEventHandler.instance._oppenentWPrefab) as GameObject;
                 NetEventHandler.instance._oppenentAttacker.name = "OppenentAttacker";
-                NetEventHandler.instance._oppenentAttackerGender = FreekickDefine.FEMALE;
+                NetEventHandler.instance._oppenentAttackerGender = (int)ShopItemInfo.Gender.Woman;
             }
         }
         foreach (SkinnedMeshRenderer skinnedMeshRenderer in NetEventHandler.instance._oppenentAttacker.GetComponentsInChildren<SkinnedMeshRenderer>()) {
@@ -540,24 +540,24 @@ public class MatchReadyPhase : Phase
         //
         // 상대 GK refresh
         //
-        if (SaveData.GetGender() == FreekickDefine.MALE) {
-            if (NetEventHandler.instance._oppenentGK == null || NetEventHandler.instance._oppenentGKGender != FreekickDefine.MALE) {
+        if (SaveData.GetGender() == ShopItemInfo.Gender.Man) {
+            if (NetEventHandler.instance._oppenentGK == null || NetEventHandler.instance._oppenentGKGender != (int)ShopItemInfo.Gender.Man) {
                 if (NetEventHandler.instance._oppenentGK) {
                     Destroy(NetEventHandler.instance._oppenentGK);
                 }
                 NetEventHandler.instance._oppenentGK = Instantiate(NetEventHandler.instance._oppenentPrefab) as GameObject;
                 NetEventHandler.instance._oppenentGK.name = "OppenentGK";
-                NetEventHandler.instance._oppenentGKGender = FreekickDefine.MALE;
+                NetEventHandler.instance._oppenentGKGender = (int)ShopItemInfo.Gender.Man;
             }
         }
         else {
-            if (NetEventHandler.instance._oppenentGK == null || NetEventHandler.instance._oppenentGKGender != FreekickDefine.FEMALE) {
+            if (NetEventHandler.instance._oppenentGK == null || NetEventHandler.instance._oppenentGKGender != (int)ShopItemInfo.Gender.Woman) {
                 if (NetEventHandler.instance._oppenentGK) {
                     Destroy(NetEventHandler.instance._oppenentGK);
                 }
                 NetEventHandler.instance._oppenentGK = Instantiate(NetEventHandler.instance._oppenentWPrefab) as GameObject;
                 NetEventHandler.instance._oppenentGK.name = "OppenentGK";
-                NetEventHandler.instance._oppenentGKGender = FreekickDefine.FEMALE;
+                NetEventHandler.instance._oppenentGKGender = (int)ShopItemInfo.Gender.Woman;
             }
         }
 
@@ -571,16 +571,16 @@ public class MatchReadyPhase : Phase
         NetEventHandler.instance._oppenentGK = oppenentGK;
 
         regSet.Clear();
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_FACE));
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_HAIR));
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_SKIN));
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_JERSEY));
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_PANTS));
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_SHOES));
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_GLOVE));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.FACE));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.HAIR));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SKIN));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHIRT));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.PANTS));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHOES));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.GLOVES));
         // Only eight slots are listed for the goalkeeper. The acc slot is left out, unlike the
         // nine-slot opponent sets.
-        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), FreekickDefine.TAG_EXPRESSION));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.EXPRESSION));
 
         Multiparts oppenentGK_multiparts = oppenentGK.GetComponent<Multiparts>();
 

@@ -88,7 +88,7 @@ public class MatchRequestPhase : Phase {
         }
 
         FreekickPacket.ReplyConfirmRivalMatch packet = new FreekickPacket.ReplyConfirmRivalMatch();
-        packet._result = FreekickDefine.RIVAL_REPLY_RESULT_OK;
+        packet._result = (byte)FreekickPacket.RivalMatchResult.RIVALMATCHRESULT_SUCCESS;
         nethandler.socket.Send(packet);
         // Clearing the info makes a later cancel skip the refusal and only restore the previous
         // state. Accepting does not call RestorePrevState.
@@ -126,7 +126,7 @@ public class MatchRequestPhase : Phase {
         NetEventHandler nethandler = NetEventHandler.instance;
 
         FreekickPacket.ReplyConfirmRivalMatch packet = new FreekickPacket.ReplyConfirmRivalMatch();
-        packet._result = FreekickDefine.RIVAL_REPLY_RESULT_DENY;
+        packet._result = (byte)FreekickPacket.RivalMatchResult.RIVALMATCHRESULT_REFUSED;
         nethandler.socket.Send(packet);
     }
 }

@@ -149,19 +149,19 @@ public class MatchupRankingGroup : MonoBehaviour
         // value.
         if (_worldRadidButton.Value)
         {
-            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.WORLD;
+            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_MULTIPLAY;
         }
         else if (_nativeRadidButton.Value)
         {
-            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.NATIVE;
+            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_MULTIPLAYPERCOUNTRY;
         }
         else if (_rivalRadidButton.Value)
         {
-            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.RIVAL;
+            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_MULTIPLAYRIVALS;
         }
         else if (_gradeRadidButton.Value)
         {
-            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.GRADE;
+            packetData._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_MULTIPLAYMYGRADE;
         }
 		
         netEventHandler.socket.Send(packetData);

@@ -389,7 +389,7 @@ public class NetworkGO : MonoBehaviour
 		sbyte rn = Network.GV_Packet.GetAckFromHeader(_packet);
 		Debug.Log("Length = " + _packet.Length + " Command = " + cmd.ToString("X") + " Ack = " + rn);
 		
-		if(rn != (sbyte)Network.GV_Packet.ErrorCode.PT_SEC_RES_ACK_SUCCESS)
+		if(rn != Network.GV_Packet.ACK_OK)
 		{
 			_retMessage = GetErrorString(rn);
 
@@ -400,7 +400,7 @@ public class NetworkGO : MonoBehaviour
 		switch(cmd)
 		{
 			//메시지
-			case Network.GV_Packet.GET_EXCEPTION_MESSEGE:
+			case Network.GV_Packet.PG_SC_GET_EXCEPTION_MESSAGE:
 			{
 				Network.GV_Packet.SCGetExceptionMessage rp = new Network.GV_Packet.SCGetExceptionMessage(_packet);
 				_retMessage = rp.Message;
@@ -410,7 +410,7 @@ public class NetworkGO : MonoBehaviour
 				break;
 			}
 			//네트워크 정보
-			case Network.GV_Packet.GET_SERVER_INFO:
+			case Network.GV_Packet.PG_SC_GET_SERVER_INFO_V1:
 			{
 				Network.GV_Packet.SCGetServerInfo rp = new Network.GV_Packet.SCGetServerInfo(_packet);
 				_serverInfo = rp;
@@ -419,7 +419,7 @@ public class NetworkGO : MonoBehaviour
 				break;
 			}
 			//상품구매	요청
-			case Network.GV_Packet.BUY_ITEM_ANDROID_REQUEST:
+			case Network.GV_Packet.PG_SC_BUY_ITEM_ANDROID_REQUEST_V3:
 			{
 				Network.GV_Packet.SCBuyItemAndroidRequest rp = new Network.GV_Packet.SCBuyItemAndroidRequest(_packet);
 				
@@ -431,7 +431,7 @@ public class NetworkGO : MonoBehaviour
 				break;
 			}
 			//상품구매	요청
-			case Network.GV_Packet.BUY_ITEM_TSTORE_REQUEST:
+			case Network.GV_Packet.PG_SC_BUY_ITEM_REG_V3:
 			{
 				_currentProcess = Process.Close;
 				_currentSocket = -1;
@@ -439,7 +439,7 @@ public class NetworkGO : MonoBehaviour
 				break;
 			}
 			//상품구매	결과
-			case Network.GV_Packet.BUY_ITEM_RESULT:
+			case Network.GV_Packet.PG_SC_BUY_ITEM_ANDROID_RESULT_V3:
 			{
 				_currentProcess = Process.Close;
 				_currentSocket = -1;
@@ -447,7 +447,7 @@ public class NetworkGO : MonoBehaviour
 				break;
 			}
 			//선물
-			case Network.GV_Packet.CHECK_GIFT:
+			case Network.GV_Packet.PG_SC_REQUEST_GIFT:
 			{
 				Network.GV_Packet.SCRequestGift rp = new Network.GV_Packet.SCRequestGift(_packet);
 

@@ -55,9 +55,9 @@ public class RankingPhase : Phase
 		
 		// ARCADE
 		RequestUpdateScoreChart		data0 = new RequestUpdateScoreChart();
-		data0._score_update_type	= (byte)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLEARCADE;
-		data0._score				= (uint)SaveData.GetBestScore((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLEARCADE);
-		data0._score_param			= new List<byte>(SaveData.GetBestScoreBlackboxData((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLEARCADE));
+		data0._score_update_type	= (byte)ScoreUpdateType.SCOREUPDATETYPE_SINGLEARCADE;
+		data0._score				= (uint)SaveData.GetBestScore((int)ScoreUpdateType.SCOREUPDATETYPE_SINGLEARCADE);
+		data0._score_param			= new List<byte>(SaveData.GetBestScoreBlackboxData((int)ScoreUpdateType.SCOREUPDATETYPE_SINGLEARCADE));
 		// The length goes on the wire as a byte, so blackbox data longer than 255 bytes would wrap
 		// around here.
 		data0._score_param_len		= (byte)data0._score_param.Count;
@@ -66,9 +66,9 @@ public class RankingPhase : Phase
 		
 		// TIMEATTACK
 		RequestUpdateScoreChart		data1 = new RequestUpdateScoreChart();
-		data1._score_update_type	= (byte)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLETIMEATTACK;
-		data1._score				= (uint)SaveData.GetBestScore((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLETIMEATTACK);
-		data1._score_param			= new List<byte>(SaveData.GetBestScoreBlackboxData((int)GameCommon.SCORE_UPDATE_TYPE.SCORE_UPDATE_SINGLETIMEATTACK));
+		data1._score_update_type	= (byte)ScoreUpdateType.SCOREUPDATETYPE_SINGLETIMEATTACK;
+		data1._score				= (uint)SaveData.GetBestScore((int)ScoreUpdateType.SCOREUPDATETYPE_SINGLETIMEATTACK);
+		data1._score_param			= new List<byte>(SaveData.GetBestScoreBlackboxData((int)ScoreUpdateType.SCOREUPDATETYPE_SINGLETIMEATTACK));
 		data1._score_param_len		= (byte)data1._score_param.Count;
 		
 		evtHandler.socket.Send(data1);
@@ -95,9 +95,9 @@ public class RankingPhase : Phase
 
 		// For matchup and rival charts the server ranks are merged with the player's own entry and
 		// then renumbered from 1 in ascending server-rank order.
-		if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLEARCADE_MATCHUP || 
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLETIMEATTACK_MATCHUP ||
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL)
+		if(data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLEARCADERIVALS || 
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACKRIVALS ||
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_MULTIPLAYRIVALS)
 		{
 			// Adding a duplicate key throws, so two entries that share a server rank, or the
 			// player also appearing in the top list, would abort this handler.
@@ -137,9 +137,9 @@ public class RankingPhase : Phase
 			data._top_score_num = (byte)data._top_scores.Count;
 		}
 		
-		if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLEARCADE ||
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_PUBLIC_FACEBOOK_SINGLEARCADE ||
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLEARCADE_MATCHUP)
+		if(data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLEARCADE ||
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLEARCADEPERCOUNTRY ||
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLEARCADERIVALS)
 		{
 			Debug.Log("ReplyScoreChart_Received - SINGLEARCADE");
 			
@@ -154,9 +154,9 @@ public class RankingPhase : Phase
 				ArcadeRankingGroup._instance.RefreshRanking();
 			}
 		}
-		else if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLETIMEATTACK ||
-				data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_PUBLIC_FACEBOOK_SINGLETIMEATTACK ||
-				data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_SINGLETIMEATTACK_MATCHUP)
+		else if(data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACK ||
+				data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACKPERCOUNTRY ||
+				data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACKRIVALS)
 		{
 			Debug.Log("ReplyScoreChart_Received - SINGLETIMEATTACK");
 
@@ -167,10 +167,10 @@ public class RankingPhase : Phase
 				TimeAttackRankingGroup._instance.RefreshRanking();
 			}
 		}
-		else if(data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_MATCHUP ||
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL_PLUS ||
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL_MINUS ||
-			data._score_chart_type == (int)GameCommon.SCORE_CHART_TYPE.SCORE_CHART_RIVAL)
+		else if(data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_MULTIPLAY ||
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_MULTIPLAYMYGRADE ||
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_MULTIPLAYPERCOUNTRY ||
+			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_MULTIPLAYRIVALS)
 		{
 			NetEventHandler		evtHandler = NetEventHandler.instance;
 			

@@ -84,7 +84,7 @@ public class RivalMenuPhase : Phase
 	{
 		NetEventHandler evtHandler = NetEventHandler.instance;
 		
-		if(data._result == (byte)ErrorCode.SUCCESS)
+		if(data._result == (byte)DeleteRivalResult.DELETERIVALRESULT_SUCCESS)
 		{
 			// The rival is removed locally only after the server reports success; every outcome
 			// then returns to the matchup phase.
@@ -94,13 +94,13 @@ public class RivalMenuPhase : Phase
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_ReplyDeleteRivalSuccess_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_ReplyDeleteRivalSuccess_Message));
 		}
-		else if(data._result == (byte)ErrorCode.ID_NOT_FOUND)
+		else if(data._result == (byte)DeleteRivalResult.DELETERIVALRESULT_UNKNOWN_ID)
 		{
 			evtHandler.BeginPopup(evtHandler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_ReplyDeleteRivalFailed_UnknownID_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_ReplyDeleteRivalFailed_UnknownID_Message));
 		}
-		else if(data._result == (byte)ErrorCode.INTERNAL_SERVER_ERROR)
+		else if(data._result == (byte)DeleteRivalResult.DELETERIVALRESULT_INTERNAL_ERROR)
 		{
 			evtHandler.BeginPopup(evtHandler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_ReplyDeleteRivalFailed_InternalError_Title),
@@ -149,41 +149,41 @@ public class RivalMenuPhase : Phase
 		NetEventHandler handler = NetEventHandler.instance;
 		
 		// On success there is no popup; matching begins through other messages.
-		if(data._result == (byte)ErrorCode.SUCCESS)
+		if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_SUCCESS)
 		{
 			// OK, This will results a sudden matching
 		}
-		else if(data._result == (byte)ErrorCode.RIVAL_MATCH_REFUSED)
+		else if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_REFUSED)
 		{
 			handler.BeginPopup(handler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Refused_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Refused_Message));
 		}
-		else if(data._result == (byte)ErrorCode.RIVAL_MATCH_FAILED_PLAYING)
+		else if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_PLAYING)
 		{
 			handler.BeginPopup(handler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Playing_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Playing_Message));
 		}
-		else if(data._result == (byte)ErrorCode.RIVAL_MATCH_FAILED_DISCONNECTED)
+		else if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_DISCONNECTED)
 		{
 			handler.BeginPopup(handler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Disconnected_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Disconnected_Message));
 		}
-		else if(data._result == (byte)ErrorCode.RIVAL_MATCH_CANCELED)
+		else if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_CANCELED)
 		{
 			handler.BeginPopup(handler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Canceled_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_Canceled_Message));
 		}
-		else if(data._result == (byte)ErrorCode.RIVAL_MATCH_NO_REPLY)
+		else if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_NO_REPLY)
 		{
 			handler.BeginPopup(handler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_NoReply_Title),
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_NoReply_Message));
 		}
-		else if(data._result == (byte)ErrorCode.RIVAL_MATCH_FAILED_INTERNAL_ERROR)
+		else if(data._result == (byte)RivalMatchResult.RIVALMATCHRESULT_INTERNAL_ERROR)
 		{
 			handler.BeginPopup(handler.BeginMatchupPhase, null,
 				StringTable._instance.GetItem(StringTable.StringId.POP_RivalMenu_RivalQuickMatchFailed_InternalError_Title),

@@ -299,8 +299,16 @@ namespace AsyncSocket
 				if( read > 0 )
 				{
 					Received(eventArgs);
+					Receive();
 				}
-				Receive();
+				// 0 bytes: the other side closed. After our own Close() conn is already let go and
+				// OnCloseCallBack raises Closed.
+				else if( so.Worker == this.conn )
+				{
+					this.conn = null;
+					so.Worker.Close();
+					Closed(new AsyncSocketConnectionEventArgs(id));
+				}
 			}
 			catch( System.Exception exception)
 			{
@@ -356,6 +364,7 @@ namespace AsyncSocket
 			try
 			{
 				Socket conn = this.conn;
+				this.conn = null;
 				conn.Shutdown( SocketShutdown.Both );
 				conn.BeginDisconnect( false, new AsyncCallback(OnCloseCallBack), conn );
 			}

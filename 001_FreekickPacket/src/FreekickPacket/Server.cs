@@ -40,8 +40,9 @@ namespace FreekickPacket {
 		}
 		
 		public void Write(BinaryWriter w) {
-			w.Write((byte)_ip.Length);
-			w.Write(System.Text.Encoding.UTF8.GetBytes(_ip));
+			byte[] ipBytes = System.Text.Encoding.UTF8.GetBytes(_ip);
+			w.Write((byte)ipBytes.Length);
+			w.Write(ipBytes);
 			w.Write(_port);
 		}
 	}
@@ -160,8 +161,9 @@ namespace FreekickPacket {
 			// The prefix holds the UTF-8 byte count, which is what Read consumes.
 			w.Write((byte)idBytes.Length);
 			w.Write(idBytes);
-			w.Write((byte)_country.Length);
-			w.Write(System.Text.Encoding.UTF8.GetBytes(_country));
+			byte[] countryBytes = System.Text.Encoding.UTF8.GetBytes(_country);
+			w.Write((byte)countryBytes.Length);
+			w.Write(countryBytes);
 			w.Write(_league);
 			w.Write(_grade);
 			w.Write(_score);

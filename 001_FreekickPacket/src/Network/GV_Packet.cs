@@ -217,7 +217,7 @@ namespace Network
 
 			public SCRequestGift (byte[] packet)
 			{
-				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand;
+				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand + sizeof (sbyte);	// past the ack byte
 
 				// The entry count is one unsigned byte, so 0 to 255. Each entry is 8 bytes: a
 				// 4-byte type and a 4-byte value.
@@ -309,7 +309,7 @@ namespace Network
 
 			public SCGetExceptionMessage (byte[] packet)
 			{
-				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand;
+				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand + sizeof (sbyte);	// past the ack byte
 				
 				// Message
 				byte[] byteStrMessage = new byte[LenMessage];
@@ -396,7 +396,7 @@ namespace Network
 			
 			public SCGetServerInfo (byte[] packet)
 			{
-				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand;
+				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand + sizeof (sbyte);	// past the ack byte
 				
 				// IP 어드레스
 				byte[] byteStrIP = new byte[LenIP];
@@ -554,7 +554,7 @@ namespace Network
 		{			
 			public SCBuyItemAndroidRequest (byte[] packet)
 			{
-				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand;
+				int idx = GV_Packet.HeaderLength + GV_Packet.HeaderCommand + sizeof (sbyte);	// past the ack byte
 				
 				// BuySeq is the server's purchase sequence number, later returned as buySeq in
 				// CSBuyItemAndroidResult.
