@@ -1,0 +1,122 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using CalviLor;
+using FreekickPacket;
+using Xunit;
+
+public class PacketTests
+{
+    static readonly Type List = typeof(Ping).Assembly.GetType("FreekickPacket.PacketList");
+    static readonly MethodInfo CreatePacket = List.GetMethod("CreatePacket");
+    static int _seq;
+
+    internal static ReceivedPacket Create(ushort cmd, BinaryReader r)
+    {
+        return (ReceivedPacket)CreatePacket.Invoke(null, new object[] { cmd, r });
+    }
+
+    [Fact]
+    public void EveryListedPacketWritesAndReadsBackFieldForField()
+    {
+        var send = (Type[])List.GetField("SendPackets").GetValue(null);
+        var receive = (Type[])List.GetField("ReceivePackets").GetValue(null);
+        foreach (Type t in send.Union(receive))
+        {
+            object packet = Fill(t);
+            byte[] bytes = Bytes((SendPacket)packet);
+            var r = new BinaryReader(new MemoryStream(bytes));
+            Assert.Equal(bytes.Length, r.ReadUInt16());
+            ushort id = r.ReadUInt16();
+            Assert.Equal(t.GetField("ID").GetValue(null), id);
+            // what the client receives goes through CreatePacket; what it sends is read by the packet's own reader
+            object back = receive.Contains(t) ? Create(id, r) : Activator.CreateInstance(t, r);
+            Assert.Equal(bytes.Length, r.BaseStream.Position);
+            AssertSameFields(packet, back, t.Name);
+        }
+    }
+
+    [Fact]
+    public void StringsArePrefixedWithTheirUtf8ByteCount()
+    {
+        var info = new ScoreInfo("Jürgen", "Ü€", 1, 2, 3, 4);
+        var addr = new ServerAddress { _ip = "hôst", _port = 5 };
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        info.Write(w);
+        addr.Write(w);
+        Assert.Equal(info.Length + addr.Length, ms.Length);
+        ms.Position = 0;
+        var r = new BinaryReader(ms);
+        Assert.Equal("Ü€", new ScoreInfo(r)._country);
+        Assert.Equal("hôst", new ServerAddress(r)._ip);
+    }
+
+    internal static byte[] Bytes(SendPacket p)
+    {
+        var ms = new MemoryStream();
+        p.Write(new BinaryWriter(ms));
+        return ms.ToArray();
+    }
+
+    // Non-default values: byte-sized fields are 2 (they double as counts of the 2-element lists);
+    // wider numbers, strings (non-ASCII) and vectors differ field by field. A list made with a
+    // capacity is a fixed block of that size.
+    internal static object Fill(Type t)
+    {
+        object o = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : RuntimeHelpers.GetUninitializedObject(t);
+        foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            f.SetValue(o, Value(f.FieldType, f.GetValue(o)));
+        return o;
+    }
+
+    static object Value(Type t, object current)
+    {
+        int n = ++_seq + 1000;
+        if (t == typeof(byte)) return (byte)2;
+        if (t == typeof(sbyte)) return (sbyte)2;
+        if (t == typeof(short)) return (short)n;
+        if (t == typeof(ushort)) return (ushort)n;
+        if (t == typeof(int)) return n;
+        if (t == typeof(uint)) return (uint)n;
+        if (t == typeof(float)) return n + 0.5f;
+        if (t == typeof(string)) return "Zé" + n;
+        if (t == typeof(Guid)) return Guid.NewGuid();
+        if (t == typeof(vector3)) return new vector3(n, n + 0.25f, n + 0.75f);
+        if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            var list = (IList)Activator.CreateInstance(t);
+            int capacity = current == null ? 0 : (int)t.GetProperty("Capacity").GetValue(current);
+            int count = capacity == 0 ? 2 : capacity;
+            for (int i = 0; i < count; i++)
+                list.Add(Value(t.GetGenericArguments()[0], null));
+            return list;
+        }
+        return Fill(t);
+    }
+
+    internal static void AssertSameFields(object a, object b, string path)
+    {
+        Type t = a.GetType();
+        Assert.Equal(t, b.GetType());
+        if (t.IsPrimitive || t.IsValueType || t == typeof(string))
+        {
+            Assert.True(a.Equals(b), path + ": " + a + " != " + b);
+            return;
+        }
+        if (a is IList la)
+        {
+            var lb = (IList)b;
+            Assert.True(la.Count == lb.Count, path + ": count " + la.Count + " != " + lb.Count);
+            for (int i = 0; i < la.Count; i++)
+                AssertSameFields(la[i], lb[i], path + "[" + i + "]");
+            return;
+        }
+        foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            AssertSameFields(f.GetValue(a), f.GetValue(b), path + "." + f.Name);
+    }
+}
