@@ -73,9 +73,10 @@ public abstract class GameSocket
 		{
 			_processQ.AddRange( _eventQ );
 			_eventQ.Clear();
-			foreach( var s in _processQ )
+			// by index: a handler's Connect or Close clears the queue, which ends the loop
+			for( int i = 0; i < _processQ.Count; ++i )
 			{
-				s.Invoke();
+				_processQ[i].Invoke();
 			}
 			_processQ.Clear();
 		}
@@ -511,6 +512,7 @@ public abstract class GameSocket
         }
         catch( Exception )
         {
+            _sending = false;
         }
     }
 
