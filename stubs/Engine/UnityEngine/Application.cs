@@ -49,6 +49,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
         static string _pendingLevel;
         static AsyncOperation _pendingOperation;
+        static bool _loading;
 
         public static string loadedLevelName { get; private set; }
         public static bool isLoadingLevel { get { return _pendingLevel != null; } }
@@ -71,7 +72,7 @@ namespace UnityEngine
             }
             _pendingLevel = name;
             _pendingOperation = op;
-            if (!EngineLoop.inFrame) LoadPendingLevel();
+            if (!EngineLoop.inFrame && !_loading) LoadPendingLevel();
             return op;
         }
 
@@ -79,7 +80,8 @@ namespace UnityEngine
         {
             string name = _pendingLevel;
             AsyncOperation op = _pendingOperation;
-            if (name == null) return;
+            if (name == null || _loading) return;
+            _loading = true;
             _pendingLevel = null;
             _pendingOperation = null;
             foreach (GameObject go in GameObject._all.ToArray())
@@ -88,7 +90,8 @@ namespace UnityEngine
             loadedLevelName = name;
             Time._levelLoadTime = Time._time;
             Debug.Log("Loading level " + name);
-            EngineLoop.Build(_scenes[name]);
+            try { EngineLoop.Build(_scenes[name]); }
+            finally { _loading = false; }
             op.Finish();
         }
 

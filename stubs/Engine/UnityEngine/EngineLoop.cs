@@ -23,6 +23,8 @@ namespace UnityEngine
         // null GameObject/Transform/built-in component fields of scripts added while a scene is built
         // get a blank placeholder object (detached, not found by Find) at Awake
         public static bool scenePlaceholders = true;
+        // fields ("DeclaringType.field") whose null means "none" to the game: never a placeholder
+        public static readonly HashSet<string> keepNull = new HashSet<string>();
 
         static int _hold, _building;
         static bool _inFrame;

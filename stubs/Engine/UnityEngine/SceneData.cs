@@ -219,7 +219,8 @@ namespace UnityEngine
                 Type ft = f.FieldType;
                 bool builtIn = typeof(Component).IsAssignableFrom(ft) && ft.Assembly == _engine && !ft.IsAbstract
                     && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
-                if ((ft != typeof(GameObject) && !builtIn) || !ReferenceEquals(f.GetValue(m), null)) continue;
+                if ((ft != typeof(GameObject) && !builtIn) || !ReferenceEquals(f.GetValue(m), null)
+                    || EngineLoop.keepNull.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
                 GameObject p = new GameObject(f.Name);
                 p._placeholder = true;
                 if (m._placeholders == null) m._placeholders = new List<GameObject>();
