@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Setting reads the Zml-encrypted Platform/buildinfo text asset from the Resources folder.
+[Collection("Engine")]
 public class SettingTests
 {
     [Fact]

@@ -13,6 +13,8 @@ namespace UnityEngine
 
         internal override void OnEnabledChanged(bool value) { EngineLoop.Refresh(this); }
 
+        public bool useGUILayout = true;
+
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
