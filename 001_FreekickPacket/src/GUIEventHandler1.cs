@@ -154,7 +154,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 			int id = GameManager.instance.curStateID;
 			Debug.Log("GameState " + id);
-			if(id != GameManager.STATE_MENU)	// in game
+			if(id != (int)GameManager.GameStateID.MENU)	// in game
 			{
 				GameManager.instance.Pause(true);
 				_lastUIPanel = _uiPanelManager.CurrentPanel;
@@ -170,7 +170,7 @@ public class GUIEventHandler1 : MonoBehaviour
 				);
 			}
 			else if(_uiPanelManager.CurrentPanel == _playPanel ||
-				GameManager.instance.appStateMachine.GetCurStateID() == GameManager.STATE_MENU)
+				GameManager.instance.appStateMachine.GetCurStateID() == (int)GameManager.AppStateID.TITLE)
 			{
 				_lastUIPanel = _uiPanelManager.CurrentPanel;
 				PopupWindow._instance.Begin(
@@ -233,7 +233,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 	public void OnAracdeModeUp()
 	{
-		GameManager.instance.SelectMode(GameManager.MODE_NORMAL);
+		GameManager.instance.SelectMode((int)GameManager.GameModeID.ARCADE);
 
 		if(0 == SaveData.GetEnergyCurr() && 0 == SaveData.GetEnergyDrink())
 		{
@@ -447,7 +447,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 	public void OnTimeAttackModeUp()
 	{
-		GameManager.instance.SelectMode(GameManager.MODE_TIMEATTACK);
+		GameManager.instance.SelectMode((int)GameManager.GameModeID.TIME_ATTACK);
 
 		if(0 == SaveData.GetEnergyCurr() && 0 == SaveData.GetEnergyDrink())
 		{
@@ -504,7 +504,7 @@ public class GUIEventHandler1 : MonoBehaviour
 	{
 		int modeID = GameManager.instance.curGameMode.modeID;
 		Debug.Log("OnRetryButton - " + modeID);
-		if(GameManager.MODE_NORMAL == modeID)
+		if((int)GameManager.GameModeID.ARCADE == modeID)
 		{
 			if(0 == SaveData.GetEnergyCurr() && 0 == SaveData.GetEnergyDrink())
 			{
@@ -539,7 +539,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
             FlurryLogger.OnAracdeRetry();
 		}
-		else if(GameManager.MODE_TIMEATTACK == modeID)
+		else if((int)GameManager.GameModeID.TIME_ATTACK == modeID)
 		{
 			if(0 == SaveData.GetEnergyCurr() && 0 == SaveData.GetEnergyDrink())
 			{
@@ -572,7 +572,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 			instance.ShowBallUI(true);
 		}
-		else if(GameManager.MODE_TRAINING == modeID)
+		else if((int)GameManager.GameModeID.TRAINING == modeID)
 		{
 			Scheduler.instance.Clear();
 			_uiPanelManager.BringIn(_trainingModePanel);
@@ -581,7 +581,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 			instance.ShowBallUI(true);
 		}
-		else if(modeID == GameManager.MODE_ONLINE)
+		else if(modeID == (int)GameManager.GameModeID.MATCHUP)
 		{
 			if(0 == SaveData.GetEnergyCurr() && 0 == SaveData.GetEnergyDrink())
 			{
@@ -620,7 +620,7 @@ public class GUIEventHandler1 : MonoBehaviour
 			gm.StartTrainingMode(gm.selectedTrainingLevel + 1);
 		}
 
-		if(gm.curModeID == GameManager.MODE_NORMAL)
+		if(gm.curModeID == (int)GameManager.GameModeID.ARCADE)
         {
 			FlurryLogger.OnAracdeMenu();
         }
@@ -671,7 +671,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.FACE;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopSkinTab()
@@ -680,7 +680,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.SKIN;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopHairTab()
@@ -689,7 +689,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.HAIR;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopJerseyTab()
@@ -698,7 +698,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.SHIRT;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopPantsTab()
@@ -707,7 +707,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.PANTS;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopShoesTab()
@@ -716,7 +716,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.SHOES;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopGlovesTab()
@@ -725,7 +725,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.GLOVES;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopAccTab()
@@ -734,7 +734,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.ACC;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopComboTab()
@@ -743,7 +743,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.COMBO;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnShopGachaponTab()
@@ -752,7 +752,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.GACHAPON;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
     // 100910([2.0.0]남자,여자별 상점과 선수대기실 연출 / 의상코드 변경)
@@ -780,12 +780,12 @@ public class GUIEventHandler1 : MonoBehaviour
 		ShopItemPanelHelper._scrollPos = 0f;
 		ShopItemPanelHelper._selectedItemIndex = -1;
 		ShopDetailState._itemType = ShopItemInfo.ItemType.EXPRESSION;
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnGachaponRebuyButton()
 	{
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 		OnShopBuyButton();
 	}
 
@@ -857,7 +857,7 @@ public class GUIEventHandler1 : MonoBehaviour
 						ShopItemPanelHelper._selectedItemIndex = -1;
 						_selectedShopItemID = itemInfo.parentComboItemId;
 						ShopDetailState._itemType = ShopItemInfo.ItemType.COMBO;
-						GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+						GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 						ShopItemPanelHelper._instance.Refresh(); //리프레쉬로 스크롤리스트 항목의 위치를 계산해준다.
 						ShopItemPanelHelper._instance.SelectItem(itemInfo.parentComboItemId);//리스트항목을 선택하고
 						SelectShopItem(itemInfo.parentComboItemId);//옷을 입혀준다.
@@ -931,7 +931,7 @@ public class GUIEventHandler1 : MonoBehaviour
 				FlurryLogger.OnBuyGachapon(itemInfo.itemID);
 
 				ShopGachaponState._shopItemId = shopItemID;
-				GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_GACHAPON);
+				GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_GACHAPON);
 			}
 			else if(itemInfo._itemType == ShopItemInfo.ItemType.COMBO)
 			{
@@ -1025,9 +1025,9 @@ public class GUIEventHandler1 : MonoBehaviour
     }
     public void _OnPlayTabSelected()
     {
-        if(GameManager.instance.appStateMachine.GetCurStateID() == GameManager.STATE_PLAY)   return;
+        if(GameManager.instance.appStateMachine.GetCurStateID() == (int)GameManager.AppStateID.MAIN)   return;
 
-        GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_PLAY);
+        GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.MAIN);
     }
 
 	public void OnBackToTitle()
@@ -1048,7 +1048,7 @@ public class GUIEventHandler1 : MonoBehaviour
 	}
 	public void _OnBackToTitle()
 	{
-        GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_PLAY);
+        GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.MAIN);
 	}
     
     public void OnItemTabSelected()
@@ -1069,9 +1069,9 @@ public class GUIEventHandler1 : MonoBehaviour
     }
     protected void _OnItemTabSelected()
     {
-        if(GameManager.instance.appStateMachine.GetCurStateID() == GameManager.STATE_ITEM) return;
+        if(GameManager.instance.appStateMachine.GetCurStateID() == (int)GameManager.AppStateID.SHOP_CATEGORY) return;
 
-        GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_ITEM);
+        GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_CATEGORY);
     }
 
 	public void OnStatTabSelected()
@@ -1092,9 +1092,9 @@ public class GUIEventHandler1 : MonoBehaviour
 	}
 	protected void _OnStatTabSelected()
 	{
-        if(GameManager.instance.appStateMachine.GetCurStateID() == GameManager.STATE_STAT)     return;
+        if(GameManager.instance.appStateMachine.GetCurStateID() == (int)GameManager.AppStateID.PROFILE)     return;
 
-        GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_STAT);
+        GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.PROFILE);
 	}
 
 	public void OnOptionTabSelected()
@@ -1115,9 +1115,9 @@ public class GUIEventHandler1 : MonoBehaviour
 	}
 	protected void _OnOptionTabSelected()
 	{
-		if(GameManager.instance.appStateMachine.GetCurStateID() == GameManager.STATE_OPTION)	return;
+		if(GameManager.instance.appStateMachine.GetCurStateID() == (int)GameManager.AppStateID.OPTION)	return;
 
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_OPTION);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.OPTION);
 	}
 
 	protected void OnCreditButton()
@@ -1140,7 +1140,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 	protected void OnGachaponOkButton()
 	{
-		GameManager.instance.appStateMachine.ChangeStateByID(GameManager.STATE_SHOP_DETAIL);
+		GameManager.instance.appStateMachine.ChangeStateByID((int)GameManager.AppStateID.SHOP_DETAIL);
 	}
 
 	public void OnEnergyFill()
@@ -1468,12 +1468,12 @@ public class GUIEventHandler1 : MonoBehaviour
 
 	private void ReservedResult()
 	{
-		if(GameManager.instance.curGameMode.modeID == GameManager.MODE_TRAINING)
+		if(GameManager.instance.curGameMode.modeID == (int)GameManager.GameModeID.TRAINING)
 		{
 			float delayToBringTrainingResultPanel = 0.6f;
 			Scheduler.instance.AddOperation(new BringTrainingResultPanel(), delayToBringTrainingResultPanel+1.0f);
 		}
-		else if(GameManager.instance.curGameMode.modeID == GameManager.MODE_NORMAL)
+		else if(GameManager.instance.curGameMode.modeID == (int)GameManager.GameModeID.ARCADE)
         {
 			float delayToBringResultPanel = 0.6f;
 			GameObject finishSeq = (GameObject)ResourceManager.instance.GetRandomResource(0);

@@ -89,7 +89,7 @@ public class GameEventHandler
         GameManager gameMgr = GameManager.instance;
 
         // Create Level Prefab
-        if( gameMgr.curModeID == (int)GameManager.ModeID.TRAINING )
+        if( gameMgr.curModeID == (int)GameManager.GameModeID.TRAINING )
         {
             Constants constants = Constants.instance;
             GameObject obj = CommonAction.CreateGameObjectAndAttach( (GameObject)ResourceManager.instance.GetResource( (uint)ResourceManager.ResourceId.GUI_Level ), constants._guiCamera );

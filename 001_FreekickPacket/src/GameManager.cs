@@ -787,4 +787,14 @@ public class GameManager : MonoBehaviour
         GOAL_FAIL       = 6,
         GAME_OVER       = 7,
     }
+
+    // the values Ball passes to GameEventHandler.OnBallCollided
+    public enum ColliderType
+    {
+        COLLIDER_TYPE_GROUND    = 0,
+        COLLIDER_TYPE_NET       = 1,
+        COLLIDER_TYPE_GOALPOST  = 2,
+        COLLIDER_TYPE_BODY      = 3,    // wall panel
+        COLLIDER_TYPE_FOOT      = 4,    // goal keeper
+    }
 }

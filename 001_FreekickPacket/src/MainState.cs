@@ -17,7 +17,7 @@ public class MainState : AppState
 		// state machine to IDLE, unpause, and cut the socket.
 		UIPanelManager.instance.BringIn( "Panel1_Main_Play" );
 		GameManager.instance.FinishGame();		
-		GameManager.instance.gameStateMachine.ChangeState( GameManager.instance.gameStateMachine.GetState(EGameState.IDLE) );
+		GameManager.instance.gameStateMachine.ChangeState( GameManager.instance.gameStateMachine.GetState((int)GameManager.GameStateID.MENU) );
 		GameManager.instance.Pause(false);
 		NetEventHandler.instance.socket.ForceDisconnect();
 		NetEventHandler.instance.rankingMode = false;

@@ -27,7 +27,7 @@ public class MatchRequestPhase : Phase {
     {
         NetEventHandler nethandler = NetEventHandler.instance;
 
-        if (GameManager.instance.curStateID != GameManagerStates.MENU) {
+        if (GameManager.instance.curStateID != (int)GameManager.GameStateID.MENU) {
             GameManager.instance.Pause(true);
         }
 
@@ -63,7 +63,7 @@ public class MatchRequestPhase : Phase {
     // Events
     public void RestorePrevState()
     {
-        if (GameManager.instance.curStateID != GameManagerStates.MENU) {
+        if (GameManager.instance.curStateID != (int)GameManager.GameStateID.MENU) {
             GameManager.instance.Pause(false);
         }
 

@@ -550,7 +550,7 @@ public class NetEventHandler : MonoBehaviour {
 		
 		// The mode is selected before the reachability check, so it stays set even when the
 		// offline pop-up cuts the method short.
-		GameManager.instance.SelectMode( GameManager.Mode.MATCHUP );
+		GameManager.instance.SelectMode( (int)GameManager.GameModeID.MATCHUP );
 		
 		if( Application.platform == RuntimePlatform.IPhonePlayer ) {
 			if( ReachabilityIOSBinding.reachabilityIOSForInternet() == ReachabilityIOSBinding.NetworkStatus.NotReachable ) {

@@ -83,6 +83,8 @@ public class SetProgressBarValue : Scheduler.IPeriodOperation
     protected int            _soundChannel;
     protected bool        _bSoundPlaying;
 
+    public SetProgressBarValue(UIProgressBar progressBar, float startValue, float deltaValue) : this(progressBar, startValue, deltaValue, 0, -1) { }
+
     public SetProgressBarValue(UIProgressBar progressBar, float startValue, float deltaValue, int soundChannel, int soundIndex)
     {
         _progressBar = progressBar;
@@ -351,6 +353,8 @@ public class SetLocalScaleValue : Scheduler.IPeriodOperation
     protected int        _soundChannel;
     protected bool       _bSoundPlaying;
     protected float      _lastApplyTime;
+
+    public SetLocalScaleValue(Transform target, Vector3 startValue, Vector3 deltaValue, Vector3 endValue) : this(target, startValue, deltaValue, endValue, 0, -1) { }
 
     public SetLocalScaleValue(Transform target, Vector3 startValue, Vector3 deltaValue, Vector3 endValue, int soundChannel, int soundIndex)
     {

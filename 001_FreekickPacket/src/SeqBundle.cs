@@ -117,6 +117,8 @@ public class SeqBundle : MonoBehaviour
 		_curSeqUnit = _startSeqUnit;
 	}
 
+	public void SetTarget(GameObject target1) { SetTarget(target1, false); }
+
 	/// <summary>
 	/// 设置序列的目标对象
 	/// </summary>

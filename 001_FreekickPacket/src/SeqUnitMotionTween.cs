@@ -1,5 +1,4 @@
 using UnityEngine;
-using CocoBasic;
 
 public class SeqUnitMotionTween : SeqUnit
 {

@@ -1,4 +1,3 @@
-using CocoBasic;
 
 public class SeqUnitRandomSelect : SeqUnit
 {
