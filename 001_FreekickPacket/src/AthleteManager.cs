@@ -46,7 +46,7 @@ public class AthleteManager : MonoBehaviour
 		// not reapplied.
 		if(_mainAthlete == null)
 		{
-            GameObject prefab = SaveData.GetGender() == SaveData.Gender.MALE ? Constants.instance._mainAthletePrefab : Constants.instance._mainWAthletePrefab;
+            GameObject prefab = SaveData.GetGender() == ShopItemInfo.Gender.Man ? Constants.instance._mainAthletePrefab : Constants.instance._mainWAthletePrefab;
             
             if(prefab != null)
             {				

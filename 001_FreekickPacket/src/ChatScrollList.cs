@@ -10,9 +10,9 @@ public class ChatScrollList : MonoBehaviour
         UIScrollList scrollList = GetComponent<UIScrollList>();
         scrollList.ClearList( true );
 
-        // Makes one row for each id from Chat1 to Chat10 inclusive, which relies on those enum
+        // Makes one row for each id from Chat_Message_0 to Chat_Message_9 inclusive, which relies on those enum
         // values being consecutive.
-        for( int i = (int)StringTable.StringId.Chat1; i < (int)StringTable.StringId.Chat10+1; ++i )
+        for( int i = (int)StringTable.StringId.Chat_Message_0; i < (int)StringTable.StringId.Chat_Message_9+1; ++i )
         {
             IUIListObject item = scrollList.CreateItem( _itemPrefab );
         

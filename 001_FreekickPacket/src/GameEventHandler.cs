@@ -218,7 +218,7 @@ public class GameEventHandler
                 bool bPlay = true;
 
                 Athlete gk = AthleteManager.instance.GetFirstAthlete( Athlete.Type.GOAL_KEEPER );
-                if( gk != null && gk._gender == (int)Athlete.Gender.Women )
+                if( gk != null && gk._gender == (int)ShopItemInfo.Gender.Woman )
                 {
                     bPlay = false;
                 }
@@ -460,31 +460,31 @@ public class GameEventHandler
         float trappingDist = 1.0f + 2.5f * athlete.statTrapping * 0.01f;
         athlete.trappingDistSqr = trappingDist * trappingDist;
 
-        float statMoney = athlete.GetStat( (int)Athlete.Stat.Money );
+        float statMoney = athlete.GetStat( (int)ItemEffect.EffectType.GAME_MONEY_CHANCE );
         if( statMoney > 0.0f )
         {
             Constants.instance._gameMoneyChance.additionPercentage = statMoney / 100.0f;
         }
 
-        float ExtraScore1 = athlete.GetStat( (int)Athlete.Stat.ExtraScore1 );
+        float ExtraScore1 = athlete.GetStat( (int)ItemEffect.EffectType.EXTRA_CHANCE2 );
         if( ExtraScore1 > 0.0f )
         {
             Constants.instance._extraScoreChance2.additionPercentage = ExtraScore1 / 100.0f;
         }
 
-        float ExtraScore2 = athlete.GetStat( (int)Athlete.Stat.ExtraScore2 );
+        float ExtraScore2 = athlete.GetStat( (int)ItemEffect.EffectType.EXTRA_CHANCE3 );
         if( ExtraScore2 > 0.0f )
         {
             Constants.instance._extraScoreChance3.additionPercentage = ExtraScore2 / 100.0f;
         }
 
-        float PowerkButton = athlete.GetStat( (int)Athlete.Stat.PowerButton );
+        float PowerkButton = athlete.GetStat( (int)ItemEffect.EffectType.POWER_SHOOT_CHANCE );
         if( PowerkButton > 0.0f )
         {
             Constants.instance._powerShootChance.additionPercentage = PowerkButton / 100.0f;
         }
 
-        float Revival = athlete.GetStat( (int)Athlete.Stat.Revival );
+        float Revival = athlete.GetStat( (int)ItemEffect.EffectType.REVIVAL_CHANCE );
         if( Revival > 0.0f )
         {
             Constants.instance._revivalChance.additionPercentage = Revival / 100.0f;

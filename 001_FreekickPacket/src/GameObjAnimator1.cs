@@ -6,6 +6,12 @@ public class AnimParam1 : AnimParam
 	public int _relayAnimIndex = -1;
 }
 
+// indices into GameObjAnimator1._anims that the code names
+public static class GameObjAnimatorParam
+{
+	public enum Anim { Ani_00 = 0 }
+}
+
 public class GameObjAnimator1 : MonoBehaviour, AnimTarget 
 {
 	public int _startAnimIndex = 0;

@@ -354,7 +354,7 @@ public class MatchResultPhase : Phase
 
 		if(_win)
 		{
-			float bonus = athl.GetStat((int)(Athlete.StatType.StatType_MatchPointBonus));	
+			float bonus = athl.GetStat((int)(ItemEffect.EffectType.MATCHUP_WIN_GAME_MONEY_BONUS));	
 
 			// The bonus stat is a percentage, and the cast truncates. For example, 100 coins at 15
 			// gives a bonus of 15, and 7 coins at 15 gives 1.

@@ -13,6 +13,11 @@ public class ResourceManager : MonoBehaviour
 	public static ResourceManager instance;
 
 	/// <summary>
+	/// Group IDs the code names (the others it passes as numbers: 0, 1, 2, 4, 8 to 12).
+	/// </summary>
+	public enum ResourceId { GUI_Level = 5, GUI_NewLegend = 6 }
+
+	/// <summary>
 	/// ON_START groups load in Awake, so they are ready before any Start runs. The last instance to
 	/// wake becomes the static instance.
 	/// </summary>

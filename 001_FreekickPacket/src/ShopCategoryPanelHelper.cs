@@ -25,7 +25,7 @@ public class ShopCategoryPanelHelper : MonoBehaviour {
             ps.DoAnim((int)gender);
 		}
 
-        if (gender == ShopItemInfo.Gender.FEMALE) {
+        if (gender == ShopItemInfo.Gender.Woman) {
             _femaleButton.transform.localScale = Vector3.one;
             _maleButton.transform.localScale = Vector3.zero;
         } else {

@@ -263,7 +263,7 @@ public class ShopItemInfo : MonoBehaviour                // ShopScrollListItemì—
 			}
 		}
 
-		float[] accumEffects = new float[(int)ItemEffect.EffectType.__ENUM_END];
+		float[] accumEffects = new float[(int)ItemEffect.EffectType.COUNT];
 
 		foreach( var itemID in _comboSubItemIDs )
 		{
@@ -273,7 +273,7 @@ public class ShopItemInfo : MonoBehaviour                // ShopScrollListItemì—
 		}
 
 		var itemEffectList = new System.Collections.Generic.List<ItemEffect>();
-		for( int i = 0; i < (int)ItemEffect.EffectType.__ENUM_END; ++i )
+		for( int i = 0; i < (int)ItemEffect.EffectType.COUNT; ++i )
 		{
 			// Types whose sum is zero or negative are dropped, so effects that cancel out
 			// disappear.

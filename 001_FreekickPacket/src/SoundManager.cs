@@ -5,6 +5,23 @@ public class SoundManager : MonoBehaviour
 {
 	public static SoundManager instance;
 
+	// Indices the code names: channels into _audioObjs (0 and 2 also passed as numbers, 2 for the
+	// score count) and clips into _soundArray (numbers passed: 0 training success = GOAL_SUCCESS,
+	// 6 a bounce = GROUND_BOUNCE_BEGIN, 8 the score count). BEGIN..END ranges are inclusive.
+	public enum SET1
+	{
+		AUDIO = 0, VOICE = 1, AUDIO_ATHLETE_HIT_BODY = 3, AUDIO_KICK_VOICE = 4, AUDIO_BONCE = 5, AUDIO_COLLIDE_OBJECT = 6,
+		GOAL_SUCCESS = 0, AUDIO_KICK_BEGIN = 1, AUDIO_KICK_END = 2, GOAL_FAILURE_03 = 5, GROUND_BOUNCE_BEGIN = 6, GROUND_BOUNCE_END = 7,
+		COLLIDE_OBJ_BEGIN = 9, COLLIDE_OBJ_END = 10, AUDIO_ATHLETE_HIT_BODY_BEGIN = 11, AUDIO_ATHLETE_HIT_BODY_END = 12,
+		KICK_VOICE_BEGIN = 13, KICK_VOICE_END = 14,
+	}
+	// voice clips into _soundArray, played on SET1.VOICE
+	public enum SET4
+	{
+		VOICE_BONUS_CHANCE = 15, VOICE_GOLLY_MAN_BEGIN = 16, VOICE_GOLLY_MAN_END = 17, VOICE_GOLLY_WOMAN_BEGIN = 18,
+		VOICE_GOLLY_WOMAN_END = 19, VOICE_UH_BLOW = 20, VOICE_BUY_TICKET = 21, VOICE_BUY_TICKET_FAIL = 22,
+	}
+
 	public AudioSource _bgmAudioObj;
 	public AudioSource[] _audioObjs;
 	public AudioClip[] _bgmArray;

@@ -38,7 +38,7 @@ public class TrainingLevelButton : UIButton {
 	
 	private void OnTab() {
 		GUIEventHandler1.instance.StartTrainingMode();
-		GameManager.instance.SelectMode((int)GUIEventHandler.ModeType.TRY);
+		GameManager.instance.SelectMode((int)GameManager.GameModeID.TRAINING);
 		GameManager.instance.StartTrainingMode(_levelNumber);
 		GameManager.instance.NewTurn();
 
