@@ -379,8 +379,8 @@ public class MatchResultPhase : Phase
 		_flag2.DoAnim(net._matchReadyPhase.opponentInfo._country.ToLower());
 		
 		// Rank
-		SetGUIValue(myResult._old_scoreinfo._ranking, myResult._new_scoreinfo._ranking, _rank1, _rankUpDown1, _rankDelta1);
-		SetGUIValue(opResult._old_scoreinfo._ranking, opResult._new_scoreinfo._ranking, _rank2, _rankUpDown2, _rankDelta2);
+		SetGUIValue((int)myResult._old_scoreinfo._ranking, (int)myResult._new_scoreinfo._ranking, _rank1, _rankUpDown1, _rankDelta1);
+		SetGUIValue((int)opResult._old_scoreinfo._ranking, (int)opResult._new_scoreinfo._ranking, _rank2, _rankUpDown2, _rankDelta2);
 		
 		// grade
 		SetGUIValue(myResult._old_scoreinfo._grade, myResult._new_scoreinfo._grade, null, _gradeUpDown1, _gradeDelta1);

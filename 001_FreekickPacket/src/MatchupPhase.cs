@@ -21,6 +21,7 @@ public class MatchupPhase : Phase
 	public const float RIVAL_REFRESH_TIME_MIN = 10;
 	
 	protected FreekickPacket.ReplyScoreChart _replyScoreChart = null;
+	protected FreekickPacket.ReplyRivalList _replyRivalList = null;
 	protected List<RivalInfo> _rivalList = new List<RivalInfo>();
 	/// <summary>
 	/// The value -100 makes sure the first RefreshRivalList call always sends a request.
@@ -39,7 +40,7 @@ public class MatchupPhase : Phase
 	
 	public FreekickPacket.ReplyRivalList replyRivalList
 	{
-		get	{ return replyRivalList; }
+		get	{ return _replyRivalList; }
 	}
 	
 	public FreekickPacket.ReplyScoreChart replyScoreChart
@@ -201,6 +202,7 @@ public class MatchupPhase : Phase
 	
 	public void ReplyRivalList_Received(FreekickPacket.ReplyRivalList data)
 	{
+		_replyRivalList = data;
 		// The list is rebuilt from scratch, so any rivals added locally are lost here.
 		// _rival_status must have at least _rival_num entries.
 		_rivalList.Clear();

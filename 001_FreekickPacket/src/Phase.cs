@@ -26,4 +26,8 @@ public abstract class Phase
 	{
 		return false;
 	}
+
+	// as on a MonoBehaviour, for the phases that make and drop scene objects
+	protected static UnityEngine.Object Instantiate(UnityEngine.Object original) { return UnityEngine.Object.Instantiate(original); }
+	protected static void Destroy(UnityEngine.Object obj) { UnityEngine.Object.Destroy(obj); }
 }
