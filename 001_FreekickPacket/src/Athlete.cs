@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Stat = ItemEffect.EffectType;
 
 /// <summary>
 /// A pitch player: its role picks the AI, its state machine drives animation, and its stats come

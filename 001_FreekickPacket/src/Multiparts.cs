@@ -185,8 +185,8 @@ public class Multiparts : MonoBehaviour
 
 		this._material.mainTexture = texture2D;
 		
-		Mesh mesh = new Mesh();
-		this._smr.sharedMesh = mesh;		
+		Mesh mergedMesh = new Mesh();
+		this._smr.sharedMesh = mergedMesh;		
 
 		// Merges into one submesh without transforms, so each part keeps its vertices in its own
 		// mesh space.
@@ -194,7 +194,7 @@ public class Multiparts : MonoBehaviour
 		
 		this._smr.bones = bones.ToArray();
 		
-		this._destroyableObjects.Add(mesh);
+		this._destroyableObjects.Add(mergedMesh);
 		
 		int vertexCount = 0;
 		int textureIndex = 0;
