@@ -148,7 +148,7 @@ public class EventService : MonoBehaviour
 		Dictionary<string, string> values = new Dictionary<string, string>();
 		if (wwwError == null)
 		{
-			foreach (string line in _www.text.Split('\n'))
+			foreach (string line in (_www.text ?? string.Empty).Split('\n'))
 			{
 				int eq = line.IndexOf('=');
 				if (eq > 0)
