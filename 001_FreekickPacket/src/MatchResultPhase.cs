@@ -354,7 +354,7 @@ public class MatchResultPhase : Phase
 
 		if(_win)
 		{
-			float bonus = athl.GetStat((int)(Athlete.StatType.StatType_MatchPointBonus));	
+			float bonus = athl.GetStat((int)(ItemEffect.EffectType.MATCHUP_WIN_GAME_MONEY_BONUS));	
 
 			// The bonus stat is a percentage, and the cast truncates. For example, 100 coins at 15
 			// gives a bonus of 15, and 7 coins at 15 gives 1.
@@ -379,8 +379,8 @@ public class MatchResultPhase : Phase
 		_flag2.DoAnim(net._matchReadyPhase.opponentInfo._country.ToLower());
 		
 		// Rank
-		SetGUIValue(myResult._old_scoreinfo._ranking, myResult._new_scoreinfo._ranking, _rank1, _rankUpDown1, _rankDelta1);
-		SetGUIValue(opResult._old_scoreinfo._ranking, opResult._new_scoreinfo._ranking, _rank2, _rankUpDown2, _rankDelta2);
+		SetGUIValue((int)myResult._old_scoreinfo._ranking, (int)myResult._new_scoreinfo._ranking, _rank1, _rankUpDown1, _rankDelta1);
+		SetGUIValue((int)opResult._old_scoreinfo._ranking, (int)opResult._new_scoreinfo._ranking, _rank2, _rankUpDown2, _rankDelta2);
 		
 		// grade
 		SetGUIValue(myResult._old_scoreinfo._grade, myResult._new_scoreinfo._grade, null, _gradeUpDown1, _gradeDelta1);
