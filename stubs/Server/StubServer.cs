@@ -20,6 +20,8 @@ namespace FreekickServer
         public List<Tuple<string, int, int>> Gifts = new List<Tuple<string, int, int>>();
         public string NoticeText = "Welcome! This is the local stand-in server.";
         public string ServerName = "Local";
+        /// <summary>The daily event (null: no event running) and its reward item code ("I" + shop item id; empty: none).</summary>
+        public string EventMessage = "Daily attendance on the stand-in server", EventTitle = "Daily attendance", EventItem = "";
         /// <summary>Protocol version a client must send; 0 accepts any.</summary>
         public int Protocol;
         /// <summary>Analytics events are also appended to this file when set.</summary>
@@ -46,6 +48,8 @@ namespace FreekickServer
                     case "--gift-file": foreach (string line in File.ReadAllLines(v)) if (line.Trim().Length > 0) o.AddGift(line.Trim()); break;
                     case "--notice": o.NoticeText = v; break;
                     case "--protocol": o.Protocol = int.Parse(v); break;
+                    case "--event": o.EventMessage = v.Length == 0 ? null : v; break;
+                    case "--event-item": o.EventItem = v; break;
                     case "--colog-file": o.CologFile = v; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
@@ -134,7 +138,7 @@ namespace FreekickServer
             {
                 Console.Error.WriteLine(e.Message);
                 Console.Error.WriteLine("usage: [--http P] [--login P] [--game P] [--briraren P] [--carrier FIRST] [--gift DEVICEID:TYPE:AMOUNT]... " +
-                    "[--gift-file F] [--notice TEXT] [--protocol N] [--colog-file F]");
+                    "[--gift-file F] [--notice TEXT] [--protocol N] [--colog-file F] [--event TEXT|''] [--event-item I<id>]");
                 return 2;
             }
             options.Log = Console.WriteLine;

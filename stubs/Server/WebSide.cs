@@ -4,8 +4,11 @@
 //   GET  /serverlist?type=FreekickRanking  the ranking server list (same login server)
 //   POST /colog...                     analytics collector: the body is CologEventHandler's Base64 AES text;
 //                                      it is decrypted as the client encrypts it, each event kept, "1" answered
+//   GET  /event/{status|history|attend|receipt}?..&uuid=..  the daily event service EventService calls
+//                                      (key=value lines; attendance once per UTC day and device)
 // The settings point at these: notice_url http://127.0.0.1:18180/notice?locale=#localeValue#&version=#versionValue#,
-// web_url http://127.0.0.1:18180/serverlist?type=#type#, the colog address http://127.0.0.1:18180/colog/.
+// web_url http://127.0.0.1:18180/serverlist?type=#type#, the colog address http://127.0.0.1:18180/colog/,
+// event_service/server_host http://127.0.0.1:18180/event/.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +27,9 @@ namespace FreekickServer
         HttpListener _http;
         /// <summary>Every analytics event received, as its JSON text, oldest first.</summary>
         public readonly List<string> CologEvents = new List<string>();
+        /// <summary>Device (uuid) to the UTC day and item of its last attendance.</summary>
+        readonly Dictionary<string, Tuple<DateTime, string>> _attended = new Dictionary<string, Tuple<DateTime, string>>();
+        readonly DateTime _eventStart = DateTime.UtcNow.Date.AddDays(-1), _eventEnd = DateTime.UtcNow.Date.AddDays(30);
 
         public WebSide(StubServer server) { _server = server; }
 
@@ -70,6 +76,11 @@ namespace FreekickServer
             int status = 200;
             if (path.StartsWith("/notice")) answer = NoticeList();
             else if (path.StartsWith("/serverlist")) answer = ServerList(ctx.Request.QueryString["type"] ?? "Freekick");
+            else if (path.StartsWith("/event/"))
+            {
+                answer = Event(path.Substring(7), ctx.Request.QueryString["uuid"] ?? "", ctx.Request.QueryString["item"] ?? "");
+                type = "text/plain; charset=utf-8";
+            }
             else if (path.StartsWith("/colog"))
             {
                 answer = Colog(body) ? "1" : "0";
@@ -105,6 +116,30 @@ namespace FreekickServer
             return "<ServerListRoot _type=\"" + SecurityElement.Escape(type) + "\"><_serverList><Server><_name>" + SecurityElement.Escape(name) +
                 "</_name><_ip>127.0.0.1</_ip><_port>" + O.LoginPort + "</_port><_id>1</_id><_isAlive>true</_isAlive><_loginPercent>" +
                 Math.Min(100, _server.Lobby.Online) + "</_loginPercent></Server></_serverList></ServerListRoot>";
+        }
+
+        /// <summary>EventService's requests; EventServiceConsts gives the result codes (OK 0, EMPTY_EVENT 1, ALREADY 3, INVALID_EVENT 6).</summary>
+        string Event(string request, string uuid, string item)
+        {
+            bool open = O.EventMessage != null;
+            lock (_attended)
+            {
+                Tuple<DateTime, string> last;
+                bool today = _attended.TryGetValue(uuid, out last) && last.Item1 == DateTime.UtcNow.Date;
+                switch (request)
+                {
+                    case "status": return open ? "result=0\nmsg=" + O.EventMessage + "\n" : "result=1\nmsg=\n";
+                    case "history":
+                        return open ? "result=0\ntitle=" + O.EventTitle + "\nstart=" + _eventStart.Ticks + "\nend=" + _eventEnd.Ticks + "\n" : "result=6\n";
+                    case "attend":
+                        if (!open || uuid.Length == 0) return "result=6\nitem=\n";
+                        if (today) return "result=3\nitem=\n";
+                        _attended[uuid] = Tuple.Create(DateTime.UtcNow.Date, O.EventItem);
+                        return "result=0\nitem=" + O.EventItem + "\n";
+                    case "receipt": return today && item.Length > 0 && item == last.Item2 ? "result=0\n" : "result=6\n";
+                }
+            }
+            return "result=-1\n";
         }
 
         /// <summary>CologEventHandler sends UTF-8 Base64 of AES (zero key and IV, the client's own) over its JSON batch.</summary>
