@@ -107,7 +107,12 @@ namespace FreekickServer
 
         int Listen(int port, Action<TcpClient> serve)
         {
-            var l = new Listener(port, serve, c => { lock (_clients) _clients.Add(c); });
+            var l = new Listener(port, serve, (c, open) =>
+            {
+                lock (_clients)
+                    if (open) _clients.Add(c);
+                    else _clients.Remove(c);
+            });
             _listeners.Add(l);
             return l.Port;
         }
@@ -119,7 +124,7 @@ namespace FreekickServer
             _listeners.Clear();
             lock (_clients)
             {
-                foreach (TcpClient c in _clients) c.Close();
+                foreach (TcpClient c in _clients.ToArray()) c.Close();
                 _clients.Clear();
             }
             Web.Stop();

@@ -149,7 +149,7 @@ namespace FreekickServer
         readonly TcpListener _listener;
         public readonly int Port;
 
-        public Listener(int port, Action<TcpClient> serve, Action<TcpClient> track)
+        public Listener(int port, Action<TcpClient> serve, Action<TcpClient, bool> track)
         {
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
@@ -161,8 +161,12 @@ namespace FreekickServer
                     TcpClient c;
                     try { c = _listener.AcceptTcpClient(); }
                     catch (Exception) { return; }
-                    track(c);
-                    new Thread(() => { try { serve(c); } finally { c.Close(); } }) { IsBackground = true }.Start();
+                    track(c, true);
+                    new Thread(() =>
+                    {
+                        try { serve(c); }
+                        finally { c.Close(); track(c, false); }
+                    }) { IsBackground = true }.Start();
                 }
             }) { IsBackground = true }.Start();
         }
