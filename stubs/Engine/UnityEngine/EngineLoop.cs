@@ -33,7 +33,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> _delayedDestroys = new List<KeyValuePair<Object, double>>();
         static readonly List<Invocation> _invokes = new List<Invocation>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> _methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+        static readonly Dictionary<(Type, string), KeyValuePair<MethodInfo, Type>[]> _methods = new Dictionary<(Type, string), KeyValuePair<MethodInfo, Type>[]>();
 
         class Invocation { public MonoBehaviour owner; public string name; public double due; public float rate; }
 
@@ -199,27 +199,31 @@ namespace UnityEngine
 
         // ---- messages
 
-        // the methods named so on the script's class chain, most derived first, any access level
-        static MethodInfo[] Methods(Type type, string name)
+        // the methods named so on the script's class chain, most derived first, any access level,
+        // with the type of their one parameter (null when they take none)
+        static KeyValuePair<MethodInfo, Type>[] Methods(Type type, string name)
         {
-            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
-            MethodInfo[] found;
-            if (_methods.TryGetValue(key, out found)) return found;
-            List<MethodInfo> list = new List<MethodInfo>();
+            KeyValuePair<MethodInfo, Type>[] found;
+            if (_methods.TryGetValue((type, name), out found)) return found;
+            List<KeyValuePair<MethodInfo, Type>> list = new List<KeyValuePair<MethodInfo, Type>>();
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && m.GetParameters().Length <= 1 && !m.ContainsGenericParameters) list.Add(m);
-            return _methods[key] = list.ToArray();
+                {
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (m.Name == name && ps.Length <= 1 && !m.ContainsGenericParameters)
+                        list.Add(new KeyValuePair<MethodInfo, Type>(m, ps.Length == 0 ? null : ps[0].ParameterType));
+                }
+            return _methods[(type, name)] = list.ToArray();
         }
 
-        static MethodInfo FindMethod(Type type, string name, object value, bool withValue)
+        static KeyValuePair<MethodInfo, Type> FindMethod(Type type, string name, object value, bool withValue)
         {
-            MethodInfo none = null;
-            foreach (MethodInfo m in Methods(type, name))
+            KeyValuePair<MethodInfo, Type> none = default(KeyValuePair<MethodInfo, Type>);
+            foreach (KeyValuePair<MethodInfo, Type> m in Methods(type, name))
             {
-                ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 0) { if (!withValue) return m; if (none == null) none = m; }
-                else if (withValue && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) return m;
+                Type p = m.Value;
+                if (p == null) { if (!withValue) return m; if (none.Key == null) none = m; }
+                else if (withValue && (value == null ? !p.IsValueType : p.IsInstanceOfType(value))) return m;
             }
             return none;
         }
@@ -227,15 +231,15 @@ namespace UnityEngine
         // calls the message if the script has it; its result, or null
         internal static object CallMessage(Component c, string name, object value, bool withValue)
         {
-            MethodInfo m = FindMethod(c.GetType(), name, value, withValue);
-            if (m == null) return null;
-            try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { value }); }
+            KeyValuePair<MethodInfo, Type> m = FindMethod(c.GetType(), name, value, withValue);
+            if (m.Key == null) return null;
+            try { return m.Key.Invoke(c, m.Value == null ? null : new object[] { value }); }
             catch (Exception e) { Report(e); return null; }
         }
 
         internal static bool HasMessage(Component c, string name, object value, bool withValue)
         {
-            return FindMethod(c.GetType(), name, value, withValue) != null;
+            return FindMethod(c.GetType(), name, value, withValue).Key != null;
         }
 
         // ---- Awake / OnEnable / OnDisable as activity changes
