@@ -3,6 +3,12 @@
 // FixedUpdate steps of Time.fixedDeltaTime scaled game time (with Component.EngineFixedUpdate after
 // each), Update, coroutines, Invoke, Component.EngineUpdate (animation, audio), LateUpdate, then the
 // end of frame: Destroy and scene loads. Messages are found by reflection on any access level.
+// How the start drives it: Application.dataPath / Resources.folder / Application.persistentDataPath
+// set from its options; Application.RegisterScene(name, build) for each scene (build runs inside
+// Build, so Awake waits until every field is set; prefabs made there and given to
+// Resources.Register never wake); Application.LoadLevel(first); then RunFor(seconds) between typed
+// commands (RunFor(0) runs one frame), Input.PressKey/Tap for the next frame, until
+// Application.isQuitting.
 using System;
 using System.Collections;
 using System.Collections.Generic;
