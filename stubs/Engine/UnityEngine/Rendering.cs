@@ -20,37 +20,31 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-        Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
-        Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>(), _offsets = new Dictionary<string, Vector2>();
+        // one entry per property and kind; a List, so that Instantiate gives the copy its own
+        struct Prop { public string name; public int kind; public Color color; public Texture texture; public Vector2 vector; }
+        const int ColorKind = 0, TextureKind = 1, ScaleKind = 2, OffsetKind = 3;
+        List<Prop> _props = new List<Prop>();
 
         public Shader shader;
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            _colors = new Dictionary<string, Color>(source._colors);
-            _textures = new Dictionary<string, Texture>(source._textures);
-            _scales = new Dictionary<string, Vector2>(source._scales);
-            _offsets = new Dictionary<string, Vector2>(source._offsets);
-        }
+        public Material(Material source) { shader = source.shader; name = source.name; _props = new List<Prop>(source._props); }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return Get(_scales, "_MainTex", new Vector2(1f, 1f)); } set { SetTextureScale("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return Get(_offsets, "_MainTex", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { int i = Find("_MainTex", ScaleKind); return i < 0 ? new Vector2(1f, 1f) : _props[i].vector; } set { SetTextureScale("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { int i = Find("_MainTex", OffsetKind); return i < 0 ? Vector2.zero : _props[i].vector; } set { SetTextureOffset("_MainTex", value); } }
 
         // an unset colour reads white, the default of the shaders' colour properties
-        public Color GetColor(string propertyName) { return Get(_colors, propertyName, Color.white); }
-        public void SetColor(string propertyName, Color color) { _colors[propertyName] = color; }
-        public Texture GetTexture(string propertyName) { return Get(_textures, propertyName, null); }
-        public void SetTexture(string propertyName, Texture texture) { _textures[propertyName] = texture; }
-        public void SetTextureScale(string propertyName, Vector2 scale) { _scales[propertyName] = scale; }
-        public void SetTextureOffset(string propertyName, Vector2 offset) { _offsets[propertyName] = offset; }
+        public Color GetColor(string propertyName) { int i = Find(propertyName, ColorKind); return i < 0 ? Color.white : _props[i].color; }
+        public void SetColor(string propertyName, Color color) { Set(new Prop { name = propertyName, kind = ColorKind, color = color }); }
+        public Texture GetTexture(string propertyName) { int i = Find(propertyName, TextureKind); return i < 0 ? null : _props[i].texture; }
+        public void SetTexture(string propertyName, Texture texture) { Set(new Prop { name = propertyName, kind = TextureKind, texture = texture }); }
+        public void SetTextureScale(string propertyName, Vector2 scale) { Set(new Prop { name = propertyName, kind = ScaleKind, vector = scale }); }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { Set(new Prop { name = propertyName, kind = OffsetKind, vector = offset }); }
 
-        static T Get<T>(Dictionary<string, T> d, string key, T def) { T v; return d.TryGetValue(key, out v) ? v : def; }
+        int Find(string name, int kind) { return _props.FindIndex(p => p.kind == kind && p.name == name); }
+        void Set(Prop p) { int i = Find(p.name, p.kind); if (i < 0) _props.Add(p); else _props[i] = p; }
     }
 
     public class Renderer : Component
