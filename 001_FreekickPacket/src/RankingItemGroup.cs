@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// One row of a ranking list: rank number, nickname, score, country flag and grade.
+/// </summary>
+public class RankingItemGroup : MonoBehaviour
+{
+	public SpriteTextHelper _numbersSTH;
+	public SpriteTextHelper _nicknameSTH;
+	public SpriteTextHelper _scoresSTH;
+	public PackedSprite _flagSP;
+	public PackedSprite _gradeSP;
+
+	// The row's transform; the player's marker is parented under it.
+	public Transform tranform1 { get { return transform; } }
+}
