@@ -30,5 +30,11 @@ public class AttackerAI : AI
 		Ball ball = Ball.instance;
 		RunTo( ball.TM.position );
 		ball.CheckCloseAttacker( _athlete );
+
+		// Having trapped the ball, the attacker stops and waits for the shot.
+		if( ball.ownerAthlete == _athlete )
+		{
+			StopRunning();
+		}
 	}
 }
