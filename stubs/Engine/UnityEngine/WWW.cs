@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WWW and WWWForm (Unity engine, not available here): requests are handed on
 // to System.Net.Http.HttpClient and run in the background; isDone tells when they end. There is no
 // network beyond this machine: a request to any host other than localhost/127.x/::1 fails at once.
-// file:// URLs read the file.
+// file:// URLs read the file; texture decodes a PNG.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -100,6 +100,66 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Dictionary<string, string> responseHeaders { get { Wait(); lock (_headers) return new Dictionary<string, string>(_headers); } }
         public AssetBundle assetBundle { get { return null; } }
+
+        // the downloaded image: an 8-bit RGB(A) PNG is decoded; other data gives a blank 8x8 texture
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D t = DecodePng(bytes);
+                if (t == null) { t = new Texture2D(8, 8); t.Apply(); }
+                return t;
+            }
+        }
+
+        static Texture2D DecodePng(byte[] png)
+        {
+            if (png == null || png.Length < 33 || png[0] != 137 || png[1] != 80) return null;
+            int w = 0, h = 0, type = 0;
+            MemoryStream idat = new MemoryStream();
+            for (int p = 8; p + 8 <= png.Length; )
+            {
+                int len = (png[p] << 24) | (png[p + 1] << 16) | (png[p + 2] << 8) | png[p + 3];
+                string name = Encoding.ASCII.GetString(png, p + 4, 4);
+                if (name == "IHDR")
+                {
+                    w = (png[p + 8] << 24) | (png[p + 9] << 16) | (png[p + 10] << 8) | png[p + 11];
+                    h = (png[p + 12] << 24) | (png[p + 13] << 16) | (png[p + 14] << 8) | png[p + 15];
+                    if (png[p + 16] != 8 || png[p + 20] != 0) return null;
+                    type = png[p + 17];
+                }
+                else if (name == "IDAT") idat.Write(png, p + 8, len);
+                p += 12 + len;
+            }
+            int bpp = type == 6 ? 4 : type == 2 ? 3 : 0;
+            if (bpp == 0 || w <= 0 || h <= 0) return null;
+            byte[] raw = new byte[h * (w * bpp + 1)];
+            idat.Position = 0;
+            using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionMode.Decompress))
+                for (int read = 0, n; read < raw.Length && (n = z.Read(raw, read, raw.Length - read)) > 0; read += n) { }
+            int stride = w * bpp;
+            byte[] prev = new byte[stride], row = new byte[stride];
+            Color[] pixels = new Color[w * h];
+            for (int y = 0; y < h; y++)
+            {
+                int f = raw[y * (stride + 1)];
+                for (int i = 0; i < stride; i++)
+                {
+                    int a = i >= bpp ? row[i - bpp] : 0, b = prev[i], c = i >= bpp ? prev[i - bpp] : 0;
+                    int x = raw[y * (stride + 1) + 1 + i];
+                    int pr = a + b - c, pa = Math.Abs(pr - a), pb = Math.Abs(pr - b), pc = Math.Abs(pr - c);
+                    x += f == 1 ? a : f == 2 ? b : f == 3 ? (a + b) / 2 : f == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0;
+                    row[i] = (byte)x;
+                }
+                for (int i = 0; i < w; i++)   // PNG rows run top to bottom, texture rows bottom to top
+                    pixels[(h - 1 - y) * w + i] = new Color(row[i * bpp] / 255f, row[i * bpp + 1] / 255f, row[i * bpp + 2] / 255f, bpp == 4 ? row[i * bpp + 3] / 255f : 1f);
+                byte[] t = prev; prev = row; row = t;
+            }
+            Texture2D tex = new Texture2D(w, h);
+            tex.SetPixels(pixels);
+            tex.Apply();
+            return tex;
+        }
 
         public void Dispose() { if (!isDone) _cancel.Cancel(); }
 
