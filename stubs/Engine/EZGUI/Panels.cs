@@ -14,15 +14,18 @@ public class UIPanel : UIPanelBase { }
 public class UIPanelManager : MonoBehaviour
 {
     public static UIPanelManager instance;
+    // scene data: the panel shown when the manager starts (none: all wait dismissed)
+    public UIPanelBase initialPanel;
     protected UIPanelBase m_curPanel;
 
     public UIPanelBase CurrentPanel { get { return m_curPanel; } }
 
     protected virtual void Awake() { instance = this; }
 
-    // the panels wait dismissed until one is brought in
+    // the panels other than the current (or initial) one wait dismissed until brought in
     protected virtual void Start()
     {
+        if (m_curPanel == null && initialPanel != null) BringIn(initialPanel);
         foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true))
             if (p != m_curPanel) p.Dismiss();
     }

@@ -14,13 +14,24 @@ public static class UIScreen
     public static string Render()
     {
         List<Line> lines = Collect();
-        Dictionary<string, int> counts = CountNames(lines);
+        List<string> paths = lines.ConvertAll(l => PathOf(l.go));
         StringBuilder sb = new StringBuilder();
         UIPanelManager m = UIPanelManager.instance;
         sb.Append("panel: ").Append(m != null && m.CurrentPanel != null ? m.CurrentPanel.name : "(none)").Append('\n');
-        foreach (Line l in lines)
-            sb.Append(' ', 2 * l.depth).Append(counts[l.go.name] > 1 ? PathOf(l.go) : l.go.name).Append(l.text).Append('\n');
+        for (int i = 0; i < lines.Count; i++)
+            sb.Append(' ', 2 * lines[i].depth).Append(Handle(paths, i)).Append(lines[i].text).Append('\n');
         return sb.ToString();
+    }
+
+    // the shortest end of the object's path that no other shown object's path ends with
+    static string Handle(List<string> paths, int index)
+    {
+        string[] parts = paths[index].Split('/');
+        for (int n = 1; ; n++)
+        {
+            string end = string.Join("/", parts, parts.Length - n, n);
+            if (n == parts.Length || paths.FindAll(p => p == end || p.EndsWith("/" + end)).Count == 1) return end;
+        }
     }
 
     // the shown GameObject named nameOrPath (a name, a path from the root or the end of one); null when
@@ -38,18 +49,22 @@ public static class UIScreen
         return found;
     }
 
+    // names from the root, "/"-separated; a name shared with siblings gets its place among them, "[1]"
     public static string PathOf(GameObject go)
     {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        string path = null;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            string seg = t.name;
+            if (t.parent != null)
+            {
+                int same = 0, place = 0;
+                foreach (Transform sib in t.parent) { if (sib == t) place = same; if (sib.name == t.name) same++; }
+                if (same > 1) seg += "[" + place + "]";
+            }
+            path = path == null ? seg : seg + "/" + path;
+        }
         return path;
-    }
-
-    static Dictionary<string, int> CountNames(List<Line> lines)
-    {
-        Dictionary<string, int> counts = new Dictionary<string, int>();
-        foreach (Line l in lines) { int n; counts.TryGetValue(l.go.name, out n); counts[l.go.name] = n + 1; }
-        return counts;
     }
 
     static List<Line> Collect()
