@@ -80,8 +80,11 @@ public static class UIScreen
         Vector3 s = go.transform.localScale;
         if (!go.activeSelf || s.x == 0f || s.y == 0f) return;
         string text = Describe(go);
-        if (text.Length > 0) { Line l; l.go = go; l.depth = depth; l.text = text; lines.Add(l); depth++; }
-        for (int i = 0; i < go.transform.childCount; i++) Walk(go.transform.GetChild(i).gameObject, depth, lines);
+        int at = lines.Count;
+        // a root without a line of its own still heads what is shown under it (e.g. a popup)
+        bool head = text.Length > 0 || go.transform.parent == null;
+        for (int i = 0; i < go.transform.childCount; i++) Walk(go.transform.GetChild(i).gameObject, head ? depth + 1 : depth, lines);
+        if (head && (text.Length > 0 || lines.Count > at)) { Line l; l.go = go; l.depth = depth; l.text = text; lines.Insert(at, l); }
     }
 
     static string Describe(GameObject go)
