@@ -29,8 +29,6 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
     internal override void EngineAfterClone() { inputDelegate = null; }
 
     public void SetInputDelegate(EZInputDelegate del) { inputDelegate = del; }
-    public void AddInputDelegate(EZInputDelegate del) { inputDelegate += del; }
-    public void RemoveInputDelegate(EZInputDelegate del) { inputDelegate -= del; }
 
     // the input delegates first, then the control's own response
     public virtual void OnInput(ref POINTER_INFO ptr)
@@ -180,8 +178,8 @@ public class UIListItem : AutoSpriteControlBase, IUIListObject
     protected bool m_selected;
 
     public int Index { get { return m_index; } set { m_index = value; } }
-    public UIScrollList List { get { return m_list; } set { m_list = value; } }
-    public bool selected { get { return m_selected; } set { m_selected = value; } }
+    internal UIScrollList List { get { return m_list; } set { m_list = value; } }
+    internal bool selected { get { return m_selected; } set { m_selected = value; } }
 
     // a tap selects the item in its list and invokes the list's method
     protected override void OnTap()

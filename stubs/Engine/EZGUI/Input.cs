@@ -10,10 +10,8 @@ public struct POINTER_INFO
 
     public INPUT_EVENT evt;
     public Vector3 devicePos;
-    public Vector3 origPos;
     //RAY public Ray ray;
     public float rayDepth;
-    public IUIObject targetObj;
 }
 
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
@@ -93,10 +91,8 @@ public static class EZGUIInput
         POINTER_INFO ptr = new POINTER_INFO();
         ptr.evt = evt;
         ptr.devicePos = p;
-        ptr.origPos = _pressPos;
         //RAY ptr.ray = new Ray(p - t.forward * 100f, t.forward);
         ptr.rayDepth = float.PositiveInfinity;
-        ptr.targetObj = c;
         c.OnInput(ref ptr);
     }
 }

@@ -39,7 +39,6 @@ public class AutoSpriteBase : SpriteRoot
         return null;
     }
     public UVAnimation GetCurAnim() { return m_curAnim; }
-    public bool IsAnimating() { return m_animating; }
 
     public void DoAnim(string name)
     {

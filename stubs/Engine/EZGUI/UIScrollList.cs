@@ -27,17 +27,12 @@ public class UIScrollList : MonoBehaviour
     {
         GameObject go = (GameObject)Object.Instantiate(prefab);
         go.transform.parent = transform;
-        IUIListObject item = (IUIListObject)go.GetComponent(typeof(UIListItem));
+        UIListItem item = go.GetComponent<UIListItem>();
         if (item == null) { Debug.LogWarning("Prefab " + prefab.name + " has no list item"); return null; }
-        AddItem(item);
-        return item;
-    }
-
-    public void AddItem(IUIListObject item)
-    {
         item.Index = m_items.Count;
-        if (item is UIListItem) ((UIListItem)item).List = this;
+        item.List = this;
         m_items.Add(item);
+        return item;
     }
 
     public void ClearList(bool destroy)
