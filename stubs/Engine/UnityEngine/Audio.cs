@@ -42,6 +42,9 @@ namespace UnityEngine
         }
         public void Stop() { _playing = false; time = 0f; }
 
+        // a source that is switched off stops, as in Unity
+        internal override void OnEnabledChanged(bool value) { if (!value) Stop(); }
+
         internal override void EngineUpdate(float deltaTime)
         {
             float now = Time.realtimeSinceStartup;
