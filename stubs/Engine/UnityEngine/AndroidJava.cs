@@ -85,7 +85,9 @@ namespace UnityEngine
         {
             string listener = (string)a[0], payCode = (string)a[1];
             Debug.Log("[device] store purchase " + payCode + ": " + (storePurchasePaid ? "paid" : "unpaid"));
-            // TODO(device): SendMessage to the listener once core's GameObject.Find/SendMessage land
+            GameObject go = GameObject.Find(listener);
+            if (go != null)
+                go.SendMessage(storePurchasePaid ? paidMethod : failMethod, storePurchasePaid ? payCode : "2003");
             return null;
         }
     }
