@@ -5,7 +5,7 @@ using System.Text;
 
 public static class OpenUDIDBinding
 {
-    public static string GetOpenUDID() { return System.Convert.ToHexString(SHA1.HashData(Encoding.ASCII.GetBytes(UnityEngine.DeviceId.Guid))).ToLowerInvariant(); }
+    public static string GetOpenUDID() { return System.Convert.ToHexString(SHA1.HashData(Encoding.ASCII.GetBytes(UnityEngine.SystemInfo.deviceUniqueIdentifier))).ToLowerInvariant(); }
 }
 
 public static class ReachabilityIOSBinding

@@ -1,38 +1,12 @@
 // Stand-in for UnityEngine.AndroidJavaObject/AndroidJavaClass and Handheld (Unity engine, not available
 // here): the device and the publisher's native SDK behind the activity methods RalratiaADBinding calls
-// by name. Ids are stable per data folder, the language is "en", banners, live widget and pushes are
-// only logged, and a store purchase answers unpaid through the listener GameObject's error callback.
+// by name. Ids come from SystemInfo.deviceUniqueIdentifier (stable per data folder), the language is
+// "en", banners, live widget and pushes are only logged, and a store purchase answers unpaid through
+// the listener GameObject's error callback.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
-    // the device's identity: a GUID made on first use and kept in the data folder
-    internal static class DeviceId
-    {
-        static string _path, _guid;
-
-        internal static string Guid
-        {
-            get
-            {
-                string path = Path.Combine(Application.persistentDataPath, "device-id");
-                if (_path != path)
-                {
-                    _path = path;
-                    _guid = File.Exists(path) ? File.ReadAllText(path).Trim() : null;
-                    if (string.IsNullOrEmpty(_guid))
-                    {
-                        _guid = System.Guid.NewGuid().ToString("N");
-                        Directory.CreateDirectory(Application.persistentDataPath);
-                        File.WriteAllText(path, _guid);
-                    }
-                }
-                return _guid;
-            }
-        }
-    }
-
     public class AndroidJavaObject : IDisposable
     {
         // the store's answer; only a test may set it to make a purchase answer paid
@@ -63,9 +37,9 @@ namespace UnityEngine
                 throw NoSuch(m);
             switch (m)
             {
-            case "getAndroidID": return DeviceId.Guid.Substring(0, 16);
-            case "getDeviceID": return DeviceId.Guid;
-            case "getPhoneNumber": return "010" + (Convert.ToUInt64(DeviceId.Guid.Substring(16), 16) % 100000000).ToString("D8");
+            case "getAndroidID": return SystemInfo.deviceUniqueIdentifier.Substring(0, 16);
+            case "getDeviceID": return SystemInfo.deviceUniqueIdentifier;
+            case "getPhoneNumber": return "010" + (Convert.ToUInt64(SystemInfo.deviceUniqueIdentifier.Substring(16), 16) % 100000000).ToString("D8");
             case "getLanguage": return "en";
             case "showNewsBanner": case "hideNewsBanner": case "showRalratiaLive": case "hideRalratiaLive":
             case "setUserAcceptC2dm": case "setLocalPushNotification": case "cancelLocalPushNotification":
