@@ -10,7 +10,7 @@ public struct POINTER_INFO
 
     public INPUT_EVENT evt;
     public Vector3 devicePos;
-    //RAY public Ray ray;
+    public Ray ray;
     public float rayDepth;
 }
 
@@ -91,7 +91,7 @@ public static class EZGUIInput
         POINTER_INFO ptr = new POINTER_INFO();
         ptr.evt = evt;
         ptr.devicePos = p;
-        //RAY ptr.ray = new Ray(p - t.forward * 100f, t.forward);
+        ptr.ray = new Ray(p - t.forward * 100f, t.forward);
         ptr.rayDepth = float.PositiveInfinity;
         c.OnInput(ref ptr);
     }
