@@ -93,6 +93,8 @@ public static class EZGUIInput
         ptr.devicePos = p;
         ptr.ray = new Ray(p - t.forward * 100f, t.forward);
         ptr.rayDepth = float.PositiveInfinity;
-        c.OnInput(ref ptr);
+        // a script's exception is reported as the frame loop reports one, and input goes on
+        try { c.OnInput(ref ptr); }
+        catch (System.Exception e) { EngineLoop.Report(e); }
     }
 }
