@@ -50,7 +50,6 @@ namespace UnityEngine
         BoneWeight[] _boneWeights = new BoneWeight[0];
         Matrix4x4[] _bindposes = new Matrix4x4[0];
         List<int[]> _subMeshes = new List<int[]> { new int[0] };
-        Vector3 _boundsMin, _boundsMax;
 
         // the getters hand out copies, as Unity does
         public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = (Vector3[])value.Clone(); } }
@@ -59,6 +58,7 @@ namespace UnityEngine
         public BoneWeight[] boneWeights { get { return (BoneWeight[])_boneWeights.Clone(); } set { _boneWeights = (BoneWeight[])value.Clone(); } }
         public Matrix4x4[] bindposes { get { return (Matrix4x4[])_bindposes.Clone(); } set { _bindposes = (Matrix4x4[])value.Clone(); } }
         public int vertexCount { get { return _vertices.Length; } }
+        public Bounds bounds;
 
         public int subMeshCount
         {
@@ -124,14 +124,13 @@ namespace UnityEngine
 
         public void RecalculateBounds()
         {
-            _boundsMin = _boundsMax = Vector3.zero;
-            for (int i = 0; i < _vertices.Length; i++)
+            Vector3 lo = _vertices.Length > 0 ? _vertices[0] : Vector3.zero, hi = lo;
+            foreach (Vector3 p in _vertices)
             {
-                Vector3 p = _vertices[i];
-                if (i == 0) { _boundsMin = _boundsMax = p; continue; }
-                _boundsMin = new Vector3(Math.Min(_boundsMin.x, p.x), Math.Min(_boundsMin.y, p.y), Math.Min(_boundsMin.z, p.z));
-                _boundsMax = new Vector3(Math.Max(_boundsMax.x, p.x), Math.Max(_boundsMax.y, p.y), Math.Max(_boundsMax.z, p.z));
+                lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
+                hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
             }
+            bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
         }
 
         // each vertex gets the normalised sum of its faces' area-weighted normals

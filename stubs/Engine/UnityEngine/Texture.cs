@@ -155,56 +155,6 @@ namespace UnityEngine
             Chunk(png, "IEND", new byte[0]);
             return png.ToArray();
         }
-        // Reads a PNG (8-bit grey, grey+alpha, RGB or RGBA, not interlaced) into this texture, its
-        // size taken from the image; false, texture unchanged, for anything else (WWW.texture uses it).
-        public bool LoadImage(byte[] data)
-        {
-            if (data == null || data.Length < 33 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
-            int w = 0, h = 0, ch = 0, pos = 8;
-            MemoryStream idat = new MemoryStream();
-            while (pos + 8 <= data.Length)
-            {
-                int len = (data[pos] << 24) | (data[pos + 1] << 16) | (data[pos + 2] << 8) | data[pos + 3];
-                string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
-                if (type == "IHDR")
-                {
-                    w = (data[pos + 8] << 24) | (data[pos + 9] << 16) | (data[pos + 10] << 8) | data[pos + 11];
-                    h = (data[pos + 12] << 24) | (data[pos + 13] << 16) | (data[pos + 14] << 8) | data[pos + 15];
-                    int ct = data[pos + 17];
-                    ch = data[pos + 16] != 8 || data[pos + 20] != 0 ? 0 : ct == 0 ? 1 : ct == 2 ? 3 : ct == 4 ? 2 : ct == 6 ? 4 : 0;
-                }
-                else if (type == "IDAT") idat.Write(data, pos + 8, len);
-                pos += 12 + len;
-            }
-            if (ch == 0) return false;
-            byte[] raw = new byte[(w * ch + 1) * h];
-            using (ZLibStream z = new ZLibStream(new MemoryStream(idat.ToArray()), CompressionMode.Decompress))
-                for (int read = 0, n; read < raw.Length && (n = z.Read(raw, read, raw.Length - read)) > 0; read += n) { }
-            int stride = w * ch;
-            byte[] cur = new byte[stride], prev = new byte[stride];
-            Reset(w, h);
-            _readable = true;
-            for (int y = 0; y < h; y++)
-            {
-                int f = raw[y * (stride + 1)];
-                for (int i = 0; i < stride; i++)
-                {
-                    int a = i >= ch ? cur[i - ch] : 0, b = prev[i], c = i >= ch ? prev[i - ch] : 0, x = raw[y * (stride + 1) + 1 + i];
-                    int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-                    cur[i] = (byte)(x + (f == 1 ? a : f == 2 ? b : f == 3 ? (a + b) / 2 : f == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0));
-                }
-                for (int x = 0; x < w; x++)
-                {
-                    int o = x * ch;
-                    float g = cur[o] / 255f;
-                    _pixels[(h - 1 - y) * w + x] = ch == 1 ? new Color(g, g, g, 1f) : ch == 2 ? new Color(g, g, g, cur[o + 1] / 255f)
-                        : new Color(g, cur[o + 1] / 255f, cur[o + 2] / 255f, ch == 4 ? cur[o + 3] / 255f : 1f);
-                }
-                byte[] t = prev; prev = cur; cur = t;
-            }
-            return true;
-        }
-
         static byte B(float v) { return (byte)Math.Round(Mathf.Clamp01(v) * 255f); }
         static byte[] BE(int v) { return new byte[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
         static void Chunk(Stream s, string type, byte[] data)
