@@ -12,7 +12,7 @@ public static class Host
     public static string resourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
     // sets the engine's folders, registers the scenes and loads the first one
-    public static void Start(string dataFolder, string firstScene)
+    public static void Start(string dataFolder, string firstScene, bool stepped = false)
     {
         Directory.CreateDirectory(dataFolder);
         Application.persistentDataPath = dataFolder;
@@ -20,12 +20,12 @@ public static class Host
         Resources.folder = resourcesFolder;
         Scenes.Register();
         Application.LoadLevel(firstScene);
-        EngineLoop.RunFor(0f);
+        Run(0f, stepped);
     }
 
     static void Run(float seconds, bool stepped)
     {
-        if (stepped) EngineLoop.StepFor(seconds, FrameTime);
+        if (stepped) EngineLoop.StepFor(Mathf.Max(seconds, FrameTime), FrameTime);
         else EngineLoop.RunFor(seconds);
     }
 
