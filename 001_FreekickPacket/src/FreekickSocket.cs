@@ -166,7 +166,7 @@ public class FreekickSocket : GameSocket
 		case 1005:
 		{
 			_lastPingReceived = UnityEngine.Time.realtimeSinceStartup;
-			float ping = _lastPingSent - _lastPingReceived;
+			float ping = _lastPingReceived - _lastPingSent;
 			FreekickPacket.Ping ping_packet = (FreekickPacket.Ping)packet;
 			UnityEngine.NetworkReachability network_type = (UnityEngine.NetworkReachability)ping_packet._network_type;
 			if (network_type == UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork)
@@ -259,7 +259,7 @@ public class BrirarenSocket : GameSocket
 	
 	// vitual Function
 	protected override void onConnected( System.Exception e ){
-		_connect_thread.Abort();
+		// the connect thread ends once Connect returns (Thread.Abort is not supported on .NET)
 		_forceDisconnect = false;
 		
 		if( e == null ){
@@ -523,7 +523,7 @@ public class LinkageSocket : GameSocket
 	
 	// vitual Function
 	protected override void onConnected( System.Exception e ){
-		_connect_thread.Abort();
+		// the connect thread ends once Connect returns (Thread.Abort is not supported on .NET)
 		_forceDisconnect = false;
 		
 		if( e == null ){

@@ -104,15 +104,16 @@ public class MatchResultPhase : Phase
 		gui._uiPanelManager.BringIn(_matchResultPanel);
 		
 		// The state is switched to the menu before the scene is built, and FinishGame runs only
-		// afterwards. Any state other than 0 goes through both calls.
-		if(GameManager.instance.curStateID != 0)
+		// afterwards. Any state other than 0 goes through both calls (tested once, before MenuState).
+		bool inGame = GameManager.instance.curStateID != 0;
+		if(inGame)
 		{
 			GameManager.instance.MenuState();
 		}
 
 		BeginMatchResultScene(_myResult, _opponentResult, NetEventHandler.instance._opponentCostume);
 
-		if(GameManager.instance.curStateID != 0)
+		if(inGame)
 		{
 			GameManager.instance.FinishGame();
 		}

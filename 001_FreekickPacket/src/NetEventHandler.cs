@@ -232,7 +232,7 @@ public class NetEventHandler : MonoBehaviour {
 	
 	public void BeginPhase( Phase phase )
 	{
-		Debug.Log( "BeginPhase " + phase.ToString() );
+		Debug.Log( "BeginPhase " + phase );
 		
 		// Any open pop-up is closed on every phase change, so a pop-up must be opened after
 		// BeginPhase, never before it.
