@@ -23,6 +23,10 @@ public static partial class GameScene
         BuildShop();
         BuildOnline();
         BuildServices();
+
+        // as saved in the scene, only the first panel is active: the others wake when brought in
+        foreach (Transform t in panels.transform)
+            if (t != panels.initialPanel.transform) t.gameObject.SetActiveRecursively(false);
     }
 
     static partial void BuildInGame();

@@ -341,6 +341,7 @@ public class GameManager : MonoBehaviour
     void Update()
     {
         SaveData.Update();
+        _appStateMachine.Update();
         _gameStateMachine.Update();
 
         if( UIPanelManager.instance != null && UIPanelManager.instance.CurrentPanel != null )
