@@ -45,8 +45,8 @@ public class NetworkGO : MonoBehaviour
 	public static NetworkGO instance = null;
 	public CloseDele _deleClose = null;
 
-	private const String TestIP = "203.0.113.18";
-	private const String RealIP = "203.0.113.79";
+	private static String TestIP { get { return Setting.instance.GetStringValue("/setting/ralratia/ralratia_host"); } } // the carrier server is on the host the setting names
+	private static String RealIP { get { return TestIP; } }
 
 	private const int IOS_Port = 17080;
 	private const int GN_AN_Port = 17081;
