@@ -120,3 +120,37 @@ public class PacketTests
             AssertSameFields(f.GetValue(a), f.GetValue(b), path + "." + f.Name);
     }
 }
+
+// The carrier server's replies carry an ack byte after the 4-byte header; the parsers read past it.
+[Collection("Engine")]
+public class GvPacketTests
+{
+    static byte[] Reply(short command, params byte[][] body)
+    {
+        var ms = new System.IO.MemoryStream();
+        var w = new System.IO.BinaryWriter(ms);
+        w.Write((short)0); w.Write(command); w.Write((sbyte)Network.GV_Packet.ACK_OK);
+        foreach (byte[] b in body) w.Write(b);
+        byte[] p = ms.ToArray();
+        BitConverter.GetBytes((short)p.Length).CopyTo(p, 0);
+        return p;
+    }
+
+    [Fact]
+    public void RepliesAreReadAfterTheAckByte()
+    {
+        byte[] ip = new byte[16];
+        System.Text.Encoding.UTF8.GetBytes("127.0.0.1").CopyTo(ip, 0);
+        var info = new Network.GV_Packet.SCGetServerInfo(Reply(Network.GV_Packet.PG_SC_GET_SERVER_INFO_V1, ip, BitConverter.GetBytes((short)17081)));
+        Assert.Equal("127.0.0.1", info.IP);
+        Assert.Equal(17081, info.Port);
+
+        UnityEngine.Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gv-" + Guid.NewGuid());
+        var gift = new Network.GV_Packet.SCRequestGift(Reply(Network.GV_Packet.PG_SC_REQUEST_GIFT, new byte[] { 2 },
+            BitConverter.GetBytes(0), BitConverter.GetBytes(300), BitConverter.GetBytes(1), BitConverter.GetBytes(5)));
+        Assert.Equal(300, gift.gift_value);
+        int index = -1, amount = -1;
+        SaveData.PopGiftItem(ref index, ref amount);
+        Assert.True(index == 0 || index == 1);
+    }
+}
