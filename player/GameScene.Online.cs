@@ -17,16 +17,16 @@ public static partial class GameScene
         // null means "no opponent model yet" to MatchReadyPhase
         foreach (string f in new[] { "_oppenentKicker", "_oppenentGK", "_oppenentAttacker" }) EngineLoop.keepNull.Add("NetEventHandler." + f);
         n._uiPanelManager = panels;
-        n._statPanel = FindPanel("Panel3_Main_Stats1");
+        // ranking rows show ids of up to 12 characters
+        constants._rankingIDMax = 12;
+        constants._rankingIDPostfix = "..";
+        n._statPanel = statPanel;
 
         // main panel: matchup and gift; stats and result panels: ranking
-        UIPanel main = FindPanel("Panel1_Main_Play");
-        if (main != null)
-        {
-            if (main.transform.Find("Matchup") == null) Button(main.transform, "Matchup", "OnMatchupButton");
-            Button(main.transform, "Gift", "OnGiftButtonTab").gameObject.AddComponent<GetGiftButton>();
-        }
-        if (n._statPanel != null && n._statPanel.transform.Find("Ranking") == null) Button(n._statPanel.transform, "Ranking", "OnRankingButtonInStatsPanel");
+        UIPanel main = mainPanel;
+        Button(main.transform, "Matchup", "OnMatchupButton");
+        Button(main.transform, "Gift", "OnGiftButtonTab").gameObject.AddComponent<GetGiftButton>();
+        Button(statPanel.transform, "Ranking", "OnRankingButtonInStatsPanel");
         if (gui._resultPanel != null) Button(gui._resultPanel.transform, "Ranking", "OnRankingButtonInResultPanel", n);
 
         n._warningPhase = new WarningParse();
@@ -78,10 +78,10 @@ public static partial class GameScene
         p = Panel("Panel_Online_Matchup");
         MatchupRankingGroup mrg = Add<MatchupRankingGroup>("MatchupRanking", p.transform);
         Transform tabs = Go("ChartTabs", mrg.transform).transform;
-        mrg._worldRadidButton = Radio(tabs, "World", "OnMatchupRank", n);
-        mrg._nativeRadidButton = Radio(tabs, "Native", "OnMatchupRank", n);
-        mrg._rivalRadidButton = Radio(tabs, "Rivals", "OnMatchupRank", n);
-        mrg._gradeRadidButton = Radio(tabs, "Grade", "OnMatchupRank", n);
+        mrg._worldRadidButton = Radio(tabs, "WorldChart", "OnMatchupRank", n);
+        mrg._nativeRadidButton = Radio(tabs, "CountryChart", "OnMatchupRank", n);
+        mrg._rivalRadidButton = Radio(tabs, "RivalChart", "OnMatchupRank", n);
+        mrg._gradeRadidButton = Radio(tabs, "GradeChart", "OnMatchupRank", n);
         Rows(mrg.transform, out mrg._itemGroups, out mrg._meItemGroup, out mrg._mePS);
         mrg._rivalList = Add<UIScrollList>("RivalList", p.transform);
         mrg._rivalList.methodToInvoke = "OnRivalSelect";
@@ -199,13 +199,13 @@ public static partial class GameScene
         UIPanel arcade = Panel("Panel_Online_ArcadeRanking"), timeAttack = Panel("Panel_Online_TimeAttackRanking");
         ArcadeRankingGroup a = Add<ArcadeRankingGroup>("ArcadeRanking", arcade.transform);
         Transform tabs = Go("ChartTabs", a.transform).transform;
-        a._worldRadidButton = Radio(tabs, "World", "OnArcadeRankButton");
-        a._nativeRadidButton = Radio(tabs, "Native", "OnArcadeRankButton");
+        a._worldRadidButton = Radio(tabs, "WorldChart", "OnArcadeRankButton");
+        a._nativeRadidButton = Radio(tabs, "CountryChart", "OnArcadeRankButton");
         Rows(a.transform, out a._itemGroups, out a._meItemGroup, out a._mePS);
         TimeAttackRankingGroup ta = Add<TimeAttackRankingGroup>("TimeAttackRanking", timeAttack.transform);
         tabs = Go("ChartTabs", ta.transform).transform;
-        ta._worldRadidButton = Radio(tabs, "World", "OnTimeAtkRankButton");
-        ta._nativeRadidButton = Radio(tabs, "Native", "OnTimeAtkRankButton");
+        ta._worldRadidButton = Radio(tabs, "WorldChart", "OnTimeAtkRankButton");
+        ta._nativeRadidButton = Radio(tabs, "CountryChart", "OnTimeAtkRankButton");
         Rows(ta.transform, out ta._itemGroups, out ta._meItemGroup, out ta._mePS);
         foreach (UIPanel p in new[] { arcade, timeAttack })
         {
@@ -214,12 +214,6 @@ public static partial class GameScene
             Button(p.transform, "Back", "ReturnToBase", n);
         }
         n._rankingPhase = new RankingPhase { _arcadeRankPanel = arcade, _timeAtkRankPanel = timeAttack };
-    }
-
-    static UIPanel FindPanel(string name)
-    {
-        Transform t = panels.transform.Find(name);
-        return t == null ? null : t.GetComponent<UIPanel>();
     }
 
     // a text filled by the code with a value ("{0}")
