@@ -27,6 +27,7 @@ public class UIScrollList : MonoBehaviour
     {
         GameObject go = (GameObject)Object.Instantiate(prefab);
         go.transform.parent = transform;
+        go.transform.localScale = prefab.transform.localScale; // an item keeps its own size in the list (also under a hidden, zero-scaled UI)
         UIListItem item = go.GetComponent<UIListItem>();
         if (item == null) { Debug.LogWarning("Prefab " + prefab.name + " has no list item"); return null; }
         item.Index = m_items.Count;
