@@ -18,6 +18,10 @@ public class MenuTests
             string title = p.Run("wait 4", "screen");
             Assert.Contains("panel: Panel0_Title", title);
             Assert.Contains("NetworkGO.cs - Connect()", title);   // the gift check at the title
+            // first-run save data: the set money and coco, a full energy bar
+            Assert.Equal(1000, SaveData.GetGameMoney());
+            Assert.Equal(10, SaveData.GetCoco());
+            Assert.Equal(SaveData.GetEnergySlot(), SaveData.GetEnergyCurr());
             string main = p.Run("tap Start", "wait 1", "screen");
             Assert.Contains("panel: Panel1_Main_Play", main);
             Assert.Contains("Do you want to be notified", main);
