@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using CalviLor;
+using FreekickPacket;
+using FreekickServer;
+using UnityEngine;
+using Xunit;
+
+// Jobs 23 and 25-30 through the start against the server stand-in, started in this process on free
+// loopback ports; the client finds it through a buildinfo of the test's own (the shipped one with the
+// HTTP port changed) in a temp Resources folder. The engine runs one scene at a time, so a second
+// player is a plain packet client speaking GameSocket's framing, as the server tests do.
+[Collection("Engine")]
+public class OnlineTests : IDisposable
+{
+    readonly StubServer _server;
+    readonly string _resources;
+    readonly string _shippedResources = Host.resourcesFolder;
+    readonly List<Peer> _peers = new List<Peer>();
+
+    public OnlineTests()
+    {
+        _server = new StubServer(Free()).Start();
+        _resources = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid());
+        foreach (string f in Directory.GetFiles(_shippedResources, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(_resources, Path.GetRelativePath(_shippedResources, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        string xml = Zml.LoadZml(File.ReadAllBytes(Path.Combine(_shippedResources, "Platform", "buildinfo.bytes")));
+        File.WriteAllText(Path.Combine(_resources, "buildinfo.xml"), xml.Replace("127.0.0.1:18180/", "127.0.0.1:" + _server.Options.HttpPort + "/"));
+        Zml.XmlToZml(Path.Combine(_resources, "buildinfo.xml"), Path.Combine(_resources, "Platform", "buildinfo.bytes"));
+        Host.resourcesFolder = _resources;
+    }
+
+    static ServerOptions Free()
+    {
+        return new ServerOptions { HttpPort = 0, LoginPort = 0, GamePort = 0, BrirarenPort = 0, CarrierPorts = new int[5] };
+    }
+
+    [Fact]
+    public void Job23_TheGiftCheckAtTheTitleQueuesGiftsThatTheGiftButtonClaims()
+    {
+        // NetworkGO reaches the carrier server on its own ports (fixed in the code), on the host the setting names
+        ServerOptions o = Free();
+        o.CarrierPorts = new ServerOptions().CarrierPorts;
+        using (StubServer carrier = new StubServer(o).Start())
+        using (PlayerSession p = new PlayerSession())
+        {
+            string device = RalratiaADBinding.getAndroidID();
+            carrier.Carrier.AddGift(device, 1, 500);
+            carrier.Carrier.AddGift(device, 2, 7);
+            p.Run("wait 4", "tap Start", "wait 1", "tap Cancel");
+            Until(() => SaveData.GetGiftItemCount() == 2);
+            int money = SaveData.GetGameMoney(), coco = SaveData.GetCoco();
+            p.Run("tap PlayTab", "tap ItemTab", "tap PlayTab");   // the button shows what is queued when the panel starts
+            Assert.Contains("You received 500 coins!", p.Run("tap Gift", "screen"));
+            Assert.Contains("You received 7 Coco!", p.Run("tap CenterOK", "tap Gift", "screen"));
+            Assert.DoesNotContain("Gift  [UIButton]", p.Run("tap CenterOK", "screen"));
+            Assert.Equal(money + 500, SaveData.GetGameMoney());
+            Assert.Equal(coco + 7, SaveData.GetCoco());
+        }
+    }
+
+    public void Dispose()
+    {
+        foreach (Peer p in _peers) p.Close();
+        _server.Stop();
+        Host.resourcesFolder = _shippedResources;
+        Directory.Delete(_resources, true);
+    }
+
+    // frames in real time until the condition holds (the server answers in real time)
+    static void Until(Func<bool> condition, float seconds = 10f)
+    {
+        Assert.True(EngineLoop.RunUntil(condition, seconds));
+    }
+
+    static bool Shows(string text) { return UIScreen.Render().Contains(text); }
+
+    static bool In(Phase phase) { return NetEventHandler.instance.curPhase == phase; }
+
+    static NetEventHandler Net { get { return NetEventHandler.instance; } }
+
+    // launch, dismiss the first-run prompt, matchup: warning, notice, server list, the server
+    static void ToServerChosen(PlayerSession p)
+    {
+        p.Run("wait 4", "tap Start", "wait 1", "tap Cancel", "tap Matchup");
+        Assert.Contains("The network connection is unstable.", p.Run("screen"));
+        p.Run("tap OK");
+        Until(() => Shows("Welcome! This is the local stand-in server."));
+        p.Run("tap CenterOK");
+        Until(() => Shows("panel: Panel_Online_SelectServer"));
+        Assert.Contains("\"Local\"", p.Run("tap Server(Clone)", "screen"));
+        p.Run("tap ServerOK");
+    }
+
+    // first run: country and id, then login and connect to the lobby
+    static void Join(PlayerSession p, string id)
+    {
+        Until(() => Shows("panel: Panel_Online_SelectCountry"));
+        p.Run("tap KR", "tap CountryOK", "type JoinId " + id, "tap JoinOK");
+    }
+
+    static void ToLobby(PlayerSession p, string id)
+    {
+        ToServerChosen(p);
+        Join(p, id);
+        Until(() => In(Net._matchupPhase) && MatchupRankingGroup._instance != null && Net._matchupPhase.replyScoreChart != null);
+    }
+
+    [Fact]
+    public void Job25_MatchupEntryShowsWarningNoticeAndServerListThenLogsIn()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToServerChosen(p);
+            Assert.Equal(Net._loginPhase, Net.curPhase);
+            Until(() => In(Net._selectCountryPhase));    // connected to the login server; no country yet
+            Assert.Equal("127.0.0.1", Net._matchingServerIP);
+            Assert.Equal(_server.Options.LoginPort, Net._matchingServerPort);
+        }
+    }
+
+    [Fact]
+    public void Job26_FirstRunSelectsCountryAndCreatesTheUserAfterRefusingAShortId()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToServerChosen(p);
+            Until(() => Shows("panel: Panel_Online_SelectCountry"));
+            p.Run("tap KR", "tap CountryOK", "type JoinId ab", "tap JoinOK");
+            Assert.Contains("at least 4 characters", p.Run("screen"));
+            p.Run("type JoinId kicker", "tap JoinOK");
+            Until(() => In(Net._matchupPhase));
+            Assert.Equal("kicker", SaveData.GetID());
+            Assert.Equal("KR", SaveData.GetCountry());
+            Assert.Equal("KR", _server.Lobby.Find("kicker").Country);
+        }
+    }
+
+    [Fact]
+    public void Job27_LobbyShowsRivalsGameDataAndChartAndThePingKeepsTheConnection()
+    {
+        _server.Options.RewardMoneyPercent = 150;
+        Peer bob = Peer("bobby");
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToLobby(p, "kicker");
+            Assert.Equal(150, Constants.instance.CalcMatchupGameMoney(100, 0));
+            bob.Ask<ReplyAddRival>(new RequestAddRival("kicker"));
+            p.Run("tap AddRival", "type RivalId bobby", "tap AddRivalOK");
+            Until(() => Shows("The rival was added."));
+            p.Run("tap CenterOK");
+            Until(() => Shows("\"BOBBY\"") && Shows("\"ON\""));           // the rival list
+            p.Run("tap RivalChart");
+            Until(() => Net._matchupPhase.replyScoreChart._top_scores.Count == 2);
+            Assert.Contains("MyRow/Name/Text  [SpriteText] \"KICKER\"", p.Run("screen"));
+            p.Run();
+            string log = p.Run("wait 40");                                     // pings every 30 s
+            Until(() => (log += p.Run()).Contains("[Ping]"));
+            Assert.True(Net.socketConnected);
+            Assert.Matches(@"Latency : \d", log);                             // received - sent: not negative
+        }
+    }
+
+    [Fact]
+    public void Job29_RivalMatchRefusedByTheOtherPlayerThenTheRivalIsDeleted()
+    {
+        Peer bob = Peer("bobby");
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToLobby(p, "kicker");
+            p.Run("tap AddRival", "type RivalId kicker", "tap AddRivalOK");
+            Assert.Contains("your own ID", p.Run("screen"), StringComparison.OrdinalIgnoreCase);
+            p.Run("type RivalId bobby", "tap AddRivalOK");
+            Until(() => Shows("The rival was added."));
+            p.Run("tap CenterOK");
+            Until(() => Shows("\"BOBBY\""));
+            p.Run("tap Rival(Clone)", "tap RivalMatch");
+            RequestConfirmRivalMatch ask = bob.Wait<RequestConfirmRivalMatch>();
+            Assert.Equal("kicker", ask._requester_winpoint._id);
+            bob.Send(new ReplyConfirmRivalMatch { _result = (byte)RivalMatchResult.RIVALMATCHRESULT_REFUSED });
+            Until(() => Shows("Your rival declined the match."));
+            p.Run("tap CenterOK", "tap Rival(Clone)", "tap DeleteRival");
+            Until(() => Shows("The rival was deleted."));
+            p.Run("tap CenterOK");
+            Until(() => In(Net._matchupPhase) && Net._matchupPhase.rivalList.Count == 0);
+            Assert.Empty(_server.Lobby.Find("kicker").Rivals);
+        }
+    }
+
+    [Fact]
+    public void Job29_ARivalMatchRequestIsAnsweredFromThePopup()
+    {
+        Peer bob = Peer("bobby");
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToLobby(p, "kicker");
+            bob.Ask<ReplyAddRival>(new RequestAddRival("kicker"));
+            bob.Send(new RequestRivalMatch { _id = "kicker" });
+            Until(() => Shows("bobby challenges you"));
+            p.Run("tap Cancel");
+            Assert.Equal((byte)RivalMatchResult.RIVALMATCHRESULT_REFUSED, bob.Wait<ReplyRivalMatch>()._result);
+            Assert.Equal(Net._matchupPhase, Net.curPhase);
+        }
+    }
+
+    [Fact]
+    public void Job30_RankingUploadsTheBestsAndShowsWorldAndCountryCharts()
+    {
+        Peer bob = Peer("bobby");
+        bob.Send(new RequestUpdateScoreChart { _score_update_type = (byte)ScoreUpdateType.SCOREUPDATETYPE_SINGLEARCADE, _score = 900 });
+        using (PlayerSession p = new PlayerSession())
+        {
+            p.Run("wait 4", "tap Start", "wait 1", "tap Cancel");
+            SaveData.SetBestScore((int)ScoreUpdateType.SCOREUPDATETYPE_SINGLEARCADE, 1200);
+            SaveData.SetBestScore((int)ScoreUpdateType.SCOREUPDATETYPE_SINGLETIMEATTACK, 700);
+            p.Run("tap StatTab", "tap Ranking", "tap OK");
+            Join(p, "ranker");
+            Until(() => In(Net._rankingPhase) && Shows("Row2/Name/Text  [SpriteText] \"BOBBY\""));
+            string arcade = p.Run("screen");
+            Assert.Contains("panel: Panel_Online_ArcadeRanking", arcade);
+            Assert.Contains("Row1/Name/Text  [SpriteText] \"RANKER\"", arcade);
+            Assert.Contains("Row1/Score/Text  [SpriteText] \"1200\"", arcade);
+            Assert.Equal("ranker", SaveData.GetRankingID());
+            p.Run("tap WorldChart");
+            Until(() => Net._rankingPhase.replyScoreChart._score_chart_type == (byte)ScoreChartType.SCORECHARTTYPE_SINGLEARCADE);
+            p.Run("tap TimeAttackTab");
+            Until(() => Shows("panel: Panel_Online_TimeAttackRanking") && Shows("Row1/Score/Text  [SpriteText] \"700\""));
+            Assert.Equal(700u, _server.Lobby.Find("ranker").TimeAttackBest);
+            p.Run("tap Back");
+            Assert.Contains("panel: Panel3_Main_Stats1", p.Run("wait 1", "screen"));
+        }
+    }
+
+    [Fact]
+    public void BeginPhaseWithNoPhaseEndsTheCurrentOne()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            p.Run("wait 4", "tap Start", "wait 1", "tap Cancel");
+            Net.BeginPhase(Net._warningPhase);
+            Net.BeginPhase(null);
+            Assert.Null(Net.curPhase);
+            Assert.Equal(Net._warningPhase, Net.lastPhase);
+        }
+    }
+
+    // a second player as a plain packet client: created, logged in and connected to the game server
+    Peer Peer(string id)
+    {
+        Peer login = new Peer(_server.Options.LoginPort);
+        login.Ask<ReplyCreateUser>(new RequestCreateUser(id, "01234567", "KR", 1, new List<byte>(new byte[64]), 0));
+        ReplyLoginUser ok = login.Ask<ReplyLoginUser>(new RequestLoginUser(id, "01234567", 0));
+        login.Close();
+        Peer game = new Peer(ok._server_addr._port);
+        Guid key = ok._session_key;
+        Assert.Equal((byte)LoginUserResult.LOGINUSERRESULT_SUCCESS, game.Ask<ReplyConnectUser>(new RequestConnectUser(ref key))._result);
+        _peers.Add(game);
+        return game;
+    }
+}
+
+// GameSocket's encrypted framing with the packets of PacketList, pumped on the test's thread
+public class Peer : GameSocket
+{
+    readonly List<ReceivedPacket> _packets = new List<ReceivedPacket>();
+    bool _up;
+
+    public Peer(int port) : base("localhost")
+    {
+        Connect("127.0.0.1", port);
+        Pump(() => _up);
+    }
+
+    protected override void onConnected(Exception e) { _up = e == null; }
+    protected override void onDisconnected(Exception e) { }
+    protected override void onHandlePacket(ushort cmd, ReceivedPacket packet) { lock (_packets) _packets.Add(packet); }
+    protected override void onEndAuthenticated() { }
+    protected override void onAsyncHandlePacket(ushort cmd, ReceivedPacket packet) { }
+    protected override ReceivedPacket createPacket(ushort cmd, BinaryReader b) { return PacketTests.Create(cmd, b); }
+
+    void Pump(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            Update();
+            Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+
+    // the next packet of type T (the player's frames run meanwhile, as it may be the one to answer)
+    public T Wait<T>() where T : ReceivedPacket
+    {
+        Func<bool> has = () => { Update(); lock (_packets) return _packets.OfType<T>().Any(); };
+        Assert.True(EngineLoop.RunUntil(has, 10f));
+        lock (_packets)
+        {
+            T p = _packets.OfType<T>().First();
+            _packets.Remove(p);
+            return p;
+        }
+    }
+
+    public T Ask<T>(SendPacket request) where T : ReceivedPacket
+    {
+        Send(request);
+        return Wait<T>();
+    }
+}
