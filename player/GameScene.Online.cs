@@ -123,6 +123,9 @@ public static partial class GameScene
         // the opponent's models (kicker, attacker, keeper), male and female
         n._oppenentPrefab = Opponent("Opponent");
         n._oppenentWPrefab = Opponent("OpponentW");
+        // in a match the keeper wears the opponent's costume (MatchupMode.OnNewTurn)
+        GameObject keeper = Resources.Load("Prefabs/Keeper") as GameObject;
+        if (keeper != null && keeper.GetComponent<Multiparts>() == null) Dress(keeper);
     }
 
     // match ready, gameplay and result panels
@@ -188,7 +191,7 @@ public static partial class GameScene
             _winPoint1 = Value(t, "MePoints"), _winPointUpDown1 = UpDown(t, "MePointsMove"), _winPointDelta1 = Value(t, "MePointsDelta"),
             _winPoint2 = Value(t, "OpponentPoints"), _winPointUpDown2 = UpDown(t, "OpponentPointsMove"), _winPointDelta2 = Value(t, "OpponentPointsDelta"),
             _coin1 = Value(t, "Coins"), _coinUpDown1 = UpDown(t, "CoinsMove"), _coinDelta1 = Value(t, "CoinsDelta"),
-            _expPB = Bar(t, "Exp"), _levelUpSTH = Value(t, "LevelUp"), _winnerAni = "Win", _loserAni = "Lose"
+            _expPB = Bar(t, "Exp"), _levelUpSTH = Value(t, "LevelUp"), _winnerAni = "Dance01", _loserAni = "Frustrating0"
         };
         Button(t, "Ranking", "OnRankingButtonInResultPanel", n);
     }
@@ -278,7 +281,16 @@ public static partial class GameScene
     static GameObject Opponent(string name)
     {
         GameObject o = Prefab(name);
-        Anim(o, "Idle", "Win", "Lose");
+        Anim(o, "Idle", "Dance01", "Frustrating0", "GKIdle", "GKMoveL", "GKMoveR", "Punching", "JumpPunchingL", "JumpPunchingR",
+            "Shoot", "Volley", "SideVolley", "OverheadKick", "Heading", "DivingHeader");
+        Go("Bip001", o.transform);   // the root bone the opponent's shot camera follows
+        return Dress(o);
+    }
+
+    // the bones and Multiparts a costume is built on
+    static GameObject Dress(GameObject o)
+    {
+        Go("Bip01 Head", Go("Bip01 Spine", o.transform).transform);
         o.AddComponent<SkinnedMeshRenderer>();
         o.AddComponent<Multiparts>().defaultMaterial = new Material(Shader.Find("Diffuse"));
         return o;

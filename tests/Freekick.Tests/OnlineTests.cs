@@ -168,6 +168,113 @@ public class OnlineTests : IDisposable
         }
     }
 
+    // the second player's costume: the one the first wears (items of the shop catalogue)
+    static CostumeInfo Costume()
+    {
+        ShopItemInfo.Gender g = SaveData.GetGender();
+        Func<ShopItemInfo.ItemType, short> item = t => (short)SaveData.GetWearedItemID(g, (int)t);
+        return new CostumeInfo
+        {
+            _face = item(ShopItemInfo.ItemType.FACE), _hair = item(ShopItemInfo.ItemType.HAIR), _skin = item(ShopItemInfo.ItemType.SKIN),
+            _jersey = item(ShopItemInfo.ItemType.SHIRT), _pants = item(ShopItemInfo.ItemType.PANTS), _shoes = item(ShopItemInfo.ItemType.SHOES),
+            _glove = item(ShopItemInfo.ItemType.GLOVES), _expression = item(ShopItemInfo.ItemType.EXPRESSION), _acc = item(ShopItemInfo.ItemType.ACC)
+        };
+    }
+
+    // both press quick match and the server pairs them: the match ready screen
+    Peer ToMatchReady(PlayerSession p)
+    {
+        ToLobby(p, "kicker");
+        // the first player's stage: the situation without keeper or wall (scores under 300)
+        Constants.instance._selectSituationLevelFactor1 = 100;
+        Constants.instance._selectSituationLevelFactor2 = 1;
+        Constants.instance._selectSituationLevelFactor3 = 0;
+        Peer bob = Peer("bobby");
+        bob.Send(new UpdateCostume(Costume()));
+        p.Run("tap QuickMatch");
+        bob.Send(new RequestQuickMatch());
+        bob.Wait<BroadcastMatchAgreement>();
+        Until(() => In(Net._matchReadyPhase));
+        return bob;
+    }
+
+    [Fact]
+    public void Job28_QuickMatchReadyChatLoadKicksBothWaysResultAndBackToTheLobby()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            Peer bob = ToMatchReady(p);
+            string ready = p.Run("screen");
+            Assert.Contains("OpponentId/Text  [SpriteText] \"BOBBY\"", ready);
+            Assert.Contains("MeId/Text  [SpriteText] \"KICKER\"", ready);
+            p.Run("tap Chat", "wait 0.1", "tap ChatLine(Clone)[2]");
+            Assert.Equal((uint)StringTable.StringId.Chat_Message_2, bob.Wait<BroadcastChatMsg>()._chatIndex);
+            bob.Send(new BroadcastChatMsg((uint)StringTable.StringId.Chat_Message_5));
+            Until(() => Shows("OpponentBalloon(Clone)") && Shows(StringTable._instance.GetItem(StringTable.StringId.Chat_Message_5)));
+
+            int energy = SaveData.GetEnergyCurr(), money = SaveData.GetGameMoney();
+            bob.Send(new MatchReady());
+            Until(() => Shows("OpponentReady"));
+            p.Run("tap Ready");
+            Assert.Equal(new byte[50], bob.Wait<LoadGame>()._stage_info.ToArray());
+            bob.Send(new LoadComplete());
+            bob.Wait<StartGame>();
+            Until(() => In(Net._gameplayPhase) && !PopupWindow._instance.isShow);
+            Assert.Equal(energy - 1, SaveData.GetEnergyCurr());
+
+            // my kick goes to the other player; the other's kick reaches the game's winning score
+            p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton");
+            BroadcastKick mine = bob.Wait<BroadcastKick>();
+            Assert.Equal(0, mine._score_detail._result);
+            BroadcastKick theirs = new BroadcastKick { _score_detail = new ScoreDetail(0, 3000, 0, 0, 0, 0, 0) };
+            bob.Send(theirs);
+            Assert.Equal(1, bob.Wait<ReplyKick>()._myKickSequence);
+            BroadcastGameResult result = bob.Wait<BroadcastGameResult>();
+            Until(() => Net._matchResultPhase.gameplayWaiting);
+            p.Run("wait 6");                                                   // the result follows after a delay
+
+            // the result: the other player won; coins for my goal, back to the lobby after the auto skip
+            Until(() => In(Net._matchResultPhase));
+            string screen = p.Run("screen");
+            Assert.Contains("OpponentWins  [UIButton]", screen);
+            Assert.Contains("MeWins  [UIButton] disabled", screen);
+            Assert.True(SaveData.GetGameMoney() > money);
+            Assert.Equal(_server.Lobby.Find("kicker").WinPoints, result._result_data[0]._new_scoreinfo._score);
+            p.Run("wait 11");
+            Until(() => In(Net._matchupPhase));
+        }
+    }
+
+    [Fact]
+    public void Job28_QuickMatchCancelAndExitOnEitherSide()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToLobby(p, "kicker");
+            p.Run("tap QuickMatch");
+            Assert.Contains("CenterCancel", p.Run("screen"));
+            p.Run("tap CenterCancel");
+            Until(() => !_server.Lobby.Find("kicker").Queued);
+            Peer bob = Peer("bobby");
+            bob.Send(new UpdateCostume(Costume()));
+            p.Run("tap QuickMatch");
+            bob.Send(new RequestQuickMatch());
+            bob.Wait<BroadcastMatchAgreement>();
+            Until(() => In(Net._matchReadyPhase));
+            bob.Send(new MatchExit { _reason = (byte)MatchExitReason.MATCHEXITREASON_USER_EXIT });
+            Until(() => Shows("bobby"));
+            p.Run("tap CenterOK");
+            Until(() => In(Net._matchupPhase));
+            p.Run("tap QuickMatch");
+            bob.Send(new RequestQuickMatch());
+            bob.Wait<BroadcastMatchAgreement>();
+            Until(() => In(Net._matchReadyPhase));
+            p.Run("tap Exit");
+            Assert.Equal("kicker", bob.Wait<BroadcastMatchExit>()._id);
+            Assert.Equal(Net._matchupPhase, Net.curPhase);
+        }
+    }
+
     [Fact]
     public void Job29_RivalMatchRefusedByTheOtherPlayerThenTheRivalIsDeleted()
     {
