@@ -330,7 +330,10 @@ public class Athlete : Character
 		gkKnockoutState.SetStateChangeByInput( (int)StateID.HI, hiState  );
 
 
+		knockoutState.SetStateChangeByInput( (int)StateID.IDLE, idleState );
+
 		// hi
+		hiState.SetStateChangeByInput( (int)StateID.IDLE,         idleState       );
 		hiState.SetStateChangeByInput( (int)StateID.RUN,          runState        );
 		hiState.SetStateChangeByInput( (int)StateID.KICK,         kickState       );
 		hiState.SetStateChangeByInput( (int)StateID.SHOW_OFF,     showOffState    );

@@ -1473,7 +1473,7 @@ public class GUIEventHandler1 : MonoBehaviour
 			float delayToBringTrainingResultPanel = 0.6f;
 			Scheduler.instance.AddOperation(new BringTrainingResultPanel(), delayToBringTrainingResultPanel+1.0f);
 		}
-		else if(GameManager.instance.curGameMode.modeID == (int)GameManager.GameModeID.ARCADE)
+		else if(GameManager.instance.curGameMode.modeID == (int)GameManager.GameModeID.ARCADE || GameManager.instance.curGameMode.modeID == (int)GameManager.GameModeID.TIME_ATTACK)
         {
 			float delayToBringResultPanel = 0.6f;
 			GameObject finishSeq = (GameObject)ResourceManager.instance.GetRandomResource(0);

@@ -287,7 +287,8 @@ public class GameEventHandler
             _crossBonus = Constants.instance._crossBonusScore;
         }
 
-        _chanceBonus = gm.chanceBonus;
+        // the extra score chance multiplies the goal's score (x2, x3); the row shows what it adds
+        _chanceBonus = gm.chanceBonus > 1 ? ( _basicScore + _comboBonus + _techniqueScore + _noBounceBonus + _crossBonus ) * ( gm.chanceBonus - 1 ) : 0;
 
         _totalScore = _basicScore + _comboBonus + _techniqueScore + _noBounceBonus + _crossBonus + _chanceBonus;
 

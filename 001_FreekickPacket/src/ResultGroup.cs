@@ -72,9 +72,8 @@ public class ResultGroup : MonoBehaviour
 		
 		_resultScoreText.Refresh(0);
 		
-		// With shotCount 0 this divides by zero in float and the cast gives an undefined int.
-		int	goalSucceedRate	= (int)(goalSucceed * 100.0f / shotCount);
-		_resultGoalRateText.Refresh(new int[]{goalSucceed,	shotCount,	goalSucceedRate});
+		int	goalSucceedRate	= shotCount > 0 ? (int)(goalSucceed * 100.0f / shotCount) : 0;
+		_resultGoalRateText.Refresh(new object[]{goalSucceed,	shotCount,	goalSucceedRate});
 		
 		_resultMoneyText.Refresh(0);
 		
@@ -143,10 +142,10 @@ public class ResultGroup : MonoBehaviour
 	
 	private void	SetData()
 	{
-		int	goalSucceedRate = (int)(goalSucceed * 100.0f / shotCount);
+		int	goalSucceedRate = shotCount > 0 ? (int)(goalSucceed * 100.0f / shotCount) : 0;
 		
 		_resultScoreText.Refresh(score);
-		_resultGoalRateText.Refresh(new int[]{goalSucceed,	shotCount,	goalSucceedRate});
+		_resultGoalRateText.Refresh(new object[]{goalSucceed,	shotCount,	goalSucceedRate});
 		_resultMoneyText.Refresh(money);
 		_resultExpText.Refresh(exp);
 

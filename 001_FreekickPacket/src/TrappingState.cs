@@ -124,6 +124,8 @@ public class TrappingState : GameState {
 		
 		Ball ball = Ball.instance;
 		ball.ResetPhysics();
+		// the trapped ball waits for the attacker's shot, which kicks it again
+		ball.curState = Ball.State.BEFORE_KICK;
 		
 		_athlete = ball.ownerAthlete;
 		_athlete.runAI = false;
@@ -259,8 +261,8 @@ public class TrappingState : GameState {
 			}
 		}
 		else if ( _subState == 1 ) {
-			// Hands over to AFTER_KICK once the ball has left the KICKED state.
-			if ( ball.curState != Ball.State.KICKED ) {
+			// Hands over to AFTER_KICK once the attacker's shot has kicked the ball.
+			if ( ball.curState == Ball.State.KICKED ) {
 				GameManager.eventHandler.OnKicked();
 				
 				// Do not stay stop and shoot mode for a while
