@@ -274,20 +274,23 @@ public static partial class GameScene
 
     static void BuildInGamePanels()
     {
+        // the groups sit on their own object, awake from the start (the code sets a time attack's gauge
+        // before it brings in the panel)
+        GameObject groups = Go("InGameGroups");
         arcadePanel = Panel("Panel5_InGame_Arcade");
-        InGameArcadeGroup ag = arcadePanel.gameObject.AddComponent<InGameArcadeGroup>();
+        InGameArcadeGroup ag = groups.AddComponent<InGameArcadeGroup>();
         ag._bestScoreText = ScoreLabel(arcadePanel, "BestScore");
         ag._modeScoreText = ScoreLabel(arcadePanel, "Score");
         ag._lostBallButtons = LostBalls(arcadePanel, 5);
         ag._skipButton = Skip(arcadePanel);
         timeAttackPanel = Panel("Panel5_InGame_TimeAttack");
-        InGameTimeAttackGroup tg = timeAttackPanel.gameObject.AddComponent<InGameTimeAttackGroup>();
+        InGameTimeAttackGroup tg = groups.AddComponent<InGameTimeAttackGroup>();
         tg._bestScoreText = ScoreLabel(timeAttackPanel, "BestScore");
         tg._modeScoreText = ScoreLabel(timeAttackPanel, "Score");
         tg._timeGuageGUI = Bar(timeAttackPanel.transform, "Time");
         tg._skipButton = Skip(timeAttackPanel);
         trainingPanel = Panel("Panel5_InGame_Training");
-        InGameTrainingGroup rg = trainingPanel.gameObject.AddComponent<InGameTrainingGroup>();
+        InGameTrainingGroup rg = groups.AddComponent<InGameTrainingGroup>();
         rg._bestScoreText = ScoreLabel(trainingPanel, "BestScore");
         rg._modeScoreText = ScoreLabel(trainingPanel, "Score");
         rg._lostBallButtons = LostBalls(trainingPanel, 3);

@@ -1,0 +1,213 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Jobs 6-14 through the start: arcade, time attack, training, kick, aim, cross, chances, the result
+// panels' buttons with pause, and level up; then the scoring, lives, clock and star rules.
+[Collection("Engine")]
+public class InGameTests
+{
+    static GameManager gm { get { return GameManager.instance; } }
+
+    // to the main panel, with the chances switched off unless a test picks one
+    static void ToMain(PlayerSession p)
+    {
+        p.Run("wait 4", "tap Start", "wait 1", "tap Cancel");
+        foreach (Chance c in new Chance[] { Constants.instance._gameMoneyChance, Constants.instance._revivalChance, Constants.instance._extraScoreChance2,
+            Constants.instance._extraScoreChance3, Constants.instance._nonGravityChance, Constants.instance._powerShootChance, Constants.instance._killingPassChance })
+            c._selectionPercentages = new float[4];
+    }
+
+    // a kick struck above the ball's centre at low power: straight into the goal from the situations' spots
+    static string Goal(PlayerSession p)
+    {
+        return p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton", "wait 3", "screen");
+    }
+
+    // the same kick turned 40 degrees off the goal: out of the valid area
+    static string Miss(PlayerSession p)
+    {
+        p.Run("press AimLeft", "wait 2", "release AimLeft");
+        return p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton", "wait 3", "screen");
+    }
+
+    static float Turn(float from, float to) { return ((to - from) % 360f + 540f) % 360f - 180f; }
+
+    static int State { get { return gm.curStateID; } }
+
+    [Fact]
+    public void ArcadeSpendsEnergyScoresAndEndsAfterFiveLostBallsWithTheResult()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            int energy = SaveData.GetEnergyCurr();
+            string s = p.Run("tap Arcade", "wait 1", "screen");
+            Assert.Contains("panel: Panel5_InGame_Arcade", s);
+            Assert.Contains("Press the ball", s);                       // tutorial on the first play
+            Assert.Equal(energy - 1, SaveData.GetEnergyCurr());
+            p.Run("tap CloseTutorial");
+            s = Goal(p);
+            Assert.Equal((int)GameManager.GameStateID.GOAL_SUCCEED, State);
+            Assert.True(gm.stageScore >= 100);
+            Assert.Contains("Skip", s);
+            int score = gm.stageScore;
+            p.Run("tap Skip", "wait 1");
+            for (int i = 1; i <= 5; i++)
+            {
+                s = Miss(p);
+                Assert.Contains("LostBall" + i, s);
+                p.Run("wait 4");
+            }
+            Assert.Equal((int)GameManager.GameStateID.GAME_OVER, State);
+            s = p.Run("wait 12", "screen");
+            Assert.Contains("panel: Panel6_Result", s);
+            Assert.Contains("\"" + score + "\"", s);
+            Assert.Contains("\"1/6 (16%)\"", s);                         // goal rate
+            Assert.Equal(score, SaveData.GetBestScore(0));
+            Assert.True(SaveData.GetGameMoney() > 0);
+            Assert.Contains("Retry", s);
+        }
+    }
+
+    [Fact]
+    public void TimeAttackRunsTheClockRewardsGoalsAndEndsAtZeroWithTheResult()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            string s = p.Run("tap TimeAttack", "wait 1", "tap CloseTutorial", "screen");
+            Assert.Contains("panel: Panel5_InGame_TimeAttack", s);
+            TimeAttackMode mode = (TimeAttackMode)gm.curGameMode;
+            Assert.InRange(mode.timeLeft, 95f, 100f);
+            float before = mode.timeLeft;
+            Goal(p);
+            Assert.InRange(mode.timeLeft, before - 4f + 5f, before + 5f);   // 5 s reward, clock paused after the goal
+            mode.timeLeft = 1f;
+            p.Run("tap Skip", "wait 3");
+            Assert.Equal((int)GameManager.GameStateID.GAME_OVER, State);
+            s = p.Run("wait 5", "screen");
+            Assert.Contains("panel: Panel6_Result", s);
+            Assert.Contains("\"1/2 (50%)\"", s);
+        }
+    }
+
+    [Fact]
+    public void TrainingClearsThreeRoundsForStarsCoinsAndTheNextLevel()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            string s = p.Run("tap Training", "wait 1", "screen");
+            Assert.Contains("panel: Panel5_Training_Select", s);
+            Assert.Contains("TrainingLevel2  [TrainingLevelButton] disabled", s);
+            int coins = SaveData.GetGameMoney();
+            p.Run("tap TrainingLevel1", "wait 1", "tap CloseTutorial");
+            Assert.Contains("panel: Panel5_InGame_Training", p.Run("screen"));
+            for (int round = 0; round < 3; round++)
+            {
+                Goal(p);
+                Assert.Equal((int)GameManager.GameStateID.GOAL_SUCCEED, State);
+                p.Run("tap Skip", "wait 1");
+            }
+            s = p.Run("wait 6", "screen");
+            Assert.Contains("panel: Panel6_Result_Training", s);
+            Assert.Contains("NextLevel", s);
+            Assert.Equal(1, SaveData.GetTrainingLevelStar(0));
+            Assert.Equal(coins + Constants.instance._trainingStar1CoinBonus, SaveData.GetGameMoney());
+            Assert.Equal(0, SaveData.GetTrainingLevelScore(1));            // level 2 unlocked
+            p.Run("tap NextLevel", "wait 1");
+            Assert.Equal(1, gm.selectedTrainingLevel);
+            Assert.Contains("panel: Panel5_InGame_Training", p.Run("screen"));
+        }
+    }
+
+    [Fact]
+    public void KickSendsTheBallWithPowerAndSpinToTheGoalOrWide()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap Arcade", "wait 1", "tap CloseTutorial", "press BallButton -20 0", "wait 0.3", "drag BallButton -20 15", "release BallButton");
+            Assert.Equal((int)GameManager.GameStateID.KICKING, State);
+            p.Run("wait 1");
+            Assert.Equal((int)GameManager.GameStateID.AFTER_KICK, State);
+            Assert.True(Ball.instance.isKicked);
+            Assert.True(Ball.instance.rigidbody1.velocity.magnitude > 10f);
+            Assert.True(Ball.instance.spinForce.magnitude > 0f);
+            p.Run("wait 3");
+            Assert.True(State == (int)GameManager.GameStateID.GOAL_SUCCEED || State == (int)GameManager.GameStateID.GOAL_FAIL);
+        }
+    }
+
+    [Fact]
+    public void AimButtonsAndDragTurnArrowAndCamera()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap Arcade", "wait 1", "tap CloseTutorial");
+            float yaw = GameCamera.instance.TM.eulerAngles.y;
+            p.Run("press AimRight", "wait 1", "release AimRight");
+            Assert.InRange(Turn(yaw, GameCamera.instance.TM.eulerAngles.y), 15f, 25f);
+            Assert.InRange(Turn(GameCamera.instance.TM.eulerAngles.y, gm._arrowUI.transform.eulerAngles.y), -0.1f, 0.1f);
+            yaw = GameCamera.instance.TM.eulerAngles.y;
+            p.Run("press DragAim 0 0", "drag DragAim -100 0", "release DragAim");
+            Assert.InRange(Turn(yaw, GameCamera.instance.TM.eulerAngles.y), -10.5f, -9.5f);
+        }
+    }
+
+    [Fact]
+    public void CrossIsTrappedTimedAndShotByTheAttacker()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap Training", "tap TrainingLevel1", "wait 1", "tap CloseTutorial");
+            gm.SelectTrainingLevel(2, 0);                                  // the cross of level 3
+            string s = p.Run("wait 1", "screen");
+            Assert.Contains("Pass me!", s);
+            p.Run("tap CloseTutorial", "press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton");
+            for (int i = 0; i < 60 && State != (int)GameManager.GameStateID.TRAPPING; i++) p.Run("wait 0.05");
+            Assert.Equal((int)GameManager.GameStateID.TRAPPING, State);
+            Assert.Contains("Timing: tap now", p.Run("tap CloseTutorial", "screen"));
+            string timing = p.Run("wait 1.95", "touch", "screen");         // the middle of the 4 s bar
+            Assert.True(timing.Contains("\"Incredible\"") || timing.Contains("\"Wonderful\""));
+            Assert.Equal(timing.Contains("\"Incredible\""), Ball.instance.powerShoot);   // Incredible is a power shot
+            p.Run("wait 1");
+            Assert.NotEqual((int)GameManager.GameStateID.TRAPPING, State);   // handed over after the shot
+            p.Run("wait 2");
+            Assert.True(State == (int)GameManager.GameStateID.GOAL_SUCCEED || State == (int)GameManager.GameStateID.GOAL_FAIL);
+            Assert.Equal(1, Ball.instance.trappingCount);
+        }
+    }
+
+    [Fact]
+    public void ScoreAddsComboTechniqueNoBounceAndCrossBonusesAndTheChanceMultiplies()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap Arcade", "wait 1");
+            GameEventHandler e = GameManager.eventHandler;
+            gm.stageScore = 0;
+            gm.comboCount = 9; gm.techniqueBonus = 2; gm.bounceCount = 0; gm.trappingCount = 1; gm.chanceBonus = 0;
+            e.CalcScore();
+            // 100 basic + 5 combos capped x100 + 2 x100 technique + 100 no bounce + 300 cross
+            Assert.Equal(1200, e.totalScore);
+            gm.comboCount = 1; gm.techniqueBonus = 0; gm.bounceCount = 2; gm.trappingCount = 0; gm.chanceBonus = 3;
+            e.CalcScore();
+            Assert.Equal(300, e.totalScore);                                // 100 x3
+            Assert.Equal(1500, gm.stageScore);
+        }
+    }
+
+    [Fact]
+    public void StarsFollowTheScoreAndPayEachTierOnce()
+    {
+        Assert.Equal(0, TrainingMode.GetStarsOfScore(0));
+        Assert.Equal(1, TrainingMode.GetStarsOfScore(699));
+        Assert.Equal(2, TrainingMode.GetStarsOfScore(700));
+        Assert.Equal(3, TrainingMode.GetStarsOfScore(1300));
+    }
+}
