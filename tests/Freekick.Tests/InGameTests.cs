@@ -210,4 +210,59 @@ public class InGameTests
         Assert.Equal(2, TrainingMode.GetStarsOfScore(700));
         Assert.Equal(3, TrainingMode.GetStarsOfScore(1300));
     }
+
+    [Fact]
+    public void PauseResumesAndTheResultRetriesOrGoesToTheMenu()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap TimeAttack", "wait 1", "tap CloseTutorial");
+            Assert.Contains("Popup", p.Run("key Escape", "screen"));
+            Assert.True(gm.IsPaused);
+            p.Run("tap Cancel");
+            Assert.False(gm.IsPaused);
+            ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
+            Assert.Contains("panel: Panel6_Result", p.Run("wait 6", "screen"));
+            int energy = SaveData.GetEnergyCurr();
+            Assert.Contains("panel: Panel5_InGame_TimeAttack", p.Run("tap Retry", "wait 1", "screen"));
+            Assert.Equal(energy - 1, SaveData.GetEnergyCurr());
+            ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
+            p.Run("wait 6");
+            Assert.Contains("panel: Panel1_Main_Play", p.Run("tap Menu", "wait 1", "screen"));
+            Assert.Equal((int)GameManager.GameStateID.MENU, State);
+        }
+    }
+
+    [Fact]
+    public void GoldenBallChancePaysCoinsOnAGoal()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap Arcade", "wait 1", "tap CloseTutorial");
+            gm.SelectChance(0);
+            Goal(p);
+            Assert.Equal(Constants.instance._gameMoneyChance._rewardGameMoney, gm.gameMoneyBonusChance);
+            Assert.Equal(Constants.instance._gameMoneyChance._rewardGameMoney + Constants.instance._goalCoinBonus, gm.chanceCoin);
+        }
+    }
+
+    [Fact]
+    public void LevelUpAfterTheGameShowsThePopupAndRefillsEnergy()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            SaveData.SetExp(Constants.instance._levelupInfoRoot._levelupInfos[1]._exp - 1);
+            SaveData.SetLevel(0);
+            p.Run("tap TimeAttack", "wait 1", "tap CloseTutorial");
+            Goal(p);
+            ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
+            string s = p.Run("tap Skip", "wait 10", "screen");
+            Assert.Contains("panel: Panel6_Result", s);
+            Assert.Equal(1, SaveData.GetLevel());
+            Assert.Equal(SaveData.GetEnergySlot(), SaveData.GetEnergyCurr());
+        }
+    }
 }
