@@ -1,4 +1,4 @@
-// The services around the game (issue 12): the daily event panel and its button on the main panel,
+// The services around the game (issue 12): the daily event panel (its button on the main panel is the core's),
 // and the sequences (cut-scenes) the code begins, with the helpers other parts may use to build
 // theirs: a Sequence prefab holds bundles (SeqBundleEx children, each acting on one target), a
 // bundle a chain of units (SeqUnit components run one after another for their durations).
@@ -10,16 +10,33 @@ public static partial class GameScene
     {
         BuildDailyEvent();
         BuildSequences();
+        BuildSounds();
+    }
+
+    //--- sounds: BGM tracks and the effect and voice clips the code plays by index (silent here) ---
+
+    static void BuildSounds()
+    {
+        SoundManager sm = Object.FindObjectOfType(typeof(SoundManager)) as SoundManager;
+        if (sm == null || (sm._bgmArray != null && sm._bgmArray.Length > 0)) return;
+        sm._bgmAudioObj = sm.gameObject.AddComponent<AudioSource>();
+        sm._bgmArray = new[] { Clip("BGM_Main1", 60f), Clip("BGM_Main2", 60f) };
+        sm._specialBGMArray = new[] { Clip("BGM_Special", 30f) };
+        sm._audioObjs = new AudioSource[(int)SoundManager.SET1.AUDIO_COLLIDE_OBJECT + 1];
+        for (int i = 0; i < sm._audioObjs.Length; i++) sm._audioObjs[i] = Add<AudioSource>("Channel" + i, sm.transform);
+        sm._soundArray = new AudioClip[(int)SoundManager.SET4.VOICE_BUY_TICKET_FAIL + 1];
+        for (int i = 0; i < sm._soundArray.Length; i++) sm._soundArray[i] = Clip("Sound" + i, 1f);
+    }
+
+    static AudioClip Clip(string name, float seconds)
+    {
+        return AudioClip.Create(name, (int)(seconds * 22050), 1, 22050, false, false);
     }
 
     //--- daily event (EventService): the button on the main panel, the event panel ---
 
     static void BuildDailyEvent()
     {
-        MainPlayGroup main = Object.FindObjectOfType(typeof(MainPlayGroup)) as MainPlayGroup;
-        if (main != null && main._dailyEventButton == null)
-            main._dailyEventButton = Button(main.transform, "DailyEventButton", "OnRequestEventStatusButton");
-
         UIPanel p = Panel("Panel_DailyEvent");
         gui._eventServicePanel = p;
         EventServiceHistoryGroup g = Add<EventServiceHistoryGroup>("EventHistory", p.transform);

@@ -63,8 +63,8 @@ public class SeqBundle : MonoBehaviour
 	public virtual void Init()
 	{
 		// Only SeqUnit components on this same GameObject join the bundle. This must run before
-		// Begin, since it picks the start unit.
-		Component[] seqUnits = _gameObj.GetComponents(typeof(SeqUnit));
+		// Begin, since it picks the start unit. A hidden bundle gets here without its Awake.
+		Component[] seqUnits = GetComponents(typeof(SeqUnit));
 		foreach (SeqUnit seqUnit in seqUnits)
 		{
 			_seqUnits.Add(seqUnit);

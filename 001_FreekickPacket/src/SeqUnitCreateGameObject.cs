@@ -19,7 +19,7 @@ public class SeqUnitCreateGameObject : SeqUnit
 			// 如果附着到序列对象上，就创建新物件并附到序列的目标对象上，如果不附着，就创建新物件而不附着
 			if (_attachToBundleTarget)
 			{
-				CommonAction.CreateGameObjectAndAttach(_prefab, _seqBundle.target);
+				_createdObj = CommonAction.CreateGameObjectAndAttach(_prefab, _seqBundle.target);
 			}
 			else
 			{

@@ -54,13 +54,13 @@ public class Sequence : MonoBehaviour
 
 	protected void BeginSequence()
 	{
+		// The time scale at the start, before a unit changes it, is kept for EndSequence to restore.
+		_timeScale = Time.timeScale;
 		foreach (SeqBundle sb in _seqBundles)
 		{
 			sb.Begin();
 		}
 		_beginTime = Time.realtimeSinceStartup;
-		// The time scale at the start is kept for EndSequence to restore.
-		_timeScale = Time.timeScale;
 	}
 
 	protected void EndSequence()

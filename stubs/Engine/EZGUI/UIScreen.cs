@@ -108,6 +108,7 @@ public static class UIScreen
             }
             else if (c is SpriteText) d = "\"" + ((SpriteText)c).Text + "\"";
             else if (c is TextMesh) d = "\"" + ((TextMesh)c).text + "\"";
+            else if (c is GUIText) d = "\"" + ((GUIText)c).text + "\"";
             else if (c is UIScrollList)
             {
                 UIScrollList l = (UIScrollList)c;
