@@ -1516,7 +1516,7 @@ public class GUIEventHandler1 : MonoBehaviour
 		{
 			PopupWindow._instance.Begin(
 				delegate() {
-					EventService.instance.CancelRequestEventHistory();
+					EventService.instance.CancelRequestEventStatus();
 				},
 				null,
 				StringTable._instance.GetItem(StringTable.StringId.EventService_Common_Failed_Title),

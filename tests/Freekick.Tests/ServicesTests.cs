@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using FreekickServer;
 using UnityEngine;
@@ -29,6 +30,95 @@ public class ServicesTests
         PlayerSession p = new PlayerSession();
         p.Run("wait 3", "tap Start", "wait 3", "tap Cancel");
         return p;
+    }
+
+    // the server stand-in on free ports, and a resources folder whose own buildinfo (as SettingTests
+    // makes one) points the event service and the analytics collector at it; the rest is shipped
+    sealed class Services : IDisposable
+    {
+        public readonly StubServer server;
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid()), _shipped = Host.resourcesFolder;
+
+        public Services()
+        {
+            server = new StubServer(new ServerOptions { HttpPort = 0, LoginPort = 0, GamePort = 0, BrirarenPort = 0, CarrierPorts = new int[5] }).Start();
+            string web = "http://127.0.0.1:" + server.Options.HttpPort + "/";
+            Directory.CreateDirectory(Path.Combine(_folder, "Platform"));
+            Directory.CreateDirectory(Path.Combine(_folder, "Text"));
+            File.Copy(Path.Combine(_shipped, "Text", "StringTable.xml"), Path.Combine(_folder, "Text", "StringTable.xml"));
+            File.Copy(Path.Combine(_shipped, "Platform", "LevelupInfo.bytes"), Path.Combine(_folder, "Platform", "LevelupInfo.bytes"));
+            File.WriteAllText(Path.Combine(_folder, "buildinfo.xml"), "<setting><version_name>1.0.0</version_name>"
+                + "<build><version><build>1</build><bundle>1.0.0</bundle><protocol>1</protocol></version></build>"
+                + "<game><energy_time_interval_default>300</energy_time_interval_default><initial_money>1000</initial_money>"
+                + "<initial_coco>10</initial_coco><init_buy_all>false</init_buy_all><storekit_simulation>false</storekit_simulation></game>"
+                + "<ralratia><enabled>true</enabled><vendor>GOOGLE</vendor><ralratia_host>127.0.0.1</ralratia_host></ralratia>"
+                + "<colog><server_host>" + web + "colog/</server_host><game_id>freekick</game_id></colog><flurry><api_key>test</api_key></flurry>"
+                + "<event_service><enabled>true</enabled><server_host>" + web + "event/</server_host><game_id>freekick</game_id></event_service></setting>");
+            Zml.XmlToZml(Path.Combine(_folder, "buildinfo.xml"), Path.Combine(_folder, "Platform", "buildinfo.bytes"));
+            Host.resourcesFolder = _folder;
+        }
+
+        public void Dispose()
+        {
+            Host.resourcesFolder = _shipped;
+            server.Stop();
+            Directory.Delete(_folder, true);
+        }
+    }
+
+    // 24: status, history, attend with its reward, then once a day only; with the server down the
+    // error popup shows
+    [Fact]
+    public void DailyEventAttendsOnceADayAndGrantsTheItem()
+    {
+        using (Services s = new Services())
+        using (PlayerSession p = ToMainPanel())
+        {
+            StubServer server = s.server;
+            int item = -1;
+            foreach (int id in Constants.instance._itemCategories[(int)ShopItemInfo.ItemType.ACC])
+                if (!SaveData.IsItemPurchased(id)) { item = id; break; }
+            Assert.NotEqual(-1, item);
+            server.Options.EventItem = "I" + item;
+
+            p.Run("tap DailyEvent");
+            Until(p, () => p.Run("screen").Contains(server.Options.EventMessage));
+            p.Run("tap CenterOK");
+            Until(p, () => p.Run("screen").Contains("panel: Panel_DailyEvent"));
+            Assert.Contains("\"" + server.Options.EventTitle + "\"", p.Run("screen"));
+            p.Run("tap AttendButton");
+            string name = Constants.instance.GetShopItem(item).GetItemName();
+            Until(p, () => p.Run("screen").Contains(name));
+            Assert.True(SaveData.IsItemPurchased(item));
+            string o = p.Run("tap CenterOK", "wait 0.1", "screen");
+            Assert.Contains("Next check-in in", o);
+            Assert.DoesNotContain("AttendButton", o);
+
+            server.Stop();
+            p.Run("tap EventCloseButton", "tap DailyEvent");
+            Until(p, () => p.Run("screen").Contains("Could not connect"));
+            Assert.Contains("panel: Panel1_Main_Play", p.Run("tap CenterOK", "screen"));
+        }
+    }
+
+    // 31: Colog events queue in PlayerPrefs, go to the collector every 10 s and leave the queue;
+    // Flurry calls reach its binding
+    [Fact]
+    public void AnalyticsEventsArePostedAndTheQueueEmpties()
+    {
+        using (Services s = new Services())
+        using (PlayerSession p = new PlayerSession())
+        {
+            StubServer server = s.server;
+            Assert.Contains("[flurry] start session", p.Run("wait 3"));
+            Assert.True(PlayerPrefs.GetInt("COCOLOG_COUNT") > 0);
+            p.Run("wait 10");
+            Assert.True(PlayerPrefs.HasKey("COCOLOG_SENDING"));
+            Assert.Equal(0, PlayerPrefs.GetInt("COCOLOG_COUNT"));
+            Until(p, () => { lock (server.Web.CologEvents) return server.Web.CologEvents.Exists(e => e.Contains("\"LAUNCH\"")); });
+            p.Run("wait 10");
+            Assert.False(PlayerPrefs.HasKey("COCOLOG_SENDING"));
+        }
     }
 
     // 34: the title's looping logo sequence, the menus' camera sequences with their effects, a slow
