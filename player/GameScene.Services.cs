@@ -120,8 +120,8 @@ public static partial class GameScene
         return u;
     }
 
-    // a slow motion: the time scale drops to scale at once and comes back to 1 over the given
-    // seconds of game time (TimeScaleManager preset 0), while the camera follows the ball
+    // a slow motion: the time scale drops at once and comes back to 1 over half the seconds of game
+    // time (TimeScaleManager preset 0), the camera following the ball and zooming in
     public static Sequence SlowMotionSequence(string name, float seconds, bool followBall)
     {
         Sequence s = SequencePrefab(name, seconds);
@@ -139,8 +139,8 @@ public static partial class GameScene
     static GameObject[] Sequences(GameObject[] slots, int count, System.Func<int, Sequence> make)
     {
         if (slots != null && slots.Length >= count && System.Array.TrueForAll(slots, IsSequence)) return slots;
-        GameObject[] list = new GameObject[count];
-        for (int i = 0; i < count; i++) list[i] = slots != null && i < slots.Length && IsSequence(slots[i]) ? slots[i] : make(i).gameObject;
+        GameObject[] list = new GameObject[Mathf.Max(count, slots == null ? 0 : slots.Length)];
+        for (int i = 0; i < list.Length; i++) list[i] = slots != null && i < slots.Length && IsSequence(slots[i]) ? slots[i] : make(i).gameObject;
         return list;
     }
 
