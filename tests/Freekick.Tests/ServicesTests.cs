@@ -199,4 +199,39 @@ public class ServicesTests
             Assert.True(Application.isQuitting);
         }
     }
+
+    // 35: wearing items (another shirt and back, a hat) merges their models and textures onto the
+    // athlete; the old parts go
+    [Fact]
+    public void WearingItemsMergesTheirPartsOntoTheAthlete()
+    {
+        using (PlayerSession p = ToMainPanel())
+        {
+            SkinnedMeshRenderer smr = AthleteManager.instance.mainAthlete.multiparts.GetComponent<SkinnedMeshRenderer>();
+            int vertices = smr.sharedMesh.vertexCount;
+            Assert.True(vertices > 0);
+            p.Run("tap ItemTab", "wait 1", "tap Shirt", "wait 1");
+            foreach (string item in new[] { "ShopListItem(Clone)[1]", "ShopListItem(Clone)[0]" })
+            {
+                Texture2D atlas = (Texture2D)smr.sharedMaterial.mainTexture;
+                p.Run("tap " + item, "wait 0.5");
+                int shirt = GUIEventHandler1.instance.selectedShopItemID;
+                Assert.Equal(ShopItemInfo.ItemType.SHIRT, Constants.instance.GetShopItem(shirt)._itemType);
+                Assert.Equal(vertices, smr.sharedMesh.vertexCount);
+                Assert.True(atlas == null);
+                Color c = ((Texture2D)Resources.Load("Tex/" + shirt, typeof(Texture2D))).GetPixel(0, 0);
+                Assert.Contains(((Texture2D)smr.sharedMaterial.mainTexture).GetPixels(), x => Mathf.Abs(x.r - c.r) + Mathf.Abs(x.g - c.g) + Mathf.Abs(x.b - c.b) < 0.01f);
+            }
+        }
+        using (PlayerSession p = ToMainPanel())
+        {
+            Athlete a = AthleteManager.instance.mainAthlete;
+            Transform head = Array.Find(a.GetComponentsInChildren<Transform>(), t => t.name == "Bip01 Head");
+            Assert.Equal(0, head.childCount);
+            p.Run("tap ItemTab", "wait 1", "tap Acc", "wait 1", "tap ShopListItem(Clone)", "wait 0.5", "tap ShopListItem(Clone)", "wait 0.5");
+            Assert.Equal(1, head.childCount);
+            Assert.Equal(1, Count("Model/Hat(Clone)"));
+            Assert.NotNull(head.GetChild(0).GetComponentInChildren<MeshRenderer>().sharedMaterial.mainTexture);
+        }
+    }
 }
