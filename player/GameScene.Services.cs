@@ -178,7 +178,7 @@ public static partial class GameScene
         c._goalWonderfulSequences = Sequences(c._goalWonderfulSequences, 1, i => SlowMotionSequence("Seq_GoalWonderful", 2f, true));
         c._goalIncredibleSequences = Sequences(c._goalIncredibleSequences, 1, i => SlowMotionSequence("Seq_GoalIncredible", 2.5f, true));
         c._goalFailSequences = Sequences(c._goalFailSequences, 1, i => SlowMotionSequence("Seq_GoalFail", 1.5f, false));
-        c._powerShootSequences = Sequences(c._powerShootSequences, 1, i => SlowMotionSequence("Seq_PowerShoot", 1f, true));
+        c._powerShootSequences = Sequences(c._powerShootSequences, 1, i => SlowMotionSequence("Seq_PowerShoot", 1f, false));
         if (!IsSequence(c._slowAreaSequence)) c._slowAreaSequence = SlowMotionSequence("Seq_SlowArea", 1f, true).gameObject;
         if (!IsSequence(c._matchMainSequence)) c._matchMainSequence = MenuSequence("Seq_MatchMain", flash, 1.5f).gameObject;
         if (!IsSequence(c._matchReadySequence)) c._matchReadySequence = MenuSequence("Seq_MatchReady", flash, 1.5f).gameObject;
