@@ -33,7 +33,8 @@ public class ServicesTests
     }
 
     // the server stand-in on free ports, and a resources folder whose own buildinfo (as SettingTests
-    // makes one) points the event service and the analytics collector at it; the rest is shipped
+    // makes one) points the event service and the analytics collector at it (and the carrier
+    // server at an address where none listens); the rest is shipped
     sealed class Services : IDisposable
     {
         public readonly StubServer server;
@@ -51,7 +52,7 @@ public class ServicesTests
                 + "<build><version><build>1</build><bundle>1.0.0</bundle><protocol>1</protocol></version></build>"
                 + "<game><energy_time_interval_default>300</energy_time_interval_default><initial_money>1000</initial_money>"
                 + "<initial_coco>10</initial_coco><init_buy_all>false</init_buy_all><storekit_simulation>false</storekit_simulation></game>"
-                + "<ralratia><enabled>true</enabled><vendor>GOOGLE</vendor><ralratia_host>127.0.0.1</ralratia_host></ralratia>"
+                + "<ralratia><enabled>true</enabled><vendor>GOOGLE</vendor><ralratia_host>127.0.0.2</ralratia_host></ralratia>"
                 + "<colog><server_host>" + web + "colog/</server_host><game_id>freekick</game_id></colog><flurry><api_key>test</api_key></flurry>"
                 + "<event_service><enabled>true</enabled><server_host>" + web + "event/</server_host><game_id>freekick</game_id></event_service></setting>");
             Zml.XmlToZml(Path.Combine(_folder, "buildinfo.xml"), Path.Combine(_folder, "Platform", "buildinfo.bytes"));
