@@ -26,7 +26,7 @@ public static partial class GameScene
 
         // as saved in the scene, only the first panel is active: the others wake when brought in
         foreach (Transform t in panels.transform)
-            if (t != panels.initialPanel.transform) t.gameObject.SetActiveRecursively(false);
+            if (t != panels.initialPanel.transform && t.GetComponent<UIPanelBase>() != null) t.gameObject.SetActiveRecursively(false);
     }
 
     static partial void BuildInGame();
