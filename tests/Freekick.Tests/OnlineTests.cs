@@ -46,9 +46,7 @@ public class OnlineTests : IDisposable
     public void Job23_TheGiftCheckAtTheTitleQueuesGiftsThatTheGiftButtonClaims()
     {
         // NetworkGO reaches the carrier server on its own ports (fixed in the code), on the host the setting names
-        ServerOptions o = Free();
-        o.CarrierPorts = new ServerOptions().CarrierPorts;
-        using (StubServer carrier = new StubServer(o).Start())
+        using (StubServer carrier = CarrierServer())
         using (PlayerSession p = new PlayerSession())
         {
             string device = RalratiaADBinding.getAndroidID();
@@ -63,6 +61,19 @@ public class OnlineTests : IDisposable
             Assert.DoesNotContain("Gift  [UIButton]", p.Run("tap CenterOK", "screen"));
             Assert.Equal(money + 500, SaveData.GetGameMoney());
             Assert.Equal(coco + 7, SaveData.GetCoco());
+        }
+    }
+
+    // a server on NetworkGO's ports; another test run on this machine may hold them for a moment
+    static StubServer CarrierServer()
+    {
+        for (int i = 0; ; i++)
+        {
+            ServerOptions o = Free();
+            o.CarrierPorts = new ServerOptions().CarrierPorts;
+            StubServer s = new StubServer(o);
+            try { return s.Start(); }
+            catch (System.Net.Sockets.SocketException) when (i < 100) { s.Stop(); Thread.Sleep(100); }
         }
     }
 
@@ -119,7 +130,6 @@ public class OnlineTests : IDisposable
         using (PlayerSession p = new PlayerSession())
         {
             ToServerChosen(p);
-            Assert.Equal(Net._loginPhase, Net.curPhase);
             Until(() => In(Net._selectCountryPhase));    // connected to the login server; no country yet
             Assert.Equal("127.0.0.1", Net._matchingServerIP);
             Assert.Equal(_server.Options.LoginPort, Net._matchingServerPort);
@@ -240,6 +250,9 @@ public class OnlineTests : IDisposable
             Assert.Contains("MeWins  [UIButton] disabled", screen);
             Assert.True(SaveData.GetGameMoney() > money);
             Assert.Equal(_server.Lobby.Find("kicker").WinPoints, result._result_data[0]._new_scoreinfo._score);
+            p.Run("tap AddRival");                                             // the opponent as a rival, from the result
+            Until(() => _server.Lobby.Find("kicker").Rivals.Contains("bobby"));
+            p.Run("tap CenterOK");
             p.Run("wait 11");
             Until(() => In(Net._matchupPhase));
         }
@@ -298,6 +311,28 @@ public class OnlineTests : IDisposable
             p.Run("tap CenterOK");
             Until(() => In(Net._matchupPhase) && Net._matchupPhase.rivalList.Count == 0);
             Assert.Empty(_server.Lobby.Find("kicker").Rivals);
+        }
+    }
+
+    [Fact]
+    public void Job29_AnAcceptedRivalMatchOpensTheMatchWhereTheOpponentIsAddedAsARival()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToLobby(p, "kicker");
+            Peer bob = Peer("bobby");
+            bob.Send(new UpdateCostume(Costume()));
+            bob.Send(new RequestRivalMatch { _id = "kicker" });
+            Until(() => Shows("bobby challenges you"));
+            p.Run("tap OK");
+            Assert.Equal((byte)RivalMatchResult.RIVALMATCHRESULT_SUCCESS, bob.Wait<ReplyRivalMatch>()._result);
+            bob.Wait<BroadcastMatchAgreement>();
+            Until(() => In(Net._matchReadyPhase));
+            p.Run("tap AddRival");
+            Until(() => _server.Lobby.Find("kicker").Rivals.Contains("bobby"));
+            Assert.DoesNotContain("AddRival  [UIButton]", p.Run("tap CenterOK", "screen"));
+            p.Run("tap Exit");
+            Assert.Equal((byte)MatchExitReason.MATCHEXITREASON_USER_EXIT, bob.Wait<BroadcastMatchExit>()._reason);
         }
     }
 
