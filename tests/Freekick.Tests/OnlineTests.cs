@@ -52,10 +52,10 @@ public class OnlineTests : IDisposable
             string device = RalratiaADBinding.getAndroidID();
             carrier.Carrier.AddGift(device, 1, 500);
             carrier.Carrier.AddGift(device, 2, 7);
-            p.Run("wait 4", "tap Start", "wait 1", "tap Cancel");
-            Until(() => SaveData.GetGiftItemCount() == 2);
+            p.Run("wait 4");
+            Until(() => SaveData.GetGiftItemCount() == 2);                     // the check at the title, answered
+            p.Run("tap Start", "wait 1", "tap Cancel");
             int money = SaveData.GetGameMoney(), coco = SaveData.GetCoco();
-            p.Run("tap PlayTab", "tap ItemTab", "tap PlayTab");   // the button shows what is queued when the panel starts
             Assert.Contains("You received 500 coins!", p.Run("tap Gift", "screen"));
             Assert.Contains("You received 7 Coco!", p.Run("tap CenterOK", "tap Gift", "screen"));
             Assert.DoesNotContain("Gift  [UIButton]", p.Run("tap CenterOK", "screen"));
@@ -349,6 +349,11 @@ public class OnlineTests : IDisposable
             p.Run("tap Cancel");
             Assert.Equal((byte)RivalMatchResult.RIVALMATCHRESULT_REFUSED, bob.Wait<ReplyRivalMatch>()._result);
             Assert.Equal(Net._matchupPhase, Net.curPhase);
+            bob.Send(new RequestRivalMatch { _id = "kicker" });                 // unanswered: refused after 15 s
+            Until(() => Shows("bobby challenges you"));
+            p.Run("wait 16");
+            Assert.Equal((byte)RivalMatchResult.RIVALMATCHRESULT_REFUSED, bob.Wait<ReplyRivalMatch>()._result);
+            Assert.Equal(Net._matchupPhase, Net.curPhase);
         }
     }
 
@@ -377,6 +382,19 @@ public class OnlineTests : IDisposable
             Assert.Equal(700u, _server.Lobby.Find("ranker").TimeAttackBest);
             p.Run("tap Back");
             Assert.Contains("panel: Panel3_Main_Stats1", p.Run("wait 1", "screen"));
+        }
+    }
+
+    [Fact]
+    public void APaidPurchaseIsRegisteredThroughTheBrirarenSocket()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            p.Run("wait 4");
+            BrirarenSocket socket = new BrirarenSocket(Net);
+            Net.AddBrirarenSocket(socket);
+            socket.Start("127.0.0.1", _server.Options.BrirarenPort, "g1");
+            Until(() => _server.Carrier.Registrations.Contains("g1"));
         }
     }
 
