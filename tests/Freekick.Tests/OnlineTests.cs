@@ -264,8 +264,14 @@ public class OnlineTests : IDisposable
         using (PlayerSession p = new PlayerSession())
         {
             ToLobby(p, "kicker");
+            _server.Options.QuickMatchWaitSeconds = 0.3;                      // nobody else: the failure reply
             p.Run("tap QuickMatch");
-            Assert.Contains("CenterCancel", p.Run("screen"));
+            Until(() => Shows("No other player is online"));
+            p.Run("tap CenterOK");
+            Until(() => Shows("panel: Panel_Online_Matchup") && !PopupWindow._instance.isShow);
+            _server.Options.QuickMatchWaitSeconds = 10;
+            p.Run("tap QuickMatch");
+            Assert.Contains("Looking for an opponent...", p.Run("screen"));
             p.Run("tap CenterCancel");
             Until(() => !_server.Lobby.Find("kicker").Queued);
             Peer bob = Peer("bobby");
