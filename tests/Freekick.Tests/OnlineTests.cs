@@ -248,6 +248,7 @@ public class OnlineTests : IDisposable
             string screen = p.Run("screen");
             Assert.Contains("OpponentWins  [UIButton]", screen);
             Assert.Contains("MeWins  [UIButton] disabled", screen);
+            Assert.Equal(0, GameManager.instance.stageScore);                  // the game was finished (FinishGame)
             Assert.True(SaveData.GetGameMoney() > money);
             Assert.Equal(_server.Lobby.Find("kicker").WinPoints, result._result_data[0]._new_scoreinfo._score);
             p.Run("tap AddRival");                                             // the opponent as a rival, from the result
