@@ -16,26 +16,16 @@ public static partial class GameScene
         NetEventHandler n = net;
         // null means "no opponent model yet" to MatchReadyPhase
         foreach (string f in new[] { "_oppenentKicker", "_oppenentGK", "_oppenentAttacker" }) EngineLoop.keepNull.Add("NetEventHandler." + f);
-        n._uiPanelManager = panels;
         // ranking rows show ids of up to 12 characters
         constants._rankingIDMax = 12;
         constants._rankingIDPostfix = "..";
-        n._statPanel = statPanel;
 
-        // main panel: matchup and gift; stats and result panels: ranking
-        UIPanel main = mainPanel;
-        Button(main.transform, "Matchup", "OnMatchupButton");
-        Button(main.transform, "Gift", "OnGiftButtonTab").gameObject.AddComponent<GetGiftButton>();
+        // main panel: matchup and gift; stats and result panels: ranking (the phases without controls are
+        // the instances the scene data gives NetEventHandler)
+        Button(mainPanel.transform, "Matchup", "OnMatchupButton");
+        Button(mainPanel.transform, "Gift", "OnGiftButtonTab").gameObject.AddComponent<GetGiftButton>();
         Button(statPanel.transform, "Ranking", "OnRankingButtonInStatsPanel");
         if (gui._resultPanel != null) Button(gui._resultPanel.transform, "Ranking", "OnRankingButtonInResultPanel", n);
-
-        n._warningPhase = new WarningParse();
-        n._noticePhase = new NoticePhase();
-        n._getRankingAddrPhase = new GetRankingServerAddrPhase();
-        n._loginPhase = new LoginPhase();
-        n._connectPhase = new ConnectPhase();
-        n._matchRequestPhase = new MatchRequestPhase();
-        n._offlinePhase = new OfflinePhase { _offlinePanel = main };
 
         // server list
         UIPanel p = Panel("Panel_Online_SelectServer");
