@@ -81,7 +81,7 @@ public static partial class GameScene
         Item(2601, T.GLOVES, G.Woman, 0);
         Item(2701, T.ACC, G.Woman, 400);
         // an item set of a shirt sold alone and shorts sold only in the set; a lucky box
-        ShopItemInfo set = Item(11000, T.COMBO, G.Man, 1200);
+        ShopItemInfo set = Item(11000, T.COMBO, G.Man, 900);
         set._comboSubItemIDs = new[] { 1302, 1402 };
         set._discountPercent = 20;
         ShopItemInfo box = Item(12000, T.GACHAPON, G.Unisex, 3, coco: true);
@@ -171,6 +171,10 @@ public static partial class GameScene
         Transform spine = pelvis.Find("Bip01 Spine") ?? Go("Bip01 Spine", pelvis).transform;
         if (spine.Find("Bip01 Head") == null) Go("Bip01 Head", spine);
         athlete.AddComponent<Multiparts>().defaultMaterial = new Material(Shader.Find("Diffuse"));
+        // the pose the athlete strikes when an item is put on (Athlete.StateID.SHOW_OFF)
+        Animation anim = athlete.GetComponent<Animation>();
+        if (anim != null && anim.GetClip("Show") == null)
+            anim.clips = new System.Collections.Generic.List<AnimationClip>(anim.clips) { new AnimationClip("Show", 2.5f) }.ToArray();
     }
 
     // the icon pool: one sprite with an animation per item id and for energy drinks

@@ -136,9 +136,11 @@ public class GachaponGroup : MonoBehaviour {
 #region event handler
 	/// <summary>
 	/// Resets the screen, draws and grants the prize, then starts the roll; the draw must happen
-	/// before the frame list, which ends with the result.
+	/// before the frame list, which ends with the result. Runs each time the panel is brought in,
+	/// so a retry draws again.
 	/// </summary>
-	void Start() {
+	void OnEnable() {
+		_currRollingIndex = -1;
 		_okButton.transform.localScale = Vector3.zero;
 		_retryButton.transform.localScale = Vector3.zero;
 		_itemNameST.Text = string.Empty;

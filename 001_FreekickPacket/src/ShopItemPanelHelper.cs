@@ -14,9 +14,10 @@ public class ShopItemPanelHelper : MonoBehaviour
     public UIScrollList _ListItems = null;
 
     /// <summary>
-    /// Refresh also sets _instance, so Awake needs no separate assignment.
+    /// Refresh also sets _instance, so no separate assignment is needed. Runs each time the panel
+    /// is brought in, so the list shows the category just chosen.
     /// </summary>
-    void Awake() {
+    void OnEnable() {
 		Refresh();
     }
 	

@@ -358,6 +358,7 @@ namespace UnityEngine
                     MonoBehaviour m = c as MonoBehaviour;
                     if (m != null && m._awake && !m._destroyed) CallMessage(m, "OnDestroy", null, false);
                 }
+            tree.RemoveAll(g => !g.transform.IsChildOf(root.transform)); // moved out in OnDestroy (back to a pool): kept
             foreach (GameObject go in tree)
             {
                 go._destroyed = true;
