@@ -68,7 +68,7 @@ public static partial class GameScene
         Item(1501, T.SHOES, G.Man, 0);
         Item(1502, T.SHOES, G.Man, 600, effects: Fx(E.POWER, 1f));
         Item(1601, T.GLOVES, G.Man, 0);
-        Item(1602, T.GLOVES, G.Man, 10, coco: true, effects: Fx(E.ENERGY_SLOT, 5f));
+        Item(1602, T.GLOVES, G.Man, 12, coco: true, effects: Fx(E.ENERGY_SLOT, 5f));
         Item(1701, T.ACC, G.Man, 400)._hideItemTypes = new[] { T.HAIR };
         // women
         Item(2201, T.HAIR, G.Woman, 0);

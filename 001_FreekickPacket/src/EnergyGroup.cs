@@ -66,9 +66,9 @@ public class EnergyGroup : MonoBehaviour {
 		int maxLevel = Constants.instance._levelupInfoRoot._levelupInfos.Length - 1;
 
 		float expRatio = 0.0f;
-		// Near the top of the table the ratio stays 0 and the threshold 0, which also avoids
+		// At the top of the table the ratio stays 0 and the threshold 0, which also avoids
 		// dividing by zero.
-		if (level + 1 < maxLevel) {
+		if (level < maxLevel) {
 			LevelupInfo nextLevelupInfo = Constants.instance._levelupInfoRoot._levelupInfos[level + 1];
 			thresholdForNextLevel = nextLevelupInfo._exp - currLevelupInfo._exp;
 			expRatio = (float)exp / (float)thresholdForNextLevel;

@@ -41,7 +41,7 @@ public class EnergyItemButtonHelper : MonoBehaviour {
 			if (SaveData.GetCoco() < energyItemData.price) {
 				PopupWindow._instance.Begin(
 					delegate() {
-						GUIEventHandler1.instance.OnCashToCoinButton();
+						GUIEventHandler1.instance.OnCashToCocoButton();
 					}, 
 					delegate() {
 						;
