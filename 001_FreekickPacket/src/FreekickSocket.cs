@@ -259,7 +259,7 @@ public class BrirarenSocket : GameSocket
 	
 	// vitual Function
 	protected override void onConnected( System.Exception e ){
-		_connect_thread.Abort();
+		// the connect thread ends once Connect returns (Thread.Abort is not supported on .NET)
 		_forceDisconnect = false;
 		
 		if( e == null ){
@@ -523,7 +523,7 @@ public class LinkageSocket : GameSocket
 	
 	// vitual Function
 	protected override void onConnected( System.Exception e ){
-		_connect_thread.Abort();
+		// the connect thread ends once Connect returns (Thread.Abort is not supported on .NET)
 		_forceDisconnect = false;
 		
 		if( e == null ){

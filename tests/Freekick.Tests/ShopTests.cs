@@ -185,7 +185,7 @@ public class ShopTests
             Assert.Equal(5, SaveData.GetCoco());
             Assert.Equal(SaveData.GetEnergySlot(), SaveData.GetEnergyCurr());
             Assert.Equal(Constants.instance._levelupInfoRoot._levelupInfos[2]._exp, SaveData.GetExp());
-            Assert.Contains("Not Enough Coco", p.Run("tap CenterOK", "tap OK", "tap OK", "tap OK", "screen"));
+            Assert.Contains("Not Enough Coco", p.Run("tap CenterOK", "tap OK", "screen"));   // 7 for level 3
         }
     }
 
@@ -195,9 +195,12 @@ public class ShopTests
         public readonly StubServer server;
         readonly string _folder = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid()), _shipped = Host.resourcesFolder;
 
+        // the carrier server listens on NetworkGO's own ports (17080-17084) for a carrier build only
         public Build(string vendor)
         {
-            server = new StubServer(new ServerOptions { HttpPort = 0, LoginPort = 0, GamePort = 0, BrirarenPort = 0 }).Start();
+            ServerOptions o = new ServerOptions { HttpPort = 0, LoginPort = 0, GamePort = 0, BrirarenPort = 0 };
+            if (vendor == "GOOGLE") o.CarrierPorts = new int[5];
+            server = new StubServer(o).Start();
             Directory.CreateDirectory(Path.Combine(_folder, "Platform"));
             Directory.CreateDirectory(Path.Combine(_folder, "Text"));
             File.Copy(Path.Combine(_shipped, "Text", "StringTable.xml"), Path.Combine(_folder, "Text", "StringTable.xml"));
@@ -244,7 +247,7 @@ public class ShopTests
             AndroidJavaObject.storePurchasePaid = true;
             Assert.Contains("Purchase complete", p.Run("tap CenterOK", "tap BuyCoco", "tap c1", "wait 1", "screen"));
             Assert.Equal(20, SaveData.GetCoco());
-            for (int i = 0; i < 100 && b.server.Carrier.Registrations.Count == 0; i++) p.Run("wait 0.1");
+            for (int i = 0; i < 100 && b.server.Carrier.Registrations.Count == 0; i++) { System.Threading.Thread.Sleep(30); p.Run("wait 0.1"); }
             Assert.Equal(new[] { "c1" }, b.server.Carrier.Registrations);
         }
     }
@@ -260,7 +263,7 @@ public class ShopTests
             Assert.Contains("Buy 1,000 Coins for 0.99?", p.Run("tap BuyCoins", "tap g1", "screen"));
             string answer = "";
             p.Run("tap OK");
-            for (int i = 0; i < 100 && !answer.Contains(Carrier.UnpaidText); i++) answer += p.Run("wait 0.1", "screen");
+            for (int i = 0; i < 100 && !answer.Contains(Carrier.UnpaidText); i++) { System.Threading.Thread.Sleep(30); answer += p.Run("wait 0.1", "screen"); }
             Assert.Contains(Carrier.UnpaidText, answer);
             Assert.Equal(1000, SaveData.GetGameMoney());
             Assert.Empty(b.server.Carrier.Registrations);
