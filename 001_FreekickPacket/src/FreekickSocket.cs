@@ -166,7 +166,7 @@ public class FreekickSocket : GameSocket
 		case 1005:
 		{
 			_lastPingReceived = UnityEngine.Time.realtimeSinceStartup;
-			float ping = _lastPingSent - _lastPingReceived;
+			float ping = _lastPingReceived - _lastPingSent;
 			FreekickPacket.Ping ping_packet = (FreekickPacket.Ping)packet;
 			UnityEngine.NetworkReachability network_type = (UnityEngine.NetworkReachability)ping_packet._network_type;
 			if (network_type == UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork)
