@@ -10,7 +10,7 @@ public class SeqUnitCreateGameObject : SeqUnit
 	public bool _destroyOnUnitEnd;			// 当一个单元结束时是否销毁
 	public bool _setBundleTarget;			// 是否把新创建的物件设成序列的目标对象，特别注意，以前序列有目标对象的话，可能会自动销毁这个目标物件
 
-	protected GameObject _createdObj;		// 如果不附着到序列对象上，那么就创建一个克隆对象
+	protected GameObject _createdObj;		// 创建的物件，附着或不附着都记住
 
 	public override void BeginSeq()
 	{
