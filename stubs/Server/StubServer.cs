@@ -51,6 +51,8 @@ namespace FreekickServer
                     case "--event": o.EventMessage = v.Length == 0 ? null : v; break;
                     case "--event-item": o.EventItem = v; break;
                     case "--colog-file": o.CologFile = v; break;
+                    case "--goal": o.GoalScore = int.Parse(v); break;
+                    case "--kicks": o.KickLimit = int.Parse(v); break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
@@ -143,7 +145,7 @@ namespace FreekickServer
             {
                 Console.Error.WriteLine(e.Message);
                 Console.Error.WriteLine("usage: [--http P] [--login P] [--game P] [--briraren P] [--carrier FIRST] [--gift DEVICEID:TYPE:AMOUNT]... " +
-                    "[--gift-file F] [--notice TEXT] [--protocol N] [--colog-file F] [--event TEXT|''] [--event-item I<id>]");
+                    "[--gift-file F] [--notice TEXT] [--protocol N] [--colog-file F] [--event TEXT|''] [--event-item I<id>] [--goal SCORE] [--kicks N]");
                 return 2;
             }
             options.Log = Console.WriteLine;
