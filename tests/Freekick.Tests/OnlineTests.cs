@@ -406,6 +406,19 @@ public class OnlineTests : IDisposable
     }
 
     [Fact]
+    public void ALostServerConnectionInTheLobbyLeadsBackToTheMainPanel()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToLobby(p, "kicker");
+            _server.Stop();
+            Until(() => Shows("The connection to the server was lost."));
+            p.Run("tap CenterOK", "wait 1");
+            Until(() => Shows("panel: Panel1_Main_Play") && !PopupWindow._instance.isShow);
+        }
+    }
+
+    [Fact]
     public void BeginPhaseWithNoPhaseEndsTheCurrentOne()
     {
         using (PlayerSession p = new PlayerSession())
