@@ -195,11 +195,11 @@ public class ShopTests
         public readonly StubServer server;
         readonly string _folder = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid()), _shipped = Host.resourcesFolder;
 
-        // the carrier server listens on NetworkGO's own ports (17080-17084) for a carrier build only
+        // the carrier server listens on NetworkGO's own SKT port (17084) for the SKT build only
         public Build(string vendor)
         {
             ServerOptions o = new ServerOptions { HttpPort = 0, LoginPort = 0, GamePort = 0, BrirarenPort = 0 };
-            if (vendor == "GOOGLE") o.CarrierPorts = new int[5];
+            o.CarrierPorts = new[] { 0, 0, 0, 0, vendor == "SKT" ? 17084 : 0 };
             server = new StubServer(o).Start();
             Directory.CreateDirectory(Path.Combine(_folder, "Platform"));
             Directory.CreateDirectory(Path.Combine(_folder, "Text"));
@@ -260,10 +260,11 @@ public class ShopTests
         using (PlayerSession p = new PlayerSession())
         {
             p.Run("wait 3", "tap Start", "wait 1", "tap Cancel");
+            // the gift check the title began ends first (it shares NetworkGO's connection)
+            for (int i = 0; i < 200 && NetworkGO.instance.currentProcess != NetworkGO.Process.Close; i++) { System.Threading.Thread.Sleep(20); p.Run("wait 0.1"); }
             Assert.Contains("Buy 1,000 Coins for 0.99?", p.Run("tap BuyCoins", "tap g1", "screen"));
-            string answer = "";
-            p.Run("tap OK");
-            for (int i = 0; i < 100 && !answer.Contains(Carrier.UnpaidText); i++) { System.Threading.Thread.Sleep(30); answer += p.Run("wait 0.1", "screen"); }
+            string answer = p.Run("tap OK");
+            for (int i = 0; i < 200 && !answer.Contains(Carrier.UnpaidText); i++) { System.Threading.Thread.Sleep(50); answer += p.Run("wait 0.1", "screen"); }
             Assert.Contains(Carrier.UnpaidText, answer);
             Assert.Equal(1000, SaveData.GetGameMoney());
             Assert.Empty(b.server.Carrier.Registrations);
