@@ -64,7 +64,7 @@ public static partial class GameScene
         Item(1302, T.SHIRT, G.Man, 800, effects: Fx(E.SPEED, 2f));
         Item(1303, T.SHIRT, G.Man, 1000, minLevel: 3, effects: Fx(E.TRAPPING, 2f));
         Item(1401, T.PANTS, G.Man, 0);
-        Item(1402, T.PANTS, G.Man, 0, sale: S.IncludedInCombo, effects: Fx(E.POWER, 2f));
+        Item(1402, T.PANTS, G.Man, 0, minLevel: 2, sale: S.IncludedInCombo, effects: Fx(E.POWER, 2f));
         Item(1501, T.SHOES, G.Man, 0);
         Item(1502, T.SHOES, G.Man, 600, effects: Fx(E.POWER, 1f));
         Item(1601, T.GLOVES, G.Man, 0);

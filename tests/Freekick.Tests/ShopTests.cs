@@ -101,6 +101,7 @@ public class ShopTests
             // a shirt of a set: the set is offered and shown; the set is bought with its parts
             Assert.Contains("Buy the whole set?", p.Run("tap Shirt", "wait 0.5", "tap ShopListItem(Clone)[1]", "tap Buy", "screen"));
             Assert.Contains("anim=11000", p.Run("tap Custom", "wait 0.5", "screen"));
+            SaveData.SetLevel(2);   // the set's shorts need level 2
             Assert.Contains("Not Enough Coins", p.Run("tap Buy", "screen"));   // 900 for the set, 500 left
             Assert.Contains("panel: Panel9_POP_CashToCoin", p.Run("tap OK", "screen"));
             SaveData.SetGameMoney(1000);
@@ -117,6 +118,7 @@ public class ShopTests
             Assert.Contains("Thank you", p.Run("tap Cancel", "tap Buy", "screen"));
             Assert.Equal(8, SaveData.GetCoco());
             Assert.Equal(100, SaveData.GetGameMoney());
+            Assert.Equal(15, SaveData.GetEnergySlot());   // the gloves carry five energy slots
         }
     }
 
@@ -145,23 +147,28 @@ public class ShopTests
         return (SaveData.IsItemPurchased(1204) ? 1 : 0) + (SaveData.IsItemPurchased(2203) ? 1 : 0) + packs;
     }
 
-    // 19: energy bought with coco or coin, refilled over time, the energy-full notification scheduled
+    // 19: out of energy the game offers drinks; energy bought with coco or coin, refilled over
+    // time, the energy-full notification scheduled
     [Fact]
     public void EnergyIsBoughtRefilledAndItsNotificationScheduled()
     {
         using (PlayerSession p = Shop())
         {
             p.Run("tap PlayTab", "wait 0.5");
-            Assert.Contains("Your energy was refilled.", p.Run("tap BuyEnergy", "tap Refill5", "screen"));
+            SaveData.DecreaseEnergyCurr(10);
+            Assert.Contains("You have no energy drinks left.", p.Run("tap Arcade", "screen"));
+            Assert.Contains("panel: Panel9_POP_CashToEnergy", p.Run("tap OK", "screen"));
+            Assert.Contains("Your energy was refilled.", p.Run("tap Refill5", "screen"));
             Assert.Equal(5, SaveData.GetCoco());
             Assert.Equal(5, SaveData.GetEnergyDrink());
-            Assert.Contains("Energy/Text  [SpriteText] \"15/10\"", p.Run("tap CenterOK", "wait 1", "screen"));
+            Assert.Contains("Energy/Text  [SpriteText] \"5/10\"", p.Run("tap CenterOK", "wait 1", "screen"));
             p.Run("tap BuyEnergy", "tap Boost", "tap CenterOK");
             Assert.True(SaveData.GetEnergyBoost());
             Assert.Equal(500, SaveData.GetGameMoney());
             Assert.Equal(300, SaveData.energyTimeInterval);
 
-            // a point spent: the full-energy notice is due in one (boosted) interval; time refills
+            // a point short of full: the notice is due in one (boosted) interval; time refills
+            SaveData.IncreaseEnergyCurr(10);
             SaveData.DecreaseEnergyCurr(1);
             Assert.Contains("setLocalPushNotification(1, , Freekick, Your energy is full. Time to play!, , 300)", p.Run("wait 0.1"));
             SaveData.DecreaseEnergyCurr(2);
@@ -268,6 +275,60 @@ public class ShopTests
             Assert.Contains(Carrier.UnpaidText, answer);
             Assert.Equal(1000, SaveData.GetGameMoney());
             Assert.Empty(b.server.Carrier.Registrations);
+        }
+    }
+
+    //--- the economy rules ---
+
+    // a set takes its parts' highest level and their summed effects; its parts point back to it
+    [Fact]
+    public void SetTakesItsPartsLevelAndEffects()
+    {
+        using (PlayerSession p = Shop())
+        {
+            ShopItemInfo set = Constants.instance.GetShopItem(11000);
+            Assert.Equal(2, set._minLevel);
+            Assert.Equal("Power +2, Speed +2", set.GetItemEffectString());
+            Assert.Equal(11000, Constants.instance.GetShopItem(1302).parentComboItemId);
+            Assert.Equal(-1, Constants.instance.GetShopItem(1202).parentComboItemId);
+            p.Run("tap Combo", "wait 0.5", "tap Items/ShopListItem(Clone)");
+            Assert.Contains("Your level is too low", p.Run("tap Buy", "screen"));
+            Assert.Equal(1000, SaveData.GetGameMoney());
+            Assert.False(SaveData.IsItemPurchased(1302));
+            SaveData.SetLevel(2);
+            Assert.Contains("Thank you", p.Run("tap Cancel", "tap Buy", "screen"));
+            Assert.Equal(100, SaveData.GetGameMoney());
+            Assert.True(set.IsPurchased());
+        }
+    }
+
+    // energy items: coco short offers coco; at the top level no level is sold; the exp bar shows
+    // the way to the last level
+    [Fact]
+    public void EnergyAndLevelOffersFollowTheirPrices()
+    {
+        using (PlayerSession p = Shop(false))
+        {
+            SaveData.SetCoco(4);
+            p.Run("tap PlayTab", "wait 0.5");
+            Assert.Contains("Not Enough Coco", p.Run("tap BuyEnergy", "tap Refill5", "screen"));
+            Assert.Contains("panel: Panel9_POP_CashToCoco", p.Run("tap OK", "screen"));
+            Assert.Equal(0, SaveData.GetEnergyDrink());
+
+            Constants.LevelupInfoRoot levels = Constants.instance._levelupInfoRoot;
+            int top = levels._levelupInfos.Length - 1;
+            SaveData.SetLevel(top - 1);
+            SaveData.SetExp(levels._levelupInfos[top - 1]._exp + 10);
+            string bar = p.Run("tap Cancel", "tap Cancel", "wait 1", "screen");   // the coco offer, then the energy shop
+            Assert.Contains("Exp/Text  [SpriteText] \"10/" + (levels._levelupInfos[top]._exp - levels._levelupInfos[top - 1]._exp) + "\"", bar);
+
+            SaveData.SetLevel(top);
+            SaveData.SetCoco(1000);
+            string offer = p.Run("tap BuyLevel", "wait 0.5", "screen");
+            Assert.DoesNotContain("OK  [UIButton]", offer);
+            GUIEventHandler1.instance.OnCashToLevelOK();
+            Assert.Equal(top, SaveData.GetLevel());
+            Assert.Equal(1000, SaveData.GetCoco());
         }
     }
 }
