@@ -67,8 +67,8 @@ public class ServicesTests
         }
     }
 
-    // 24: status, history, attend with its reward, then once a day only; with the server down the
-    // error popup shows
+    // 24: status, history, attend with its reward, then once a day only; with no event running and
+    // with the server down the popups tell so
     [Fact]
     public void DailyEventAttendsOnceADayAndGrantsTheItem()
     {
@@ -95,8 +95,11 @@ public class ServicesTests
             Assert.Contains("Next check-in in", o);
             Assert.DoesNotContain("AttendButton", o);
 
-            server.Stop();
+            server.Options.EventMessage = null;
             p.Run("tap EventCloseButton", "tap DailyEvent");
+            Until(p, () => p.Run("screen").Contains("No event is running now."));
+            server.Stop();
+            p.Run("tap CenterOK", "tap DailyEvent");
             Until(p, () => p.Run("screen").Contains("Could not connect"));
             Assert.Contains("panel: Panel1_Main_Play", p.Run("tap CenterOK", "screen"));
         }
