@@ -35,7 +35,7 @@ public static partial class Scenes
         CheckARM check = GameScene.Add<CheckARM>("CheckARM");
         check._loadingScene = Splash;
         check._messageGUIText = GameScene.Add<GUIText>("Message", check.transform);
-        check._armParams = new[] { new ARMUtil.ARMParam() };
+        check._armParams = new[] { new ARMUtil.ARMParam { appId = "freekick" } };
         check._selectedArmIndex = 0;
     }
 }
