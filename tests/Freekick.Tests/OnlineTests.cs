@@ -236,12 +236,14 @@ public class OnlineTests : IDisposable
             p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton");
             BroadcastKick mine = bob.Wait<BroadcastKick>();
             Assert.Equal(0, mine._score_detail._result);
-            BroadcastKick theirs = new BroadcastKick { _score_detail = new ScoreDetail(0, 3000, 0, 0, 0, 0, 0) };
+            BroadcastKick theirs = new BroadcastKick { _score_detail = new ScoreDetail(0, 3000, 100, 0, 50, 0, 0) };
             bob.Send(theirs);
             Assert.Equal(1, bob.Wait<ReplyKick>()._myKickSequence);
             BroadcastGameResult result = bob.Wait<BroadcastGameResult>();
             Until(() => Net._matchResultPhase.gameplayWaiting);
-            p.Run("wait 6");                                                   // the result follows after a delay
+            string board = p.Run("wait 6", "screen");                          // the result follows after a delay
+            Assert.Contains("Score/Text  [SpriteText] \"3150\"", board);          // the other's goal on its board
+            Assert.Contains("Bonuses  [UIScrollList] items=2", board);
 
             // the result: the other player won; coins for my goal, back to the lobby after the auto skip
             Until(() => In(Net._matchResultPhase));
