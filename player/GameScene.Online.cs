@@ -183,7 +183,6 @@ public static partial class GameScene
             _coin1 = Value(t, "Coins"), _coinUpDown1 = UpDown(t, "CoinsMove"), _coinDelta1 = Value(t, "CoinsDelta"),
             _expPB = Bar(t, "Exp"), _levelUpSTH = Value(t, "LevelUp"), _winnerAni = "Dance01", _loserAni = "Frustrating0"
         };
-        Button(t, "Ranking", "OnRankingButtonInResultPanel", n);
     }
 
     // arcade and time attack charts

@@ -391,6 +391,10 @@ public class OnlineTests : IDisposable
             Assert.Equal(700u, _server.Lobby.Find("ranker").TimeAttackBest);
             p.Run("tap Back");
             Assert.Contains("panel: Panel3_Main_Stats1", p.Run("wait 1", "screen"));
+            // again from a game's result panel: logged in with the saved ranking id
+            UIPanelManager.instance.BringIn(GUIEventHandler1.instance._resultPanel);
+            p.Run("tap Ranking");
+            Until(() => In(Net._rankingPhase) && Shows("panel: Panel_Online_ArcadeRanking"));
         }
     }
 
