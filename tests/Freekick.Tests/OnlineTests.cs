@@ -170,6 +170,9 @@ public class OnlineTests : IDisposable
             p.Run("tap RivalChart");
             Until(() => Net._matchupPhase.replyScoreChart._top_scores.Count == 2);
             Assert.Contains("MyRow/Name/Text  [SpriteText] \"KICKER\"", p.Run("screen"));
+            p.Run("tap WorldChart");
+            Until(() => Net._matchupPhase.replyScoreChart._score_chart_type == (byte)ScoreChartType.SCORECHARTTYPE_MULTIPLAY);
+            Assert.Contains("Row2/Name/Text  [SpriteText] \"KICKER\"", p.Run("screen"));
             p.Run();
             string log = p.Run("wait 40");                                     // pings every 30 s
             Until(() => (log += p.Run()).Contains("[Ping]"));
