@@ -309,6 +309,8 @@ public class OnlineTests : IDisposable
             ToLobby(p, "kicker");
             p.Run("tap AddRival", "type RivalId kicker", "tap AddRivalOK");
             Assert.Contains("your own ID", p.Run("screen"), StringComparison.OrdinalIgnoreCase);
+            p.Run("type RivalId nobody", "tap AddRivalOK");
+            Until(() => Shows(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_UnknownID)));
             p.Run("type RivalId bobby", "tap AddRivalOK");
             Until(() => Shows("The rival was added."));
             p.Run("tap CenterOK");
