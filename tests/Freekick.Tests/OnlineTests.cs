@@ -265,6 +265,26 @@ public class OnlineTests : IDisposable
     }
 
     [Fact]
+    public void Job28_TheOtherPlayerLeavingDuringTheGameLosesIt()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            Peer bob = ToMatchReady(p);
+            bob.Send(new MatchReady());
+            p.Run("tap Ready");
+            bob.Wait<LoadGame>();
+            bob.Send(new LoadComplete());
+            bob.Wait<StartGame>();
+            bob.Close();
+            Until(() => Net._matchResultPhase.gameplayWaiting);
+            p.Run("wait 6");
+            Until(() => In(Net._matchResultPhase));
+            Assert.Contains("MeWins  [UIButton]\n", p.Run("screen"));
+            Assert.Equal(20, _server.Lobby.Find("kicker").WinPoints);
+        }
+    }
+
+    [Fact]
     public void Job28_QuickMatchCancelAndExitOnEitherSide()
     {
         using (PlayerSession p = new PlayerSession())
