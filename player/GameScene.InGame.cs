@@ -92,6 +92,7 @@ public static partial class GameScene
         constants._slowAreaRoot = Go("SlowArea", field);
         constants._distanceFloorRoot = Go("DistanceFloor").transform;
         constants._distanceFloorSTH = Label(constants._distanceFloorRoot, "Distance", StringTable.StringId.Ingame_Distance_Data);
+        constants._distanceFloorRoot.localScale = Vector3.zero;   // shown from the first kick on (RefreshDistanceFloor)
         GameObject arrow = Go("Arrow", field);
         constants._arrowAni = Anim(arrow, "Take 001");
         gm._arrowUI = arrow;
