@@ -254,15 +254,120 @@ public class InGameTests
         using (PlayerSession p = new PlayerSession())
         {
             ToMain(p);
-            SaveData.SetExp(Constants.instance._levelupInfoRoot._levelupInfos[1]._exp - 1);
-            SaveData.SetLevel(0);
+            SaveData.SetExp(Constants.instance._levelupInfoRoot._levelupInfos[2]._exp - 1);   // a point short of level 2
             p.Run("tap TimeAttack", "wait 1", "tap CloseTutorial");
             Goal(p);
             ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
-            string s = p.Run("tap Skip", "wait 10", "screen");
+            string s = p.Run("tap Skip", "wait 6", "screen");
             Assert.Contains("panel: Panel6_Result", s);
-            Assert.Equal(1, SaveData.GetLevel());
+            Assert.Contains("Level/Text  [SpriteText] \"Lv.2\"", s);                 // the level-up popup
+            Assert.Contains("Curve +1", s);
+            Assert.Equal(2, SaveData.GetLevel());
             Assert.Equal(SaveData.GetEnergySlot(), SaveData.GetEnergyCurr());
+        }
+    }
+
+    // the chance offered from the next turn on, the others off
+    static void Offer(Chance c)
+    {
+        foreach (Chance o in new Chance[] { Constants.instance._revivalChance, Constants.instance._extraScoreChance2, Constants.instance._nonGravityChance, Constants.instance._powerShootChance, Constants.instance._killingPassChance })
+            o._selectionPercentages = new float[4];
+        if (c != null) c._selectionPercentages = new[] { 2f, 2f, 2f, 2f };
+    }
+
+    // the next turn after a goal (skip) or a miss
+    static string Next(PlayerSession p)
+    {
+        return p.Run(State == (int)GameManager.GameStateID.GOAL_SUCCEED ? "tap Skip" : "wait 3", "wait 1", "screen");
+    }
+
+    [Fact]
+    public void ChancesGiveALifeTimeDoubleScoreNoGravityAndAPowerShot()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            Constants k = Constants.instance;
+            p.Run("tap Arcade", "wait 1", "tap CloseTutorial");
+            ArcadeMode arcade = (ArcadeMode)gm.curGameMode;
+            Offer(k._revivalChance);
+            Miss(p);
+            Assert.Equal(4, arcade.lifeRemains);
+            Assert.Contains("Revival Chance!", Next(p));
+            Goal(p);
+            Assert.Equal(5, arcade.lifeRemains);                          // a life back
+            Assert.Equal(1, gm.chanceLife);
+            Offer(k._extraScoreChance2);
+            Next(p);
+            Assert.Same(k._extraScoreChance2, gm.curChance);
+            Goal(p);
+            GameEventHandler e = GameManager.eventHandler;
+            Assert.True(e.chanceBonus >= 100);
+            Assert.Equal(e.totalScore, 2 * (e.totalScore - e.chanceBonus)); // score x2
+            Offer(k._nonGravityChance);
+            gm.stageScore = 0;                                              // the open situation
+            Next(p);
+            Assert.False(Ball.instance.rigidbody.useGravity);
+            Assert.Equal(0.15f, Ball.instance.TM.position.y, 3);
+            p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton", "wait 1.0");
+            float vy = Ball.instance.rigidbody1.velocity.y;
+            p.Run("wait 0.1");
+            Assert.True(Ball.instance.isKicked && !Ball.instance.rigidbody.useGravity);
+            Assert.InRange(vy - Ball.instance.rigidbody1.velocity.y, 0f, 0.9f);   // only the spin bends it (gravity alone: 0.98)
+            p.Run("wait 3");
+            Offer(k._powerShootChance);
+            gm.stageScore = 0;
+            Next(p);
+            Assert.True(Ball.instance.rigidbody.useGravity);                 // back after the no gravity turn
+            Assert.True(Ball.instance.powerShoot);
+            p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton", "wait 2");
+            Assert.True(Ball.instance.isKicked && Ball.instance.powerShoot);     // kicked as a power shot (after its slow motion)
+            Assert.False(GameCamera.instance.followToBall);
+            p.Run("wait 3");
+            Offer(k._killingPassChance);
+            Assert.Contains("Killing Pass Chance!", Next(p));
+            Assert.False(Ball.instance.powerShoot);
+        }
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            p.Run("tap TimeAttack", "wait 1", "tap CloseTutorial");
+            TimeAttackMode mode = (TimeAttackMode)gm.curGameMode;
+            Offer(Constants.instance._revivalChance);
+            mode.timeLeft = 50f;
+            Goal(p);
+            Next(p);
+            Assert.Same(Constants.instance._revivalChance, gm.curChance);
+            float before = mode.timeLeft;
+            Goal(p);
+            Assert.Equal(10, gm.chanceTime);
+            Assert.InRange(mode.timeLeft, before + 15f - 4f, before + 15f);   // 10 s revival + 5 s goal
+        }
+    }
+
+    [Fact]
+    public void EveryFifthGameOverAsksForAReviewAndOutOfEnergyARetrySpendsADrink()
+    {
+        using (PlayerSession p = new PlayerSession())
+        {
+            ToMain(p);
+            for (int i = 0; i < 3; i++) SaveData.IncreaseReviewGamePlayCount();
+            p.Run("tap TimeAttack", "wait 1", "tap CloseTutorial");
+            Goal(p);
+            ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
+            string s = p.Run("tap Skip", "wait 8", "screen");                // the 4th game over
+            Assert.DoesNotContain("Enjoying the game?", s);
+            Assert.Contains("\"1/2 (50%)\"", s);
+            SaveData.DecreaseEnergyCurr(SaveData.GetEnergyCurr());
+            SaveData.IncreaseEnergyDrink(1);
+            p.Run("tap Retry", "wait 1");                                    // out of energy: a drink is spent
+            Assert.Equal(0, SaveData.GetEnergyDrink());
+            ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
+            Assert.Contains("Enjoying the game?", p.Run("wait 3", "screen")); // the 5th
+            s = p.Run("tap Cancel", "wait 5", "screen");
+            Assert.Equal(1, SaveData.GetReviewDenyCount());
+            Assert.Contains("panel: Panel6_Result", s);                      // (its values are still the first game's: ResultGroup fills itself in Start)
+            Assert.Contains("panel: Panel1_Main_Play", p.Run("tap Menu", "wait 1", "screen"));
         }
     }
 }
