@@ -316,10 +316,12 @@ public class InGameTests
             Assert.InRange(vy - Ball.instance.rigidbody1.velocity.y, 0f, 0.9f);   // only the spin bends it (gravity alone: 0.98)
             p.Run("wait 3");
             Offer(k._powerShootChance);
-            gm.stageScore = 0;
             Next(p);
             Assert.True(Ball.instance.rigidbody.useGravity);                 // back after the no gravity turn
+            gm.SelectSituation(1);                                          // the wall and the keeper
             Assert.True(Ball.instance.powerShoot);
+            Collider[] bodies = Array.FindAll(UnityEngine.Object.FindObjectsOfType<Collider>(), c => c.gameObject.name == "Body");
+            Assert.Equal(4, Array.FindAll(bodies, c => c.isTrigger).Length);  // the shot goes through the wall of 3 and the keeper
             p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton", "wait 2");
             Assert.True(Ball.instance.isKicked && Ball.instance.powerShoot);     // kicked as a power shot (after its slow motion)
             Assert.False(GameCamera.instance.followToBall);
