@@ -5,7 +5,7 @@ public class ResultGroup : MonoBehaviour
 	public static ResultGroup _instance = null;
 	
 	/// <summary>
-	/// Statics are filled in before the result screen loads and are read in Start.
+	/// Statics are filled in before the result screen shows and are read in OnEnable, each time it shows.
 	/// </summary>
 	public static int		score	= 0;		
 	public static int		goalSucceed		= 0;
@@ -20,7 +20,7 @@ public class ResultGroup : MonoBehaviour
 	public static bool		best			= false;
 	
 	/// <summary>
-	/// When false, Start plays the animation and then sets it to true, so returning from a submenu
+	/// When false, OnEnable plays the animation and then sets it to true, so returning from a submenu
 	/// only shows final values.
 	/// </summary>
 	public static bool		played	= true;		// 게임에서 플레이 했는지, 2depth 메뉴 이동에서 돌아온 건지 체크
@@ -48,7 +48,7 @@ public class ResultGroup : MonoBehaviour
 		_instance = null;
 	}
 	
-	void	Start()
+	void	OnEnable()
 	{
 		if(true == played)
 		{

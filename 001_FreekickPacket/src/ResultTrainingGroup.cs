@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Result panel for training mode; it reads the static result fields, which must be set before
-/// Start runs.
+/// OnEnable runs, each time the panel shows.
 /// </summary>
 public class ResultTrainingGroup : MonoBehaviour {
 	public static ResultTrainingGroup _instance = null;
@@ -29,7 +29,7 @@ public class ResultTrainingGroup : MonoBehaviour {
 		_instance = null;
 	}
 	
-	void Start () {
+	void OnEnable () {
 		// training next level button
 		_trainingNextLevelButton.transform.localScale = _isSucceeded ? Vector3.one : Vector3.zero;
 		_trainingNextLevelButton.controlIsEnabled = _isSucceeded;

@@ -368,7 +368,10 @@ public class InGameTests
             Assert.Contains("Enjoying the game?", p.Run("wait 3", "screen")); // the 5th
             s = p.Run("tap Cancel", "wait 5", "screen");
             Assert.Equal(1, SaveData.GetReviewDenyCount());
-            Assert.Contains("panel: Panel6_Result", s);                      // (its values are still the first game's: ResultGroup fills itself in Start)
+            Assert.Contains("panel: Panel6_Result", s);
+            s = p.Run("wait 5", "screen");                                   // the second game's own values
+            Assert.Contains("GoalRate/Text  [SpriteText] \"0/1 (0%)\"", s);
+            Assert.Contains("Score/Text  [SpriteText] \"0\"", s);
             Assert.Contains("panel: Panel1_Main_Play", p.Run("tap Menu", "wait 1", "screen"));
         }
     }
