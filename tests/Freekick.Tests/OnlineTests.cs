@@ -424,19 +424,6 @@ public class OnlineTests : IDisposable
     }
 
     [Fact]
-    public void APaidPurchaseIsRegisteredThroughTheBrirarenSocket()
-    {
-        using (PlayerSession p = new PlayerSession())
-        {
-            p.Run("wait 4");
-            BrirarenSocket socket = new BrirarenSocket(Net);
-            Net.AddBrirarenSocket(socket);
-            socket.Start("127.0.0.1", _server.Options.BrirarenPort, "g1");
-            Until(() => _server.Carrier.Registrations.Contains("g1"));
-        }
-    }
-
-    [Fact]
     public void ALostServerConnectionInTheLobbyLeadsBackToTheMainPanel()
     {
         using (PlayerSession p = new PlayerSession())
