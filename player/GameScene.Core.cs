@@ -13,10 +13,6 @@ public static partial class GameScene
         constants._mainAthletePrefab = AthletePrefab("MainAthlete");
         constants._mainWAthletePrefab = AthletePrefab("MainWAthlete");
         constants._levelupPrefab = Prefab("Levelup");
-        constants._logoSequencePrefab = Prefab("LogoSequence");
-        constants._startSequencePrefab = Prefab("StartSequence");
-        constants._profileSequencePrefab = Prefab("ProfileSequence");
-        constants._optionSequencePrefab = Prefab("OptionSequence");
 
         StringTable table = Add<StringTable>("StringTable");
         table._stringTableText = Resources.Load<TextAsset>("Text/StringTable");

@@ -430,19 +430,6 @@ public static partial class GameScene
             new TimeScaleCurve1 { _curve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(1f, 1f)) },
             new TimeScaleCurve1 { _curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.3f), new Keyframe(1f, 1f)) },
         };
-
-        // channels SET1 0..6 and clips SET1/SET4 0..22
-        SoundManager sm = One<SoundManager>("SoundManager");
-        if (sm._audioObjs == null || sm._audioObjs.Length < 7)
-        {
-            sm._audioObjs = new AudioSource[7];
-            for (int i = 0; i < 7; i++) sm._audioObjs[i] = Add<AudioSource>("Channel" + i, sm.transform);
-        }
-        if (sm._soundArray == null || sm._soundArray.Length < 23)
-        {
-            sm._soundArray = new AudioClip[23];
-            for (int i = 0; i < 23; i++) sm._soundArray[i] = AudioClip.Create("Sound" + i, 22050, 1, 44100, false, false);
-        }
     }
 
     static GameObject GoalSuccessEffect()

@@ -18,7 +18,6 @@ public static partial class GameScene
     static void BuildSounds()
     {
         SoundManager sm = Object.FindObjectOfType(typeof(SoundManager)) as SoundManager;
-        if (sm == null || (sm._bgmArray != null && sm._bgmArray.Length > 0)) return;
         sm._bgmAudioObj = sm.gameObject.AddComponent<AudioSource>();
         sm._bgmArray = new[] { Clip("BGM_Main1", 60f), Clip("BGM_Main2", 60f) };
         sm._specialBGMArray = new[] { Clip("BGM_Special", 30f) };
@@ -134,54 +133,43 @@ public static partial class GameScene
         return s;
     }
 
-    static bool IsSequence(GameObject go) { return go != null && go.GetComponent<Sequence>() != null; }
-
-    static GameObject[] Sequences(GameObject[] slots, int count, System.Func<int, Sequence> make)
+    static GameObject[] Sequences(int count, System.Func<int, Sequence> make)
     {
-        if (slots != null && slots.Length >= count && System.Array.TrueForAll(slots, IsSequence)) return slots;
-        GameObject[] list = new GameObject[Mathf.Max(count, slots == null ? 0 : slots.Length)];
-        for (int i = 0; i < list.Length; i++) list[i] = slots != null && i < slots.Length && IsSequence(slots[i]) ? slots[i] : make(i).gameObject;
+        GameObject[] list = new GameObject[count];
+        for (int i = 0; i < count; i++) list[i] = make(i).gameObject;
         return list;
     }
 
-    // the sequences the code begins; slots another part already filled with a Sequence stay
+    // the sequences the code begins
     static void BuildSequences()
     {
         Constants c = constants;
-        // the slow-motion curve: from a tenth of the speed back to full speed
-        TimeScaleManager tsm = Object.FindObjectOfType(typeof(TimeScaleManager)) as TimeScaleManager;
-        if (tsm != null && (tsm._presets == null || tsm._presets.Length == 0))
-            tsm._presets = new[] { new TimeScaleCurve1 { _curve = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(1f, 1f)) } };
         GameObject flash = EffectPrefab("Effect_Flash", 0.9f);
 
         // title: the camera sweeps round the field with the logo on it, over and over
-        if (!IsSequence(c._logoSequencePrefab))
-        {
-            Sequence s = SequencePrefab("Seq_Logo", 4f, true);
-            SeqBundleEx cam = Bundle(s, "Camera", SeqBundleEx.TargetType.MAIN_CAMERA);
-            CreateUnit(cam, 3.9f, Prefab("TitleLogo"));
-            Tween(Bundle(s, "CameraSweep", SeqBundleEx.TargetType.MAIN_CAMERA), 3.5f, AnimParam.AnimType.ROTATION, new Vector3(0f, 40f, 0f), true);
-            c._logoSequencePrefab = s.gameObject;
-        }
+        Sequence logo = SequencePrefab("Seq_Logo", 4f, true);
+        CreateUnit(Bundle(logo, "Camera", SeqBundleEx.TargetType.MAIN_CAMERA), 3.9f, Prefab("TitleLogo"));
+        Tween(Bundle(logo, "CameraSweep", SeqBundleEx.TargetType.MAIN_CAMERA), 3.5f, AnimParam.AnimType.ROTATION, new Vector3(0f, 40f, 0f), true);
+        c._logoSequencePrefab = logo.gameObject;
         // menus: the camera comes to the athlete, who stands idle; a flash on the way
-        if (!IsSequence(c._startSequencePrefab)) c._startSequencePrefab = MenuSequence("Seq_Start", flash, 1.5f).gameObject;
-        if (!IsSequence(c._profileSequencePrefab)) c._profileSequencePrefab = MenuSequence("Seq_Profile", flash, 2f).gameObject;
-        if (!IsSequence(c._optionSequencePrefab)) c._optionSequencePrefab = MenuSequence("Seq_Option", flash, 2f).gameObject;
+        c._startSequencePrefab = MenuSequence("Seq_Start", flash, 1.5f).gameObject;
+        c._profileSequencePrefab = MenuSequence("Seq_Profile", flash, 2f).gameObject;
+        c._optionSequencePrefab = MenuSequence("Seq_Option", flash, 2f).gameObject;
 
         // shop: one per item type (ShopItemInfo.ItemType), for each gender; the camera zooms in
         int types = (int)ShopItemInfo.ItemType.GACHAPON + 1;
-        c._shopSeqPrefabs = Sequences(c._shopSeqPrefabs, types, i => ShopSequence("Seq_Shop_" + (ShopItemInfo.ItemType)i, flash));
-        c._womanShopSeqPrefabs = Sequences(c._womanShopSeqPrefabs, types, i => ShopSequence("Seq_ShopWoman_" + (ShopItemInfo.ItemType)i, flash));
+        c._shopSeqPrefabs = Sequences(types, i => ShopSequence("Seq_Shop_" + (ShopItemInfo.ItemType)i, flash));
+        c._womanShopSeqPrefabs = Sequences(types, i => ShopSequence("Seq_ShopWoman_" + (ShopItemInfo.ItemType)i, flash));
 
         // play side (slots of the in-game part): slow motions after a goal, a miss, a power shot
-        c._goalSucceedSequences = Sequences(c._goalSucceedSequences, 1, i => SlowMotionSequence("Seq_GoalSucceed", 2f, true));
-        c._goalWonderfulSequences = Sequences(c._goalWonderfulSequences, 1, i => SlowMotionSequence("Seq_GoalWonderful", 2f, true));
-        c._goalIncredibleSequences = Sequences(c._goalIncredibleSequences, 1, i => SlowMotionSequence("Seq_GoalIncredible", 2.5f, true));
-        c._goalFailSequences = Sequences(c._goalFailSequences, 1, i => SlowMotionSequence("Seq_GoalFail", 1.5f, false));
-        c._powerShootSequences = Sequences(c._powerShootSequences, 1, i => SlowMotionSequence("Seq_PowerShoot", 1f, false));
-        if (!IsSequence(c._slowAreaSequence)) c._slowAreaSequence = SlowMotionSequence("Seq_SlowArea", 1f, true).gameObject;
-        if (!IsSequence(c._matchMainSequence)) c._matchMainSequence = MenuSequence("Seq_MatchMain", flash, 1.5f).gameObject;
-        if (!IsSequence(c._matchReadySequence)) c._matchReadySequence = MenuSequence("Seq_MatchReady", flash, 1.5f).gameObject;
+        c._goalSucceedSequences = Sequences(1, i => SlowMotionSequence("Seq_GoalSucceed", 2f, true));
+        c._goalWonderfulSequences = Sequences(1, i => SlowMotionSequence("Seq_GoalWonderful", 2f, true));
+        c._goalIncredibleSequences = Sequences(1, i => SlowMotionSequence("Seq_GoalIncredible", 2.5f, true));
+        c._goalFailSequences = Sequences(1, i => SlowMotionSequence("Seq_GoalFail", 1.5f, false));
+        c._powerShootSequences = Sequences(1, i => SlowMotionSequence("Seq_PowerShoot", 1f, false));
+        c._slowAreaSequence = SlowMotionSequence("Seq_SlowArea", 1f, true).gameObject;
+        c._matchMainSequence = MenuSequence("Seq_MatchMain", flash, 1.5f).gameObject;
+        c._matchReadySequence = MenuSequence("Seq_MatchReady", flash, 1.5f).gameObject;
     }
 
     static Sequence MenuSequence(string name, GameObject flash, float seconds)

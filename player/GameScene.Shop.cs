@@ -22,17 +22,6 @@ public static partial class GameScene
         BuildShopPanels();
         BuildOffers();
         EnergyBar(mainPanel.transform);
-        // the shop's camera work per item type (the services part puts its sequences in these slots)
-        if (constants._shopSeqPrefabs == null || constants._shopSeqPrefabs.Length == 0)
-        {
-            constants._shopSeqPrefabs = new GameObject[(int)T.TOTAL_COUNT];
-            constants._womanShopSeqPrefabs = new GameObject[(int)T.TOTAL_COUNT];
-            for (int i = 0; i < (int)T.TOTAL_COUNT; i++)
-            {
-                constants._shopSeqPrefabs[i] = Prefab("ShopSeq_" + (T)i);
-                constants._womanShopSeqPrefabs[i] = Prefab("ShopSeqWoman_" + (T)i);
-            }
-        }
     }
 
     //--- the catalogue ---
