@@ -183,7 +183,8 @@ public class Scheduler : MonoBehaviour
 	void Update () {
 		if (_operations.Count != 0)
 		{
-			foreach (IOperation op in _operations)
+			// A snapshot is walked: an operation's Do may add operations (a result panel brought in).
+			foreach (IOperation op in _operations.ToArray())
 			{
 				if (!op.Update())
 				{

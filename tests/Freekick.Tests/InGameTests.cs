@@ -62,6 +62,7 @@ public class InGameTests
             Assert.Equal((int)GameManager.GameStateID.GAME_OVER, State);
             s = p.Run("wait 12", "screen");
             Assert.Contains("panel: Panel6_Result", s);
+            Assert.Null(EngineLoop.lastException);                          // nothing threw while the panel came in
             Assert.Contains("\"" + score + "\"", s);
             Assert.Contains("\"1/6 (16%)\"", s);                         // goal rate
             Assert.Equal(score, SaveData.GetBestScore(0));
@@ -88,6 +89,7 @@ public class InGameTests
             Assert.Equal((int)GameManager.GameStateID.GAME_OVER, State);
             s = p.Run("wait 5", "screen");
             Assert.Contains("panel: Panel6_Result", s);
+            Assert.Null(EngineLoop.lastException);                          // nothing threw while the panel came in
             Assert.Contains("\"1/2 (50%)\"", s);
         }
     }
@@ -112,6 +114,7 @@ public class InGameTests
             }
             s = p.Run("wait 6", "screen");
             Assert.Contains("panel: Panel6_Result_Training", s);
+            Assert.Null(EngineLoop.lastException);                          // nothing threw while the panel came in
             Assert.Contains("NextLevel", s);
             Assert.Equal(1, SaveData.GetTrainingLevelStar(0));
             Assert.Equal(coins + Constants.instance._trainingStar1CoinBonus, SaveData.GetGameMoney());
@@ -260,6 +263,7 @@ public class InGameTests
             ((TimeAttackMode)gm.curGameMode).timeLeft = 0.5f;
             string s = p.Run("tap Skip", "wait 6", "screen");
             Assert.Contains("panel: Panel6_Result", s);
+            Assert.Null(EngineLoop.lastException);                          // nothing threw while the panel came in
             Assert.Contains("Level/Text  [SpriteText] \"Lv.2\"", s);                 // the level-up popup
             Assert.Contains("Curve +1", s);
             Assert.Equal(2, SaveData.GetLevel());
@@ -369,6 +373,7 @@ public class InGameTests
             s = p.Run("tap Cancel", "wait 5", "screen");
             Assert.Equal(1, SaveData.GetReviewDenyCount());
             Assert.Contains("panel: Panel6_Result", s);
+            Assert.Null(EngineLoop.lastException);                          // nothing threw while the panel came in
             s = p.Run("wait 5", "screen");                                   // the second game's own values
             Assert.Contains("GoalRate/Text  [SpriteText] \"0/1 (0%)\"", s);
             Assert.Contains("Score/Text  [SpriteText] \"0\"", s);
