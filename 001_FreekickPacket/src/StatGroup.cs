@@ -14,7 +14,7 @@ public class StatGroup : MonoBehaviour {
 	public PackedSprite _flagPS = null;
 	
 	//------------------------------------------------------------
-	void Start() {
+	void OnEnable() {
 		if (AthleteManager.instance == null) {
 			return;
 		}

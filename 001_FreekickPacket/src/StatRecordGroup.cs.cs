@@ -10,7 +10,7 @@ public class StatRecordGroup : MonoBehaviour {
 	public SpriteTextHelper _arcadeSTH = null;
 	public SpriteTextHelper _timeAttackSTH = null;
 	
-	void Awake() {
+	void OnEnable() {
 		if (AthleteManager.instance == null) {
 			return;
 		}

@@ -75,6 +75,7 @@ public class MenuTests
             p.Run("tap OK", "tap OptionTab", "tap Sound", "tap Vibration");
             Assert.False(Option.instance.soundON);
             Assert.Contains("\"Build 100\"", p.Run("tap Credits", "screen"));
+            Assert.Contains("panel: Panel1_Main_Play", p.Run("tap Back", "screen"));
         }
         using (PlayerSession p = new PlayerSession(Scenes.Splash, data))
         {
@@ -92,10 +93,11 @@ public class MenuTests
         using (PlayerSession p = new PlayerSession())
         {
             ToMain(p);
+            p.Run("tap OK", "tap StatTab", "tap PlayTab");          // shown once before the records change
             SaveData.SetRecord_GoalCount(2);
             SaveData.SetRecord_ShootCount(3);
             SaveData.SetBestScore(0, 1234);
-            string stats = p.Run("tap OK", "tap StatTab", "screen");
+            string stats = p.Run("tap StatTab", "screen");
             Assert.Contains("\"Lv.1\"", stats);
             Assert.Contains("Name/Text  [SpriteText] \"UNKNOWN\"", stats);
             Assert.Contains("Goals/Text  [SpriteText] \"2/3 (66%)\"", stats);
