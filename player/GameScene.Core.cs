@@ -132,7 +132,7 @@ public static partial class GameScene
         Button(optionPanel.transform, "Credits", "OnCreditButton");
 
         creditPanel = Panel("Panel9_POP_Credit");
-        Button(creditPanel.transform, "Back", "OnOptionTabSelected");
+        Button(creditPanel.transform, "Back", "OnBackButton");
         CreditGroup credit = creditPanel.gameObject.AddComponent<CreditGroup>();
         credit._versionSTH = Label(creditPanel.transform, "Version", StringTable.StringId.Common_Text);
         credit._csSTH = Label(creditPanel.transform, "CsCode", StringTable.StringId.Common_Text);
