@@ -92,7 +92,7 @@ public class ShopTests
             Assert.DoesNotContain("Popup", p.Run("tap CenterOK", "tap Buy", "screen"));   // owned: nothing happens
             Assert.Equal(500, SaveData.GetGameMoney());
 
-            Assert.Contains("You already own every item in this box.", p.Run("tap ShopListItem(Clone)[1]", "tap Buy", "screen"));
+            Assert.Contains("This item can only be won from the Lucky Box.", p.Run("tap ShopListItem(Clone)[1]", "tap Buy", "screen"));
             p.Run("tap CenterOK");
             Assert.Contains("Your level is too low", p.Run("tap ShopListItem(Clone)[3]", "tap Buy", "screen"));
             Assert.Contains("panel: Panel9_POP_CashToLevel", p.Run("tap OK", "screen"));
