@@ -71,7 +71,7 @@ public static class Host
         if (w.Length < 2) return false;
         GameObject go = UIScreen.Find(w[1]);
         if (go == null) return false;
-        Vector2 local = w.Length >= 4 ? new Vector2(float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture)) : Vector2.zero;
+        Vector2 local = w.Length >= 4 && w[0] != "type" ? new Vector2(float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture)) : Vector2.zero;
         switch (w[0])
         {
             case "tap": return EZGUIInput.Tap(go);

@@ -143,7 +143,7 @@ public class OnlineTests : IDisposable
         {
             ToServerChosen(p);
             Until(() => Shows("panel: Panel_Online_SelectCountry"));
-            p.Run("tap KR", "tap CountryOK", "type JoinId ab", "tap JoinOK");
+            p.Run("tap KR", "tap CountryOK", "type JoinId a b", "tap JoinOK");
             Assert.Contains("at least 4 characters", p.Run("screen"));
             p.Run("type JoinId kicker", "tap JoinOK");
             Until(() => In(Net._matchupPhase));
