@@ -118,7 +118,7 @@ namespace FreekickServer
                 Math.Min(100, _server.Lobby.Online) + "</_loginPercent></Server></_serverList></ServerListRoot>";
         }
 
-        /// <summary>EventService's requests; EventServiceConsts gives the result codes (OK 0, EMPTY_EVENT 1, ALREADY 3, INVALID_EVENT 6).</summary>
+        /// <summary>EventService's requests; EventServiceConsts gives the result codes (OK 0, EMPTY_EVENT 1, NOT_YET 1: attended today, INVALID_EVENT 6).</summary>
         string Event(string request, string uuid, string item)
         {
             bool open = O.EventMessage != null;
@@ -133,7 +133,7 @@ namespace FreekickServer
                         return open ? "result=0\ntitle=" + O.EventTitle + "\nstart=" + _eventStart.Ticks + "\nend=" + _eventEnd.Ticks + "\n" : "result=6\n";
                     case "attend":
                         if (!open || uuid.Length == 0) return "result=6\nitem=\n";
-                        if (today) return "result=3\nitem=\n";
+                        if (today) return "result=1\nitem=\n";
                         _attended[uuid] = Tuple.Create(DateTime.UtcNow.Date, O.EventItem);
                         return "result=0\nitem=" + O.EventItem + "\n";
                     case "receipt": return today && item.Length > 0 && item == last.Item2 ? "result=0\n" : "result=6\n";

@@ -94,9 +94,16 @@ public class ServicesTests
             string o = p.Run("tap CenterOK", "wait 0.1", "screen");
             Assert.Contains("Next check-in in", o);
             Assert.DoesNotContain("AttendButton", o);
+            PlayerPrefs.DeleteKey("EVENT_SERVICE_LAST_ATTEND");                 // reinstalled: the server still knows
+            p.Run("tap EventCloseButton", "tap DailyEvent");
+            Until(p, () => p.Run("screen").Contains(server.Options.EventMessage));
+            p.Run("tap CenterOK");
+            Until(p, () => p.Run("screen").Contains("AttendButton"));
+            p.Run("tap AttendButton");
+            Until(p, () => p.Run("screen").Contains("You already checked in today."));
 
             server.Options.EventMessage = null;
-            p.Run("tap EventCloseButton", "tap DailyEvent");
+            p.Run("tap CenterOK", "tap DailyEvent");
             Until(p, () => p.Run("screen").Contains("No event is running now."));
             server.Stop();
             p.Run("tap CenterOK", "tap DailyEvent");
