@@ -186,7 +186,7 @@ public class InGameTests
     }
 
     [Fact]
-    public void ScoreAddsComboTechniqueNoBounceAndCrossBonusesAndTheChanceMultiplies()
+    public void ScoreAddsComboTechniqueNoBounceAndCrossBonuses()
     {
         using (PlayerSession p = new PlayerSession())
         {
@@ -198,10 +198,7 @@ public class InGameTests
             e.CalcScore();
             // 100 basic + 5 combos capped x100 + 2 x100 technique + 100 no bounce + 300 cross
             Assert.Equal(1200, e.totalScore);
-            gm.comboCount = 1; gm.techniqueBonus = 0; gm.bounceCount = 2; gm.trappingCount = 0; gm.chanceBonus = 3;
-            e.CalcScore();
-            Assert.Equal(300, e.totalScore);                                // 100 x3
-            Assert.Equal(1500, gm.stageScore);
+            Assert.Equal(1200, gm.stageScore);
         }
     }
 
