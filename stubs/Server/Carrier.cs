@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
-using CalviLor;
 using FreekickPacket;
 
 namespace FreekickServer
@@ -120,16 +119,23 @@ namespace FreekickServer
 
         public void ServeBriraren(Conn c)
         {
-            ReceivedPacket p;
             ushort id;
-            while (c.Read(out p, out id))
+            BinaryReader body;
+            while (c.Read(out id, out body))
             {
-                var reg = p as Briraren_CS_BUY_ITEM_REG_V2;
-                if (reg == null) continue;
-                string item = Encoding.ASCII.GetString(reg._itemName.ToArray()).TrimEnd('\0');
+                if (id != Briraren_CS_BUY_ITEM_REG_V2.ID) continue;
+                // the game's Write: phone number 64, udid 64, phone model 20, gid i32, then the item name's 40 bytes
+                body.ReadBytes(64 + 64 + 20 + 4);
+                string item = Encoding.ASCII.GetString(body.ReadBytes(40)).TrimEnd('\0');
                 _server.Log("briraren <- purchase registration " + item);
                 lock (Registrations) Registrations.Add(item);
-                c.Send(new Briraren_SC_BUY_ITEM_REG_V2 { _ack = AckOk });
+                // Briraren_SC_BUY_ITEM_REG_V2 as the client reads it: [u16 length][u16 id][i8 ack]
+                var ms = new MemoryStream();
+                var w = new BinaryWriter(ms);
+                w.Write((ushort)5);
+                w.Write(Briraren_SC_BUY_ITEM_REG_V2.ID);
+                w.Write(AckOk);
+                c.Write(ms.ToArray());
             }
         }
     }

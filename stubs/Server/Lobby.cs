@@ -3,8 +3,8 @@
 // relay, results, score charts), with users, sessions and matches kept in memory.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using CalviLor;
 using FreekickPacket;
 
 namespace FreekickServer
@@ -66,12 +66,13 @@ namespace FreekickServer
         /// <summary>Reads frames until the peer goes; game-server connections leave their match.</summary>
         public void Serve(Conn c, bool game)
         {
-            ReceivedPacket p;
             ushort id;
+            BinaryReader body;
             try
             {
-                while (c.Read(out p, out id))
+                while (c.Read(out id, out body))
                 {
+                    object p = Codec.Read(id, body);
                     lock (_sync)
                     {
                         _server.Log(c.Name + (c.User != null ? "/" + c.User.Id : "") + " <- " + (p != null ? p.GetType().Name : "unknown " + id));
@@ -94,7 +95,7 @@ namespace FreekickServer
         }
 
         // ---------------------------------------------------------------- login server
-        void OnLogin(Conn c, ReceivedPacket p)
+        void OnLogin(Conn c, object p)
         {
             if (p is RequestCreateUser)
             {
@@ -137,7 +138,7 @@ namespace FreekickServer
         }
 
         // ---------------------------------------------------------------- game server
-        void OnGame(Conn c, ReceivedPacket p)
+        void OnGame(Conn c, object p)
         {
             if (p is RequestConnectUser)
             {
@@ -239,12 +240,12 @@ namespace FreekickServer
             }
         }
 
-        void Send(User u, SendPacket p)
+        void Send(User u, object p)
         {
             if (u != null && u.Game != null) u.Game.Send(p);
         }
 
-        void SendBoth(Match m, SendPacket p)
+        void SendBoth(Match m, object p)
         {
             Send(m.P[0], p);
             Send(m.P[1], p);

@@ -2,45 +2,16 @@
 // purchase registration servers. Frames are GameSocket's: encrypted (12-byte header u16 plainLen,
 // u16 encLen, u16 key1, u16 key2, i32 sequence, each XOR 168, then AES-128-CBC of the plain packet
 // with the game's AESCipher and KeyTable) or plain ([u16 length][u16 id][body]). Packets are the
-// game's own classes; the IDs the client sends come from PacketList.SendPackets.
+// game's own classes, read and written by Codec.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
-using CalviLor;
 
 namespace FreekickServer
 {
-    /// <summary>Builds the packets a client sends, by ID, through their ctor(BinaryReader).</summary>
-    public static class Packets
-    {
-        static readonly Dictionary<ushort, ConstructorInfo> Readers = new Dictionary<ushort, ConstructorInfo>();
-
-        static Packets()
-        {
-            Type list = typeof(FreekickPacket.Ping).Assembly.GetType("FreekickPacket.PacketList");
-            foreach (Type t in (Type[])list.GetField("SendPackets").GetValue(null))
-                Readers[(ushort)t.GetField("ID").GetValue(null)] = t.GetConstructor(new[] { typeof(BinaryReader) });
-        }
-
-        /// <summary>The packet for id read from body, or null for an ID the client never sends.</summary>
-        public static ReceivedPacket Read(ushort id, BinaryReader body)
-        {
-            ConstructorInfo ctor;
-            return Readers.TryGetValue(id, out ctor) ? (ReceivedPacket)ctor.Invoke(new object[] { body }) : null;
-        }
-
-        public static byte[] Bytes(SendPacket p)
-        {
-            var ms = new MemoryStream();
-            p.Write(new BinaryWriter(ms));
-            return ms.ToArray();
-        }
-    }
-
     /// <summary>One accepted connection speaking GameSocket framing, encrypted or plain.</summary>
     public sealed class Conn
     {
@@ -65,11 +36,11 @@ namespace FreekickServer
 
         public bool Open { get { return _client.Connected; } }
 
-        /// <summary>Reads the next frame; false once the peer is gone. packet is null for an unknown ID.</summary>
-        public bool Read(out ReceivedPacket packet, out ushort id)
+        /// <summary>Reads the next frame's ID and body; false once the peer is gone.</summary>
+        public bool Read(out ushort id, out BinaryReader body)
         {
-            packet = null;
             id = 0;
+            body = null;
             byte[] plain;
             if (_encrypted)
             {
@@ -87,23 +58,23 @@ namespace FreekickServer
                 byte[] h = ReadExactly(_stream, 4);
                 if (h == null) return false;
                 int len = BitConverter.ToUInt16(h, 0);
-                byte[] body = len < 4 ? null : ReadExactly(_stream, len - 4);
-                if (body == null) return false;
+                byte[] rest = len < 4 ? null : ReadExactly(_stream, len - 4);
+                if (rest == null) return false;
                 plain = new byte[len];
                 h.CopyTo(plain, 0);
-                body.CopyTo(plain, 4);
+                rest.CopyTo(plain, 4);
             }
             int total = BitConverter.ToUInt16(plain, 0);
             if (total < 4 || total > plain.Length) return false;
             id = BitConverter.ToUInt16(plain, 2);
-            packet = Packets.Read(id, new BinaryReader(new MemoryStream(plain, 4, total - 4)));
+            body = new BinaryReader(new MemoryStream(plain, 4, total - 4));
             return true;
         }
 
         /// <summary>Writes one packet as the client's receive path expects it; a failed write closes.</summary>
-        public void Send(SendPacket p)
+        public void Send(object p)
         {
-            byte[] data = Packets.Bytes(p);
+            byte[] data = Codec.Bytes(p);
             if (_encrypted)
             {
                 ushort key1 = (ushort)Random.Shared.Next(0, 999), key2 = (ushort)Random.Shared.Next(0, 999);
