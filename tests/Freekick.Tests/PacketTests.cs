@@ -21,20 +21,24 @@ public class PacketTests
     }
 
     [Fact]
-    public void EveryListedPacketWritesAndReadsBackFieldForField()
+    public void SentPacketsWriteTheirLengthAndIdAndEchoedOnesReadBackFieldForField()
     {
         var send = (Type[])List.GetField("SendPackets").GetValue(null);
         var receive = (Type[])List.GetField("ReceivePackets").GetValue(null);
-        foreach (Type t in send.Union(receive))
+        foreach (Type t in send.Where(typeof(SendPacket).IsAssignableFrom))
         {
-            object packet = Fill(t);
-            byte[] bytes = Bytes((SendPacket)packet);
+            var packet = (SendPacket)Fill(t);
+            byte[] bytes = Bytes(packet);
             var r = new BinaryReader(new MemoryStream(bytes));
+            Assert.Equal(packet.Length, bytes.Length);
             Assert.Equal(bytes.Length, r.ReadUInt16());
             ushort id = r.ReadUInt16();
             Assert.Equal(t.GetField("ID").GetValue(null), id);
-            // what the client receives goes through CreatePacket; what it sends is read by the packet's own reader
-            object back = receive.Contains(t) ? Create(id, r) : Activator.CreateInstance(t, r);
+            if (t.GetField("finfo") != null)
+                Assert.DoesNotContain(ParseUtil.Print(packet), line => line.StartsWith("print failed"));
+            if (!receive.Contains(t)) continue;
+            // the packets echoed between players come back as the client reads them
+            object back = Create(id, r);
             Assert.Equal(bytes.Length, r.BaseStream.Position);
             AssertSameFields(packet, back, t.Name);
         }

@@ -61,7 +61,7 @@ public class SocketTests
         });
         WaitFor(() => sock.Up, sock.Update);
 
-        var sent = new[] { (ReplyScoreChart)PacketTests.Fill(typeof(ReplyScoreChart)), (ReplyScoreChart)PacketTests.Fill(typeof(ReplyScoreChart)) };
+        var sent = new[] { (BroadcastKick)PacketTests.Fill(typeof(BroadcastKick)), (BroadcastKick)PacketTests.Fill(typeof(BroadcastKick)) };
         foreach (var p in sent)
             sock.Send(p);
         WaitFor(() => sock.Packets.Count == 2, sock.Update);
@@ -73,7 +73,7 @@ public class SocketTests
         {
             byte[] onWire = wire.ToArray();
             Assert.Equal(plain.Length, BitConverter.ToUInt16(onWire, 0) ^ 168);
-            Assert.DoesNotContain(Encoding.UTF8.GetString(onWire), sent[0]._myself._id);
+            Assert.DoesNotContain(Convert.ToHexString(plain, 4, plain.Length - 4), Convert.ToHexString(onWire));
         }
         sock.Close();
         peer.Close();
