@@ -6,7 +6,7 @@ namespace FreekickPacket {
 /// <summary>
 /// The session key goes out as 16 raw bytes from Guid.ToByteArray, with no length prefix.
 /// </summary>
-public class RequestConnectUser : SendPacket, ReceivedPacket
+public class RequestConnectUser : SendPacket
 {
     public const ushort ID = 1008;
 
@@ -15,8 +15,6 @@ public class RequestConnectUser : SendPacket, ReceivedPacket
     public RequestConnectUser( ref System.Guid session_key ) {
         this._session_key = session_key;
     }
-
-    public RequestConnectUser( BinaryReader r ) { Read( r ); }
 
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestConnectUser).GetField("_session_key"), data_type.TYPE_STR8, null, 0, 0, data_type.TYPE_NONE, 4, 16, true, null),
@@ -39,17 +37,12 @@ public class RequestConnectUser : SendPacket, ReceivedPacket
         w.Write( (ushort)ID );
         w.Write( this._session_key.ToByteArray() );
     }
-
-    public void Read( BinaryReader r )
-    {
-        this._session_key = new System.Guid( r.ReadBytes( 16 ) );
-    }
 }
 
 /// <summary>
 /// Reuses the LoginUserResult range 0..7 for its one result byte.
 /// </summary>
-public class ReplyConnectUser : SendPacket, ReceivedPacket
+public class ReplyConnectUser : ReceivedPacket
 {
     public const ushort ID = 1011;
 
@@ -70,21 +63,6 @@ public class ReplyConnectUser : SendPacket, ReceivedPacket
     public void Read( BinaryReader r )
     {
         this._result = r.ReadByte();
-    }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
     }
 }
 }

@@ -46,13 +46,11 @@ public class GameData
 /// <summary>
 /// Header-only request: 4 bytes of length and ID, with no payload.
 /// </summary>
-public class RequestGameData : SendPacket, ReceivedPacket
+public class RequestGameData : SendPacket
 {
     public const ushort ID = 1013;
 
     public RequestGameData(){}
-
-    public RequestGameData( BinaryReader r ) { Read( r ); }
 
     public static readonly field_info[] finfo = new field_info[] {
     };
@@ -69,16 +67,12 @@ public class RequestGameData : SendPacket, ReceivedPacket
         w.Write( Length );
         w.Write( (ushort)ID );
     }
-
-    public void Read( BinaryReader r )
-    {
-    }
 }
 
 /// <summary>
 /// The payload is a signed int count followed by that many 8-byte GameData records.
 /// </summary>
-public class ReplyGameData : SendPacket, ReceivedPacket
+public class ReplyGameData : ReceivedPacket
 {
     public const ushort ID = 1014;
 
@@ -113,25 +107,6 @@ public class ReplyGameData : SendPacket, ReceivedPacket
         // Non-seekable streams skip the check; a short stream then fails inside GameData.Read.
         for ( int o0 = 0; o0 < num; ++o0 ) {
             this._gameDataList.Add( new GameData( r ) );
-        }
-    }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 4;
-            len += 8 * this._gameDataList.Count;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._gameDataList.Count );
-        foreach ( GameData o0 in this._gameDataList ) {
-            o0.Write( w );
         }
     }
 }

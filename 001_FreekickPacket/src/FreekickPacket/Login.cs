@@ -7,7 +7,7 @@ namespace FreekickPacket {
 /// <summary>
 /// Server greeting; the single byte flag is stored as received with no range check.
 /// </summary>
-public class ServerInfo : SendPacket, ReceivedPacket
+public class ServerInfo : ReceivedPacket
 {
     public const ushort ID = 1000;
 
@@ -29,27 +29,12 @@ public class ServerInfo : SendPacket, ReceivedPacket
     {
         this._tlsv1_enabled = r.ReadByte();
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._tlsv1_enabled );
-    }
 }
 
 /// <summary>
 /// Sent packets start with a ushort total length and a ushort ID, which is why Length starts at 4.
 /// </summary>
-public class RequestCreateUser : SendPacket, ReceivedPacket
+public class RequestCreateUser : SendPacket
 {
     public const ushort ID = 1001;
 
@@ -74,8 +59,6 @@ public class RequestCreateUser : SendPacket, ReceivedPacket
         this._device_id = device_id;
         this._pv = pv;
     }
-
-    public RequestCreateUser( BinaryReader r ) { Read( r ); }
 
     /// <summary>
     /// The id and pass entries give 4..16 and the country 2..2; Write does not enforce these
@@ -130,22 +113,9 @@ public class RequestCreateUser : SendPacket, ReceivedPacket
         }
         w.Write( this._pv );
     }
-
-    /// <summary>
-    /// The device id is a block of 64 bytes with no count.
-    /// </summary>
-    public void Read( BinaryReader r )
-    {
-        this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-        this._pass = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-        this._country = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-        this._device_type = r.ReadByte();
-        this._device_id = new System.Collections.Generic.List<byte>( r.ReadBytes( 64 ) );
-        this._pv = r.ReadInt32();
-    }
 }
 
-public class ReplyCreateUser : SendPacket, ReceivedPacket
+public class ReplyCreateUser : ReceivedPacket
 {
     public const ushort ID = 1002;
 
@@ -167,27 +137,12 @@ public class ReplyCreateUser : SendPacket, ReceivedPacket
     {
         this._result = r.ReadByte();
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
-    }
 }
 
 /// <summary>
 /// The server identity struct is written after pv, although the constructor never sets it.
 /// </summary>
-public class RequestLoginUser : SendPacket, ReceivedPacket
+public class RequestLoginUser : SendPacket
 {
     public const ushort ID = 1003;
 
@@ -203,8 +158,6 @@ public class RequestLoginUser : SendPacket, ReceivedPacket
         this._pass = pass;
         this._pv = pv;
     }
-
-    public RequestLoginUser( BinaryReader r ) { Read( r ); }
 
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestLoginUser).GetField("_id"), data_type.TYPE_STR8, null, 0, 0, data_type.TYPE_NONE, 4, 16, true, null),
@@ -240,17 +193,9 @@ public class RequestLoginUser : SendPacket, ReceivedPacket
         w.Write( this._pv );
         this._server_identity.Write( w );
     }
-
-    public void Read( BinaryReader r )
-    {
-        this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-        this._pass = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-        this._pv = r.ReadInt32();
-        this._server_identity.Read( r );
-    }
 }
 
-public class ReplyLoginUser : SendPacket, ReceivedPacket
+public class ReplyLoginUser : ReceivedPacket
 {
     public const ushort ID = 1004;
 
@@ -281,25 +226,6 @@ public class ReplyLoginUser : SendPacket, ReceivedPacket
         this._server_addr.Read( r );
         // Guid(byte[]) needs exactly 16 bytes, so a short stream throws here.
         this._session_key = new System.Guid(r.ReadBytes(16));
-    }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            len += this._server_addr.Length;
-            len += 16;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
-        this._server_addr.Write( w );
-        w.Write( this._session_key.ToByteArray() );
     }
 }
 }

@@ -226,7 +226,7 @@ w.Write(_ball_pos._z);
 
 
         // UpdateCostume
-    public class UpdateCostume : SendPacket, ReceivedPacket
+    public class UpdateCostume : SendPacket
     {
         public CostumeInfo _costume = new CostumeInfo();
 
@@ -261,22 +261,12 @@ w.Write(_ball_pos._z);
             w.Write(ID);
             _costume.Write(w);
         }
-
-        public UpdateCostume(BinaryReader r)
-        {
-            Read(r);
-        }
-
-        public void Read(BinaryReader r)
-        {
-            _costume.Read(r);
-        }
     }
 
 
 
         // StageInfo
-    public class StageInfo : SendPacket, ReceivedPacket
+    public class StageInfo : SendPacket
     {
         /// <summary>
         /// Length and Write follow the actual list count, so the body holds whatever was added; the
@@ -312,22 +302,12 @@ w.Write(_ball_pos._z);
     w.Write(byte_elem);
 }
         }
-
-        public StageInfo(BinaryReader r)
-        {
-            Read(r);
-        }
-
-        public void Read(BinaryReader r)
-        {
-            _stage_info = new List<byte>(r.ReadBytes(50));
-        }
     }
 
 
 
         // LoadGame
-    public class LoadGame : SendPacket, ReceivedPacket
+    public class LoadGame : ReceivedPacket
     {
         public List<byte> _stage_info;
 
@@ -348,33 +328,12 @@ w.Write(_ball_pos._z);
             // stream ends early.
             _stage_info = new List<byte>(r.ReadBytes(50));
         }
-
-        override public ushort Length
-        {
-            get
-            {
-                int len = 4;
-                len += 1 * _stage_info.Count;
-
-                return Convert.ToUInt16(len);
-            }
-        }
-
-        override public void Write(BinaryWriter w, byte flag)
-        {
-            w.Write(Length);
-            w.Write(ID);
-            foreach (byte byte_elem in _stage_info)
-{
-    w.Write(byte_elem);
-}
-        }
     }
 
 
 
         // LoadComplete
-    public class LoadComplete : SendPacket, ReceivedPacket
+    public class LoadComplete : SendPacket
     {
         
         /// <summary>
@@ -403,15 +362,6 @@ w.Write(_ball_pos._z);
             w.Write(Length);
             w.Write(ID);
             
-        }
-
-        public LoadComplete(BinaryReader r)
-        {
-            Read(r);
-        }
-
-        public void Read(BinaryReader r)
-        {
         }
     }
 
@@ -465,7 +415,7 @@ w.Write(_ball_pos._z);
 
 
         // RequestGift
-    public class RequestGift : SendPacket, ReceivedPacket
+    public class RequestGift : SendPacket
     {
         /// <summary>
         /// Written after the uuid bytes even though declared first; wire order is uuid, gameId,
@@ -505,18 +455,6 @@ len += 1;
 w.Write(_gameId);
 w.Write(_saleCode);
         }
-
-        public RequestGift(BinaryReader r)
-        {
-            Read(r);
-        }
-
-        public void Read(BinaryReader r)
-        {
-            _uuid = new List<byte>(r.ReadBytes(64));
-            _gameId = r.ReadInt32();
-            _saleCode = r.ReadByte();
-        }
     }
 
 
@@ -552,7 +490,7 @@ w.Write(_saleCode);
 
 
         // ReplyGift
-    public class ReplyGift : SendPacket, ReceivedPacket
+    public class ReplyGift : ReceivedPacket
     {
         public sbyte _result = 0;
         public byte _itemCount = 0;
@@ -581,38 +519,13 @@ w.Write(_saleCode);
             
         }
 
-        override public ushort Length
-        {
-            get
-            {
-                int len = 4;
-                len += 1;
-                len += 1;
-                len += 8 * _itemList.Count;
-
-                return Convert.ToUInt16(len);
-            }
-        }
-
-        override public void Write(BinaryWriter w, byte flag)
-        {
-            w.Write(Length);
-            w.Write(ID);
-            w.Write(_result);
-            w.Write(_itemCount);
-            foreach (ItemInfo item in _itemList)
-            {
-                item.Write(w);
-            }
-        }
-
         
     }
 
 
 
         // Briraren_CS_BUY_ITEM_REG_V2
-    public class Briraren_CS_BUY_ITEM_REG_V2 : SendPacket, ReceivedPacket
+    public class Briraren_CS_BUY_ITEM_REG_V2 : SendPacket
     {
         public int _gid = 0;
         public int _itemPrice = 0;
@@ -688,31 +601,12 @@ foreach (byte byte_elem in _appId)
 }
 w.Write(_companyCode);
         }
-
-        public Briraren_CS_BUY_ITEM_REG_V2(BinaryReader r)
-        {
-            Read(r);
-        }
-
-        public void Read(BinaryReader r)
-        {
-            _phoneNumber = new List<byte>(r.ReadBytes(64));
-            _udid = new List<byte>(r.ReadBytes(64));
-            _phoneModel = new List<byte>(r.ReadBytes(20));
-            _gid = r.ReadInt32();
-            _itemName = new List<byte>(r.ReadBytes(40));
-            _itemPrice = r.ReadInt32();
-            _itemPayCode = new List<byte>(r.ReadBytes(12));
-            _saleCode = r.ReadByte();
-            _appId = new List<byte>(r.ReadBytes(20));
-            _companyCode = r.ReadByte();
-        }
     }
 
 
 
         // Briraren_SC_BUY_ITEM_REG_V2
-    public class Briraren_SC_BUY_ITEM_REG_V2 : SendPacket, ReceivedPacket
+    public class Briraren_SC_BUY_ITEM_REG_V2 : ReceivedPacket
     {
         public sbyte _ack = 0;
 
@@ -730,31 +624,13 @@ w.Write(_companyCode);
             _ack = r.ReadSByte();
         }
 
-        override public ushort Length
-        {
-            get
-            {
-                int len = 4;
-                len += 1;
-
-                return Convert.ToUInt16(len);
-            }
-        }
-
-        override public void Write(BinaryWriter w, byte flag)
-        {
-            w.Write(Length);
-            w.Write(ID);
-            w.Write(_ack);
-        }
-
         
     }
 
 
 
         // ReplyKick
-    public class ReplyKick : SendPacket, ReceivedPacket
+    public class ReplyKick : ReceivedPacket
     {
         public int _myKickSequence = 0;
         public int _opponentKickSequence = 0;
@@ -781,27 +657,6 @@ new field_info(typeof(ReplyKick).GetField("_opponentNetworkType"), data_type.TYP
 _opponentKickSequence = r.ReadInt32();
 _opponentLatency = r.ReadInt32();
 _opponentNetworkType = r.ReadInt32();
-        }
-
-        override public ushort Length
-        {
-            get
-            {
-                int len = 4;
-                len += 16;
-
-                return Convert.ToUInt16(len);
-            }
-        }
-
-        override public void Write(BinaryWriter w, byte flag)
-        {
-            w.Write(Length);
-            w.Write(ID);
-            w.Write(_myKickSequence);
-            w.Write(_opponentKickSequence);
-            w.Write(_opponentLatency);
-            w.Write(_opponentNetworkType);
         }
     }
 

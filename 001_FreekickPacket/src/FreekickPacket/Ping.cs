@@ -58,7 +58,7 @@ public class Ping : SendPacket, ReceivedPacket
 /// <summary>
 /// Same 9-byte layout as Ping but with ID 1012; the Ping constructor copies both fields.
 /// </summary>
-public class UpdatePing : SendPacket, ReceivedPacket
+public class UpdatePing : SendPacket
 {
     public const ushort ID = 1012;
 

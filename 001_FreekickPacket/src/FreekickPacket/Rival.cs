@@ -7,13 +7,11 @@ namespace FreekickPacket {
 /// <summary>
 /// Header-only request with a length of 4.
 /// </summary>
-public class RequestRivalList : SendPacket, ReceivedPacket
+public class RequestRivalList : SendPacket
 {
     public const ushort ID = 2001;
 
     public RequestRivalList(){}
-
-    public RequestRivalList( BinaryReader r ) { Read( r ); }
 
     public static readonly field_info[] finfo = new field_info[] {
     };
@@ -30,16 +28,12 @@ public class RequestRivalList : SendPacket, ReceivedPacket
         w.Write( Length );
         w.Write( (ushort)ID );
     }
-
-    public void Read( BinaryReader r )
-    {
-    }
 }
 
 /// <summary>
 /// Layout: result byte, count byte, then count ScoreInfo records, then count status bytes.
 /// </summary>
-public class ReplyRivalList : SendPacket, ReceivedPacket
+public class ReplyRivalList : ReceivedPacket
 {
     public const ushort ID = 2002;
 
@@ -87,39 +81,12 @@ public class ReplyRivalList : SendPacket, ReceivedPacket
             this._rival_status.Add( r.ReadByte() );
         }
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            len += 1;
-            foreach ( ScoreInfo o0 in this._rival_winpoint ) {
-                len += o0.Length;
-            }
-            len += 1 * this._rival_status.Count;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
-        w.Write( this._rival_num );
-        foreach ( ScoreInfo o0 in this._rival_winpoint ) {
-            o0.Write( w );
-        }
-        foreach ( byte o1 in this._rival_status ) {
-            w.Write( o1 );
-        }
-    }
 }
 
 /// <summary>
 /// Single length-prefixed UTF-8 id; an id over 255 bytes wraps its prefix byte.
 /// </summary>
-public class RequestAddRival : SendPacket, ReceivedPacket
+public class RequestAddRival : SendPacket
 {
     public const ushort ID = 2003;
 
@@ -130,8 +97,6 @@ public class RequestAddRival : SendPacket, ReceivedPacket
     public RequestAddRival( string id ) {
         this._id = id;
     }
-
-    public RequestAddRival( BinaryReader r ) { Read( r ); }
 
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestAddRival).GetField("_id"), data_type.TYPE_STR8, null, 0, 0, data_type.TYPE_NONE, 4, 16, true, null),
@@ -153,18 +118,13 @@ public class RequestAddRival : SendPacket, ReceivedPacket
         w.Write( (byte)b0.Length );
         w.Write( b0 );
     }
-
-    public void Read( BinaryReader r )
-    {
-        this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-    }
 }
 
 /// <summary>
 /// Same layout as ReplyRivalList, but finfo bounds the count to 0..1 and the result to 0..4 under
 /// AddRivalResult.
 /// </summary>
-public class ReplyAddRival : SendPacket, ReceivedPacket
+public class ReplyAddRival : ReceivedPacket
 {
     public const ushort ID = 2004;
 
@@ -205,33 +165,6 @@ public class ReplyAddRival : SendPacket, ReceivedPacket
         this._rival_status.Capacity = this._rival_num;
         for ( int o1 = 0; o1 < this._rival_num; ++o1 ) {
             this._rival_status.Add( r.ReadByte() );
-        }
-    }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            len += 1;
-            foreach ( ScoreInfo o0 in this._rival_winpoint ) {
-                len += o0.Length;
-            }
-            len += 1 * this._rival_status.Count;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
-        w.Write( this._rival_num );
-        foreach ( ScoreInfo o0 in this._rival_winpoint ) {
-            o0.Write( w );
-        }
-        foreach ( byte o1 in this._rival_status ) {
-            w.Write( o1 );
         }
     }
 }
