@@ -7,20 +7,14 @@ namespace FreekickPacket {
 /// <summary>
 /// Header-only: this player is ready in the match lobby.
 /// </summary>
-public class MatchReady : SendPacket, ReceivedPacket
+public class MatchReady : SendPacket
 {
     public const ushort ID = 2012;
 
     public MatchReady(){}
 
-    public MatchReady( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
     };
-
-    public void Read( BinaryReader r )
-    {
-    }
 
     public override ushort Length {
         get {
@@ -39,7 +33,7 @@ public class MatchReady : SendPacket, ReceivedPacket
 /// <summary>
 /// Id of the player who became ready.
 /// </summary>
-public class BroadcastMatchReady : SendPacket, ReceivedPacket
+public class BroadcastMatchReady : ReceivedPacket
 {
     public const ushort ID = 2013;
 
@@ -57,29 +51,12 @@ public class BroadcastMatchReady : SendPacket, ReceivedPacket
     {
         this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1 + Encoding.UTF8.GetByteCount( this._id );
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        byte[] b_id = Encoding.UTF8.GetBytes( this._id );
-        w.Write( (byte)b_id.Length );
-        w.Write( b_id );
-    }
 }
 
 /// <summary>
 /// Leaves the match lobby; one MatchExitReason byte.
 /// </summary>
-public class MatchExit : SendPacket, ReceivedPacket
+public class MatchExit : SendPacket
 {
     public const ushort ID = 2014;
 
@@ -87,16 +64,9 @@ public class MatchExit : SendPacket, ReceivedPacket
 
     public MatchExit(){}
 
-    public MatchExit( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(MatchExit).GetField("_reason"), data_type.TYPE_UINT8, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, typeof(MatchExitReason)),
     };
-
-    public void Read( BinaryReader r )
-    {
-        this._reason = r.ReadByte();
-    }
 
     public override ushort Length {
         get {
@@ -117,7 +87,7 @@ public class MatchExit : SendPacket, ReceivedPacket
 /// <summary>
 /// A MatchExitReason byte, then the id of the player who left.
 /// </summary>
-public class BroadcastMatchExit : SendPacket, ReceivedPacket
+public class BroadcastMatchExit : ReceivedPacket
 {
     public const ushort ID = 2015;
 
@@ -138,44 +108,19 @@ public class BroadcastMatchExit : SendPacket, ReceivedPacket
         this._reason = r.ReadByte();
         this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            len += 1 + Encoding.UTF8.GetByteCount( this._id );
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._reason );
-        byte[] b_id = Encoding.UTF8.GetBytes( this._id );
-        w.Write( (byte)b_id.Length );
-        w.Write( b_id );
-    }
 }
 
 /// <summary>
 /// Header-only: asks to be paired with any player.
 /// </summary>
-public class RequestQuickMatch : SendPacket, ReceivedPacket
+public class RequestQuickMatch : SendPacket
 {
     public const ushort ID = 2016;
 
     public RequestQuickMatch(){}
 
-    public RequestQuickMatch( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
     };
-
-    public void Read( BinaryReader r )
-    {
-    }
 
     public override ushort Length {
         get {
@@ -194,20 +139,14 @@ public class RequestQuickMatch : SendPacket, ReceivedPacket
 /// <summary>
 /// Header-only: withdraws RequestQuickMatch.
 /// </summary>
-public class RequestCancelQuickMatch : SendPacket, ReceivedPacket
+public class RequestCancelQuickMatch : SendPacket
 {
     public const ushort ID = 2017;
 
     public RequestCancelQuickMatch(){}
 
-    public RequestCancelQuickMatch( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
     };
-
-    public void Read( BinaryReader r )
-    {
-    }
 
     public override ushort Length {
         get {
@@ -226,7 +165,7 @@ public class RequestCancelQuickMatch : SendPacket, ReceivedPacket
 /// <summary>
 /// One QuickMatchFailedReason byte.
 /// </summary>
-public class ReplyQuickMatchFailed : SendPacket, ReceivedPacket
+public class ReplyQuickMatchFailed : ReceivedPacket
 {
     public const ushort ID = 2018;
 
@@ -244,27 +183,12 @@ public class ReplyQuickMatchFailed : SendPacket, ReceivedPacket
     {
         this._reason = r.ReadByte();
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._reason );
-    }
 }
 
 /// <summary>
 /// Header-only; no caller reads or fills it.
 /// </summary>
-public class Broadcast : SendPacket, ReceivedPacket
+public class Broadcast : ReceivedPacket
 {
     public const ushort ID = 2023;
 
@@ -278,26 +202,13 @@ public class Broadcast : SendPacket, ReceivedPacket
     public void Read( BinaryReader r )
     {
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-    }
 }
 
 /// <summary>
 /// Both players of a match: two ScoreInfo, two CostumeInfo, then two flag bytes (1 = a win
 /// raises the grade). Fixed blocks of two with no count on the wire.
 /// </summary>
-public class BroadcastMatchAgreement : SendPacket, ReceivedPacket
+public class BroadcastMatchAgreement : ReceivedPacket
 {
     public const ushort ID = 3001;
 
@@ -327,41 +238,12 @@ public class BroadcastMatchAgreement : SendPacket, ReceivedPacket
             this._player_grade_up_if_win.Add( r.ReadByte() );
         }
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            foreach ( var o0 in this._player_winpoint ) {
-                len += o0.Length;
-            }
-            foreach ( var o0 in this._player_costume ) {
-                len += o0.Length;
-            }
-            len += 1 * this._player_grade_up_if_win.Count;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        foreach ( var o0 in this._player_winpoint ) {
-            o0.Write( w );
-        }
-        foreach ( var o0 in this._player_costume ) {
-            o0.Write( w );
-        }
-        foreach ( byte o0 in this._player_grade_up_if_win ) {
-            w.Write( o0 );
-        }
-    }
 }
 
 /// <summary>
 /// Header-only: both players have loaded.
 /// </summary>
-public class StartGame : SendPacket, ReceivedPacket
+public class StartGame : ReceivedPacket
 {
     public const ushort ID = 3002;
 
@@ -375,25 +257,12 @@ public class StartGame : SendPacket, ReceivedPacket
     public void Read( BinaryReader r )
     {
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-    }
 }
 
 /// <summary>
 /// Two GameResult records, one per player, with no count on the wire.
 /// </summary>
-public class BroadcastGameResult : SendPacket, ReceivedPacket
+public class BroadcastGameResult : ReceivedPacket
 {
     public const ushort ID = 3003;
 
@@ -411,25 +280,6 @@ public class BroadcastGameResult : SendPacket, ReceivedPacket
     {
         for ( int i = 0; i < 2; ++i ) {
             this._result_data.Add( new GameResult( r ) );
-        }
-    }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            foreach ( var o0 in this._result_data ) {
-                len += o0.Length;
-            }
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        foreach ( var o0 in this._result_data ) {
-            o0.Write( w );
         }
     }
 }

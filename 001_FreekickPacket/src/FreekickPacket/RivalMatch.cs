@@ -7,7 +7,7 @@ namespace FreekickPacket {
 /// <summary>
 /// Removes the rival with this id; answered by ReplyDeleteRival.
 /// </summary>
-public class RequestDeleteRival : SendPacket, ReceivedPacket
+public class RequestDeleteRival : SendPacket
 {
     public const ushort ID = 2005;
 
@@ -15,16 +15,9 @@ public class RequestDeleteRival : SendPacket, ReceivedPacket
 
     public RequestDeleteRival(){}
 
-    public RequestDeleteRival( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestDeleteRival).GetField("_id"), data_type.TYPE_STR8, null, 0, 0, data_type.TYPE_NONE, 4, 16, true, null),
     };
-
-    public void Read( BinaryReader r )
-    {
-        this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-    }
 
     public override ushort Length {
         get {
@@ -47,7 +40,7 @@ public class RequestDeleteRival : SendPacket, ReceivedPacket
 /// <summary>
 /// One DeleteRivalResult byte.
 /// </summary>
-public class ReplyDeleteRival : SendPacket, ReceivedPacket
+public class ReplyDeleteRival : ReceivedPacket
 {
     public const ushort ID = 2006;
 
@@ -65,27 +58,12 @@ public class ReplyDeleteRival : SendPacket, ReceivedPacket
     {
         this._result = r.ReadByte();
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
-    }
 }
 
 /// <summary>
 /// Asks the rival with this id for a match; answered by ReplyRivalMatch.
 /// </summary>
-public class RequestRivalMatch : SendPacket, ReceivedPacket
+public class RequestRivalMatch : SendPacket
 {
     public const ushort ID = 2007;
 
@@ -93,16 +71,9 @@ public class RequestRivalMatch : SendPacket, ReceivedPacket
 
     public RequestRivalMatch(){}
 
-    public RequestRivalMatch( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestRivalMatch).GetField("_id"), data_type.TYPE_STR8, null, 0, 0, data_type.TYPE_NONE, 4, 16, true, null),
     };
-
-    public void Read( BinaryReader r )
-    {
-        this._id = Encoding.UTF8.GetString( r.ReadBytes( r.ReadByte() ) );
-    }
 
     public override ushort Length {
         get {
@@ -125,20 +96,14 @@ public class RequestRivalMatch : SendPacket, ReceivedPacket
 /// <summary>
 /// Header-only: withdraws a pending RequestRivalMatch.
 /// </summary>
-public class RequestCancelRivalMatch : SendPacket, ReceivedPacket
+public class RequestCancelRivalMatch : SendPacket
 {
     public const ushort ID = 2008;
 
     public RequestCancelRivalMatch(){}
 
-    public RequestCancelRivalMatch( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
     };
-
-    public void Read( BinaryReader r )
-    {
-    }
 
     public override ushort Length {
         get {
@@ -157,7 +122,7 @@ public class RequestCancelRivalMatch : SendPacket, ReceivedPacket
 /// <summary>
 /// One RivalMatchResult byte.
 /// </summary>
-public class ReplyRivalMatch : SendPacket, ReceivedPacket
+public class ReplyRivalMatch : ReceivedPacket
 {
     public const ushort ID = 2009;
 
@@ -175,27 +140,12 @@ public class ReplyRivalMatch : SendPacket, ReceivedPacket
     {
         this._result = r.ReadByte();
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._result );
-    }
 }
 
 /// <summary>
 /// Sent to the challenged player with the challenger's score info.
 /// </summary>
-public class RequestConfirmRivalMatch : SendPacket, ReceivedPacket
+public class RequestConfirmRivalMatch : ReceivedPacket
 {
     public const ushort ID = 2010;
 
@@ -213,27 +163,12 @@ public class RequestConfirmRivalMatch : SendPacket, ReceivedPacket
     {
         this._requester_winpoint.Read( r );
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += this._requester_winpoint.Length;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        this._requester_winpoint.Write( w );
-    }
 }
 
 /// <summary>
 /// The challenged player's answer: RIVALMATCHRESULT_SUCCESS accepts, RIVALMATCHRESULT_REFUSED denies.
 /// </summary>
-public class ReplyConfirmRivalMatch : SendPacket, ReceivedPacket
+public class ReplyConfirmRivalMatch : SendPacket
 {
     public const ushort ID = 2011;
 
@@ -241,16 +176,9 @@ public class ReplyConfirmRivalMatch : SendPacket, ReceivedPacket
 
     public ReplyConfirmRivalMatch(){}
 
-    public ReplyConfirmRivalMatch( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(ReplyConfirmRivalMatch).GetField("_result"), data_type.TYPE_UINT8, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, typeof(RivalMatchResult)),
     };
-
-    public void Read( BinaryReader r )
-    {
-        this._result = r.ReadByte();
-    }
 
     public override ushort Length {
         get {

@@ -7,7 +7,7 @@ namespace FreekickPacket {
 /// <summary>
 /// Asks for a ScoreChartType chart with this many top entries.
 /// </summary>
-public class RequestScoreChart : SendPacket, ReceivedPacket
+public class RequestScoreChart : SendPacket
 {
     public const ushort ID = 2019;
 
@@ -16,18 +16,10 @@ public class RequestScoreChart : SendPacket, ReceivedPacket
 
     public RequestScoreChart(){}
 
-    public RequestScoreChart( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestScoreChart).GetField("_score_chart_type"), data_type.TYPE_UINT8, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, typeof(ScoreChartType)),
         new field_info( typeof(RequestScoreChart).GetField("_top_score_num"), data_type.TYPE_UINT8, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, null),
     };
-
-    public void Read( BinaryReader r )
-    {
-        this._score_chart_type = r.ReadByte();
-        this._top_score_num = r.ReadByte();
-    }
 
     public override ushort Length {
         get {
@@ -50,7 +42,7 @@ public class RequestScoreChart : SendPacket, ReceivedPacket
 /// <summary>
 /// Chart type, count byte, that many ScoreInfo, then the player's own entry and the one above it.
 /// </summary>
-public class ReplyScoreChart : SendPacket, ReceivedPacket
+public class ReplyScoreChart : ReceivedPacket
 {
     public const ushort ID = 2020;
 
@@ -82,39 +74,12 @@ public class ReplyScoreChart : SendPacket, ReceivedPacket
         this._myself.Read( r );
         this._above_myself.Read( r );
     }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            len += 1;
-            len += 1;
-            foreach ( var o0 in this._top_scores ) {
-                len += o0.Length;
-            }
-            len += this._myself.Length;
-            len += this._above_myself.Length;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
-        w.Write( this._score_chart_type );
-        w.Write( this._top_score_num );
-        foreach ( var o0 in this._top_scores ) {
-            o0.Write( w );
-        }
-        this._myself.Write( w );
-        this._above_myself.Write( w );
-    }
 }
 
 /// <summary>
 /// Uploads a single-play best score; the caller sets _score_param_len to the parameter count.
 /// </summary>
-public class RequestUpdateScoreChart : SendPacket, ReceivedPacket
+public class RequestUpdateScoreChart : SendPacket
 {
     public const ushort ID = 2021;
 
@@ -125,24 +90,12 @@ public class RequestUpdateScoreChart : SendPacket, ReceivedPacket
 
     public RequestUpdateScoreChart(){}
 
-    public RequestUpdateScoreChart( BinaryReader r ) { Read( r ); }
-
     public static readonly field_info[] finfo = new field_info[] {
         new field_info( typeof(RequestUpdateScoreChart).GetField("_score_update_type"), data_type.TYPE_UINT8, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, typeof(ScoreUpdateType)),
         new field_info( typeof(RequestUpdateScoreChart).GetField("_score"), data_type.TYPE_UINT32, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, null),
         new field_info( typeof(RequestUpdateScoreChart).GetField("_score_param_len"), data_type.TYPE_UINT8, null, 0, 0, data_type.TYPE_NONE, 0, 0, false, null),
         new field_info( typeof(RequestUpdateScoreChart).GetField("_score_param"), data_type.TYPE_DARRAY, null, 0, 2, data_type.TYPE_UINT8, 0, 0, false, null),
     };
-
-    public void Read( BinaryReader r )
-    {
-        this._score_update_type = r.ReadByte();
-        this._score = r.ReadUInt32();
-        this._score_param_len = r.ReadByte();
-        for ( int i = 0; i < this._score_param_len; ++i ) {
-            this._score_param.Add( r.ReadByte() );
-        }
-    }
 
     public override ushort Length {
         get {
@@ -171,7 +124,7 @@ public class RequestUpdateScoreChart : SendPacket, ReceivedPacket
 /// <summary>
 /// Header-only acknowledgement of RequestUpdateScoreChart.
 /// </summary>
-public class ReplyUpdateScoreChart : SendPacket, ReceivedPacket
+public class ReplyUpdateScoreChart : ReceivedPacket
 {
     public const ushort ID = 2022;
 
@@ -184,19 +137,6 @@ public class ReplyUpdateScoreChart : SendPacket, ReceivedPacket
 
     public void Read( BinaryReader r )
     {
-    }
-
-    public override ushort Length {
-        get {
-            int len = 4;
-            return System.Convert.ToUInt16( len );
-        }
-    }
-
-    public override void Write( BinaryWriter w, byte flag )
-    {
-        w.Write( Length );
-        w.Write( (ushort)ID );
     }
 }
 }
