@@ -30,7 +30,7 @@ public static partial class GameScene
     {
         // costume parts: one model per body place, bound to the athlete's bone of that place
         Model("Model/Head", "Bip01 Head");
-        Model("Model/Body", "Bip01 Spine");
+        Go("ShirtNumber", Model("Model/Body", "Bip01 Spine")).AddComponent<MeshRenderer>();   // a mesh moved onto the athlete's bone
         Model("Model/Legs", "Bip01 Pelvis");
         GameObject hat = new GameObject("Model/Hat");
         Go("HatMesh", hat.transform).AddComponent<MeshRenderer>();
@@ -137,8 +137,8 @@ public static partial class GameScene
         return path;
     }
 
-    // a part prefab: one skinned mesh (a triangle) bound to one bone of the given name
-    static void Model(string path, string bone)
+    // a part prefab: one skinned mesh (a triangle) bound to one bone of the given name, which it returns
+    static Transform Model(string path, string bone)
     {
         GameObject go = new GameObject(path);
         Resources.Register(path, go);
@@ -150,6 +150,7 @@ public static partial class GameScene
         SkinnedMeshRenderer smr = go.AddComponent<SkinnedMeshRenderer>();
         smr.sharedMesh = m;
         smr.bones = new[] { b };
+        return b;
     }
 
     // the bones the parts bind to and the Multiparts that merges them, on an athlete prefab

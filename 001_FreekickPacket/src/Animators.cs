@@ -48,6 +48,9 @@ public class Animator
 		get { return _useRealTime; }
 		set
 		{
+			// The start time moves to the other clock, so the time already run is kept.
+			if(_useRealTime != value)
+				_startTime += value ? Time.realtimeSinceStartup - Time.time : Time.time - Time.realtimeSinceStartup;
 			_useRealTime = value;
 		}
 	}

@@ -59,7 +59,8 @@ public class CI : MonoBehaviour
 			}
 		}
 
-		if(!loading && null != animState && 1.0f >= animState.normalizedTime)
+		// the scene loads once the logo's animation has played to its end
+		if(!loading && null != animState && (!anim.isPlaying || 1.0f <= animState.normalizedTime))
 		{
 			loading = true;
 			Invoke("LoadGameScene", delayTime);

@@ -146,7 +146,8 @@ public class GameCamera : MonoBehaviour
     public void ResetFov()
     {
         _fovObjectOrder.Clear();
-        PushFov( (object)this, camera.fov );
+        // the base field of view, kept since Awake; the camera may show a pushed one now
+        PushFov( (object)this, _fovDictionary[ GetHashCode() ] );
     }
 
     // ToString

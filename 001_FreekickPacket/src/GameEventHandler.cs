@@ -580,7 +580,7 @@ public class GameEventHandler
         int scoreFactor = 4000;
 
         float param = ( float )score / ( score + scoreFactor );
-        float duration = maxDuration - minDuration * param;
+        float duration = maxDuration - ( maxDuration - minDuration ) * param;
 
         return duration;
     }

@@ -108,9 +108,9 @@ public class Multiparts : MonoBehaviour
 				mergeModel.variationColor);
 												
 			bool reuseTexture = false;
-			// Instantiate is called before the null check, so a missing prefab fails there and the
-			// check below is never reached.
-			GameObject goModel = (GameObject)Object.Instantiate((GameObject)Resources.Load(mergeModel.modelFilename,typeof(GameObject)));
+			// A missing prefab is not instantiated; the check below reports it.
+			Object model = Resources.Load(mergeModel.modelFilename,typeof(GameObject));
+			GameObject goModel = (null == model) ? null : (GameObject)Object.Instantiate(model);
 			
 			if ( null == goModel )
 			{
@@ -246,6 +246,8 @@ public class Multiparts : MonoBehaviour
 		}
 		
 		mr.transform.parent = parent;
+		// Moved out of the model, it is released with the next build.
+		this._destroyableObjects.Add(mr.gameObject);
 
 
 		// 텍스쳐가 있다면 텍스쳐 변경

@@ -229,15 +229,16 @@ public class SaveData
 		RefreshNotification();
 	}
 	/// <summary>
-	/// The result is floored at 0. The clock restarts only when this drop leaves exactly one point
-	/// missing, which is where refilling starts. A larger drop from full, or a drop that lands
-	/// lower, keeps the old clock.
+	/// The result is floored at 0. The clock restarts when this drop is made from full, which is
+	/// where refilling starts, however many points it takes. A drop that starts lower keeps the
+	/// running clock.
 	/// </summary>
 	public static void DecreaseEnergyCurr( int i )
 	{
+		bool wasFull = GetEnergyCurr() == GetEnergySlot();
 		int energyCurr = Mathf.Max( GetEnergyCurr() - i, 0 );
 		PlayerPrefsX.SetInt( version + "EnergyCurr", energyCurr );
-		if( GetEnergyCurr() == GetEnergySlot() - 1 )
+		if( wasFull )
 		{
 			ResetLastEnergyTime();
 		}

@@ -89,6 +89,8 @@ public class SeqBundle : MonoBehaviour
 		if (_curSeqUnit != null)
 		{
 			_curSeqUnit.EndSeq();
+			// Update moves on no further; Reset and ResetSequence pick the start unit again.
+			_curSeqUnit = null;
 		}
 
 		// The target is destroyed only if the bundle owns it and it carries no Ball component.

@@ -153,7 +153,9 @@ public class Setting
                     case XmlNodeType.Element: // The node is an element.
                         Node node = new Node();
                         _nodes.Add(reader.Name, node);
-                        node.ParseXml(reader);
+                        // A self-closing element has no end tag to end its own parse.
+                        if (!reader.IsEmptyElement)
+                            node.ParseXml(reader);
                         break;
                     case XmlNodeType.Text: // The text content of the node.
                         // When text and CDATA are mixed, the last text or CDATA part wins.

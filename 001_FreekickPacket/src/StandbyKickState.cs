@@ -195,8 +195,9 @@ public class StandbyKickState : GameState
 				Vector3 refPos = CommonAction.GetVariedPos(ai._pos, ai._posVariation); 
 			
 				bool bSystemMode;
-            	// The attacker's prefab follows the player's saved gender, not the goalkeeper's.
-            	GameObject newPlayer = AthleteFactory._instance.Grab((((int)SaveData.GetGender()) == ShopItemData.GENDER_BOY)? ai._prefab : ai._womanPrefab, out bSystemMode);
+            	// The attacker's prefab follows the player's saved gender, not the goalkeeper's; with no
+            	// woman's prefab set, the girl gets the man's one.
+            	GameObject newPlayer = AthleteFactory._instance.Grab((((int)SaveData.GetGender()) == ShopItemData.GENDER_BOY || ai._womanPrefab == null)? ai._prefab : ai._womanPrefab, out bSystemMode);
 				Transform tm = newPlayer.transform;
 				tm.position = refPos;
 				tm.rotation = Quaternion.identity;	// 이건 에디터에서 기본회전잡아줄때 체크하지 말고 나가자.

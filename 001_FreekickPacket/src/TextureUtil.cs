@@ -22,9 +22,8 @@ public class TextureUtil
 		
 		if ((pngData != null) && (pngData.Length > 0))
 		{
-			// OpenOrCreate does not truncate, so a shorter PNG leaves old bytes at the end of the
-			// file.
-			FileStream fileStream = new FileStream (filename, FileMode.OpenOrCreate, FileAccess.Write);
+			// Create truncates an existing file, so no old bytes stay after a shorter PNG.
+			FileStream fileStream = new FileStream (filename, FileMode.Create, FileAccess.Write);
 			BinaryWriter bw = new BinaryWriter(fileStream);
 			
 			bw.Write(pngData);
@@ -133,6 +132,10 @@ public class TextureUtil
 				szUrl = szUrl.Insert(0, "file://");
 			}
 			WWW www = new WWW(szUrl);
+			// The file is read in the background; its texture is ready once the request is done.
+			while (!www.isDone)
+			{
+			}
 			texture = www.texture;
 		}
 		return texture;

@@ -42,8 +42,9 @@ public class TimeScaleManager : MonoBehaviour
 		// Time.time runs at the scaled rate, so the curve's time passes at the scale it sets.
 		float t = (Time.time - _beginTime) / (_endTime - _beginTime);
 		float s = _curCurve.Evaluate(t);
-		// Negative values from the curve are logged and skipped, keeping the previous scale.
-		if (s >= 0.0f)
+		// Values from the curve at or below zero are logged and skipped, keeping the previous
+		// scale: a zero scale would stop Time.time, and the curve with it.
+		if (s > 0.0f)
 		{
 			Time.timeScale = s;
 		}

@@ -166,15 +166,18 @@ public class InGameTests
         using (PlayerSession p = new PlayerSession())
         {
             ToMain(p);
+            SaveData.SetGender(ShopItemInfo.Gender.Woman);                 // a girl, and an attacker with no woman's prefab
+            foreach (Situation st in Constants.instance._trainingLevelInfos[2]._situation) foreach (AthleteInfo a in st._attackers) a._womanPrefab = null;
             p.Run("tap Training", "tap TrainingLevel1", "wait 1", "tap CloseTutorial");
             gm.SelectTrainingLevel(2, 0);                                  // the cross of level 3
             string s = p.Run("wait 1", "screen");
             Assert.Contains("Pass me!", s);
+            gm.stageScore = 4000;                                          // the timing bar: 4 s less a half of the 3-4 s range
             p.Run("tap CloseTutorial", "press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton");
             for (int i = 0; i < 60 && State != (int)GameManager.GameStateID.TRAPPING; i++) p.Run("wait 0.05");
             Assert.Equal((int)GameManager.GameStateID.TRAPPING, State);
             Assert.Contains("Timing: tap now", p.Run("tap CloseTutorial", "screen"));
-            string timing = p.Run("wait 1.95", "touch", "screen");         // the middle of the 4 s bar
+            string timing = p.Run("wait 1.7", "touch", "screen");          // the middle of the 3.5 s bar
             Assert.True(timing.Contains("\"Incredible\"") || timing.Contains("\"Wonderful\""));
             Assert.Equal(timing.Contains("\"Incredible\""), Ball.instance.powerShoot);   // Incredible is a power shot
             p.Run("wait 1");

@@ -15,7 +15,8 @@ public class MenuTests
     {
         using (PlayerSession p = new PlayerSession())
         {
-            string title = p.Run("wait 4", "screen");
+            Assert.DoesNotContain("Loading level " + Scenes.Game, p.Run("wait 2.5"));   // the logo's animation plays out first
+            string title = p.Run("wait 1.5", "screen");
             Assert.Contains("panel: Panel0_Title", title);
             Assert.Contains("NetworkGO.cs - Connect()", title);   // the gift check at the title
             // first-run save data: the set money and coco, a full energy bar

@@ -19,8 +19,11 @@ public class SaveDataTests
             Assert.Equal(SaveData.energySlotDefault, SaveData.GetEnergyCurr());
             Assert.Equal(RalratiaBindingHelper.GetUUID(), PlayerPrefsX.GetString(K("UUID")));
 
-            SaveData.DecreaseEnergyCurr(3);
             int interval = SaveData.energyTimeInterval;
+            PlayerPrefsX.SetString(K("LastEnergyTime"), DateTime.UtcNow.AddSeconds(-interval * 5).Ticks.ToString());
+            SaveData.DecreaseEnergyCurr(3);                                   // from full: the refill clock starts now
+            SaveData.Update();
+            Assert.Equal(SaveData.energySlotDefault - 3, SaveData.GetEnergyCurr());
             DateTime last = DateTime.UtcNow.AddSeconds(-interval * 2.5);
             PlayerPrefsX.SetString(K("LastEnergyTime"), last.Ticks.ToString());
             SaveData.Update();

@@ -157,6 +157,12 @@ public class ServicesTests
             GameManager.instance.BeginSequence(Constants.instance._profileSequencePrefab);
             p.Run("wait 0.1");
             Assert.Equal(1f, Time.timeScale);
+            TimeScaleManager.instance._presets[0]._curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            GameManager.instance.BeginSequence(Constants.instance._goalSucceedSequences[0]);
+            p.Run("wait 3");                                                // the profile's sequence ends (giving back 1) and so does this one
+            GameManager.instance.BeginSequence(Constants.instance._goalSucceedSequences[0]);
+            p.Run("wait 0.1");
+            Assert.True(Time.timeScale > 0f);                               // a curve from zero does not stop its own clock
         }
     }
 
@@ -219,8 +225,8 @@ public class ServicesTests
         using (PlayerSession p = ToMainPanel())
         {
             SkinnedMeshRenderer smr = AthleteManager.instance.mainAthlete.multiparts.GetComponent<SkinnedMeshRenderer>();
-            int vertices = smr.sharedMesh.vertexCount;
-            Assert.True(vertices > 0);
+            int vertices = smr.sharedMesh.vertexCount, numbers = Count("ShirtNumber");
+            Assert.True(vertices > 0 && numbers > 0);
             p.Run("tap ItemTab", "wait 1", "tap Shirt", "wait 1");
             foreach (string item in new[] { "ShopListItem(Clone)[1]", "ShopListItem(Clone)[0]" })
             {
@@ -229,6 +235,7 @@ public class ServicesTests
                 int shirt = GUIEventHandler1.instance.selectedShopItemID;
                 Assert.Equal(ShopItemInfo.ItemType.SHIRT, Constants.instance.GetShopItem(shirt)._itemType);
                 Assert.Equal(vertices, smr.sharedMesh.vertexCount);
+                Assert.Equal(numbers, Count("ShirtNumber"));                   // the last build's meshes go
                 Assert.True(atlas == null);
                 Color c = ((Texture2D)Resources.Load("Tex/" + shirt, typeof(Texture2D))).GetPixel(0, 0);
                 Assert.Contains(((Texture2D)smr.sharedMaterial.mainTexture).GetPixels(), x => Mathf.Abs(x.r - c.r) + Mathf.Abs(x.g - c.g) + Mathf.Abs(x.b - c.b) < 0.01f);

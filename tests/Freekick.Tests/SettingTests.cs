@@ -15,7 +15,7 @@ public class SettingTests
         string dir = Path.Combine(Path.GetTempPath(), "setting-" + System.Guid.NewGuid());
         Directory.CreateDirectory(Path.Combine(dir, "Platform"));
         File.WriteAllText(Path.Combine(dir, "buildinfo.xml"),
-            "<setting><game><initial_money>1500</initial_money><energy_time_interval_default>300.5</energy_time_interval_default>"
+            "<setting><game><note/><initial_money>1500</initial_money><energy_time_interval_default>300.5</energy_time_interval_default>"
             + "<iap><g1><id>a</id></g1><g2><id>b</id></g2></iap></game><ralratia><enabled>true</enabled></ralratia></setting>");
         Zml.XmlToZml(Path.Combine(dir, "buildinfo.xml"), Path.Combine(dir, "Platform", "buildinfo.bytes"));
         Resources.folder = dir;
