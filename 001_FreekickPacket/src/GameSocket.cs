@@ -58,7 +58,8 @@ public abstract class GameSocket
 	{
         _targetHost = targetHost;
 
-		_connectedDelegate = new ConnectedDelegate( e=>{ this.onConnected(e); } );
+		// Reading starts after the connected handler, which may start TLS on the stream first.
+		_connectedDelegate = new ConnectedDelegate( e=>{ this.onConnected(e); if( e == null && _tcpClient != null ) asyncReceive(); } );
 		_disconnectedDelegate = new DisconnectedDelegate( this.disconnected );
 		_handlePacketDelegate = new HandlePacketDelegate( this.onHandlePacket );
 		_endAuthenticatedDelegate = new EndAuthenticatedDelegate( this.endAuthenticated );
@@ -253,8 +254,6 @@ public abstract class GameSocket
 			_receivedLen = 0;
 
             addEvent(new AsyncEvent(_connectedDelegate, (Exception)null));
-            
-            asyncReceive();
 		}
 		catch( Exception e )
 		{

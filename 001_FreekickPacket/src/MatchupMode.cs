@@ -108,8 +108,8 @@ public class MatchupMode : GameMode
 	{
 		GameplayPhase gp = NetEventHandler.instance._gameplayPhase;
 		
-		// Score is changed only on the local player's own turn; the opponent's goals are still
-		// timed and logged below.
+		// Score and goal coins are changed only on the local player's own turn; the opponent's
+		// goals are still timed and logged below.
 		if(gp.isMyTurn)
 		{	// 내턴에만...
 			int prevStageScore = GameManager.instance.stageScore;
@@ -118,12 +118,12 @@ public class MatchupMode : GameMode
 			int deltaScore = GameManager.instance.stageScore - prevStageScore;
 			gp.MyScoreChanged(prevStageScore, deltaScore);
 			gp.SendBroadcastKick(true);
+			
+			GameManager.instance.gameMoneyBonusDefault += Constants.instance._goalCoinBonus;
+			GameManager.instance.chanceCoin += Constants.instance._goalCoinBonus;
 		}
 		
 		lastGoalTime = Time.time;	// 골시퀀스 대기...
-		
-		GameManager.instance.gameMoneyBonusDefault += Constants.instance._goalCoinBonus;
-		GameManager.instance.chanceCoin += Constants.instance._goalCoinBonus;
 		
 		CologBinding.OnStageResult(GameManager.instance.selectedSituation._index, true);		
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using FreekickPacket;
 
@@ -14,10 +15,16 @@ public class RankingPhase : Phase
 	public	UIPanel							_timeAtkRankPanel;
 			
 	protected	ReplyScoreChart					_replyScoreChart	= null;
+	protected	ReplyScoreChart					_replyTimeAttackScoreChart	= null;
 	
 	public	ReplyScoreChart replyScoreChart
 	{
 		get { return _replyScoreChart; }
+	}
+	
+	public	ReplyScoreChart replyTimeAttackScoreChart
+	{
+		get { return _replyTimeAttackScoreChart; }
 	}
 	
 	public override void Begin()
@@ -98,33 +105,34 @@ public class RankingPhase : Phase
 			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACKRIVALS ||
 			data._score_chart_type == (int)ScoreChartType.SCORECHARTTYPE_MULTIPLAYRIVALS)
 		{
-			// Adding a duplicate key throws, so two entries that share a server rank, or the
-			// player also appearing in the top list, would abort this handler.
-			SortedDictionary<uint, ScoreInfo>		map = new SortedDictionary<uint, ScoreInfo>();
+			// Entries that share a server rank keep their order, and the player's own entry is
+			// taken once even when the top list holds it too.
+			List<ScoreInfo>		entries = new List<ScoreInfo>();
 			
-			map.Add(data._myself._ranking, data._myself);
+			entries.Add(data._myself);
 			
 			for(int i = 0; i < data._top_scores.Count; i++)
 			{
-				map.Add(data._top_scores[i]._ranking, data._top_scores[i]);
+				if(data._top_scores[i]._id != data._myself._id)
+					entries.Add(data._top_scores[i]);
 			}
 			
 			uint ranking = 1;
 			
 			data._top_scores.Clear();
 			
-			foreach(KeyValuePair<uint, ScoreInfo> item in map)
+			foreach(ScoreInfo item in entries.OrderBy(s => s._ranking))
 			{
-				item.Value._ranking = ranking;
-				data._top_scores.Add(item.Value);
+				item._ranking = ranking;
+				data._top_scores.Add(item);
 
 				// Example: server ranks 40, 41 and 57 (the player) become 1, 2 and 3, and
 				// _myself._ranking is set to 3.
-				if(item.Value._id == data._myself._id)
+				if(item._id == data._myself._id)
 				{
 					data._myself._ranking = ranking;
 				}
-				else if(item.Value._id == data._above_myself._id)
+				else if(item._id == data._above_myself._id)
 				{
 					data._above_myself._ranking = ranking;
 				}
@@ -142,8 +150,7 @@ public class RankingPhase : Phase
 		{
 			Debug.Log("ReplyScoreChart_Received - SINGLEARCADE");
 			
-			// Both modes share one field, so whichever chart arrives last is the one
-			// replyScoreChart returns.
+			// Each mode keeps its own chart: replyScoreChart is the arcade one.
 			_replyScoreChart = data;
 			
 			// The ranking group may not exist yet; when it is created later it is expected to read
@@ -159,7 +166,7 @@ public class RankingPhase : Phase
 		{
 			Debug.Log("ReplyScoreChart_Received - SINGLETIMEATTACK");
 
-			_replyScoreChart = data;
+			_replyTimeAttackScoreChart = data;
 			
 			if(null != TimeAttackRankingGroup._instance)
 			{

@@ -25,7 +25,7 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 	public void RefreshRanking() {
 		InitRanking();
 		
-		FreekickPacket.ReplyScoreChart packet = NetEventHandler.instance._rankingPhase.replyScoreChart;
+		FreekickPacket.ReplyScoreChart packet = NetEventHandler.instance._rankingPhase.replyTimeAttackScoreChart;
 		if (packet == null) {
 			return;
 		}

@@ -458,18 +458,19 @@ namespace FreekickServer
                 case ScoreChartType.SCORECHARTTYPE_MULTIPLAYPERCOUNTRY: multi = true; member = u => u.Country == me.Country; break;
                 default: multi = true; break;
             }
-            // rival charts hold me and my rivals with distinct rankings (the client keys them by ranking) and list me apart
+            // rival charts hold me and my rivals; equal scores share a rank
             List<User> set = _users.Values
                 .Where(u => rivals ? u == me || me.Rivals.Contains(u.Id) : member(u) && (multi || score(u) > 0))
                 .OrderByDescending(score).ThenBy(u => u.Id, StringComparer.Ordinal).ToList();
-            Func<User, int, ScoreInfo> entry = (u, rank) => new ScoreInfo(u.Id, u.Country, 0, Grade(u.WinPoints), (int)score(u), (uint)rank);
+            Func<User, ScoreInfo> entry = u => new ScoreInfo(u.Id, u.Country, 0, Grade(u.WinPoints), (int)score(u), (uint)(1 + set.Count(o => score(o) > score(u))));
             var reply = new ReplyScoreChart { _score_chart_type = type };
             for (int i = 0; i < set.Count && reply._top_scores.Count < num; i++)
-                if (!(rivals && set[i] == me)) reply._top_scores.Add(entry(set[i], i + 1));
+                reply._top_scores.Add(entry(set[i]));
             reply._top_score_num = (byte)reply._top_scores.Count;
             int mine = set.IndexOf(me);
-            reply._myself = entry(me, mine + 1);
-            if (mine > 0) reply._above_myself = entry(set[mine - 1], mine);
+            reply._myself = entry(me);
+            if (mine < 0) reply._myself._ranking = 0;
+            if (mine > 0) reply._above_myself = entry(set[mine - 1]);
             return reply;
         }
     }

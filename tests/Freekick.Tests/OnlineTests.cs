@@ -167,7 +167,7 @@ public class OnlineTests : IDisposable
             Until(() => Shows("The rival was added."));
             p.Run("tap CenterOK");
             Until(() => Shows("\"BOBBY\"") && Shows("\"ON\""));           // the rival list
-            p.Run("tap RivalChart");
+            p.Run("tap RivalChart");                                           // both at 0 points: one shared rank, me also in the list
             Until(() => Net._matchupPhase.replyScoreChart._top_scores.Count == 2);
             Assert.Contains("MyRow/Name/Text  [SpriteText] \"KICKER\"", p.Run("screen"));
             p.Run("tap WorldChart");

@@ -230,7 +230,7 @@ namespace AsyncSocket
 		   {
 				IPAddress[] ipAddress = Dns.GetHostAddresses(hostAddress);
 				IPEndPoint listener = new IPEndPoint(ipAddress[0], port);
-				Socket conn = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				Socket conn = new Socket(listener.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 				conn.BeginConnect(listener, new AsyncCallback(OnConnectCallback), conn);
 		   }
 		   catch( System.Exception exception )
