@@ -510,6 +510,8 @@ public class Constants : MonoBehaviour
 		{
 			nextLevel = _levelupInfoRoot._levelupInfos.Length - 1;
 			LevelupInfo nextInfo = _levelupInfoRoot._levelupInfos[nextLevel];
+			// The top level shows a full bar, as above.
+			expRate2 = 1.0f;
 			
 			if (nextLevel > curLevel)
 			{

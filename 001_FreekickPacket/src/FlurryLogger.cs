@@ -173,9 +173,9 @@ public class FlurryLogger
 
     protected static string LevelToString(int level)
     {
-        // Groups the current saved level into bands of ten, so 1–10 gives "A" and 11–20 gives "B".
+        // Groups the given level into bands of ten, so 1–10 gives "A" and 11–20 gives "B".
         // Levels of 0 or less, or above 100, give "?". For example, 101 gives (101+9)/10 = 11.
-        switch ((SaveData.GetLevel() + 9) / 10)
+        switch ((level + 9) / 10)
         {
             case 1:
                 return "A";
@@ -228,12 +228,12 @@ public class FlurryLogger
 
     protected static void logEvent(string eventName, bool isTimed)
     {
-        FlurryAndroid.logEvent(eventName);
+        FlurryAndroid.logEvent(eventName, isTimed);
     }
 
     protected static void logEventWithParameters(string eventName, Dictionary<string, string> parameters, bool isTimed)
     {
-        FlurryAndroid.logEvent(eventName, parameters);
+        FlurryAndroid.logEvent(eventName, parameters, isTimed);
     }
 
     protected static void endSession()

@@ -211,8 +211,8 @@ public class GachaponGroup : MonoBehaviour {
 			totalProbability += gachaponSubItem._probability;
 		}
 		
-		// The seed runs from 0 to the total inclusive; a seed of 0 selects the first entry.
-		int probabilitySeed = Random.Range(0, totalProbability+1);
+		// The seed runs from 1 to the total inclusive, one value for each unit of weight.
+		int probabilitySeed = Random.Range(1, totalProbability+1);
 
 		int i = 0;
 		foreach(var gachaponSubItem in gachaponSubItems)

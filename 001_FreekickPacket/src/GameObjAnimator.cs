@@ -80,6 +80,7 @@ public class GameObjAnimator : MonoBehaviour, AnimTarget
 	protected GameObject _gameObj = null;
 	protected float _startTime;
 	protected Animator _animator = null;
+	protected bool _endAnimStarted = false;
 	
 	// Awake is called when the script instance is being loaded.
 	private void Awake()
@@ -116,9 +117,11 @@ public class GameObjAnimator : MonoBehaviour, AnimTarget
 		float elapseTime = Time.time - _startTime;
 		if(_endAnimStartTime <= elapseTime)
 		{
-			if(null == _animator)
+			// The end animation plays once.
+			if(null == _animator && !_endAnimStarted)
 			{
 				_animator = _endAnim.CreateAnimator(this);
+				_endAnimStarted = true;
 			}
 		}
 		if(elapseTime >= _gameObjDestroyTime)

@@ -578,9 +578,9 @@ public class MatchReadyPhase : Phase
         regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.PANTS));
         regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHOES));
         regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.GLOVES));
-        // Only eight slots are listed for the goalkeeper. The acc slot is left out, unlike the
-        // nine-slot opponent sets.
+        // All nine slots, as in the opponent sets.
         regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.EXPRESSION));
+        regSet.Add(SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.ACC));
 
         Multiparts oppenentGK_multiparts = oppenentGK.GetComponent<Multiparts>();
 

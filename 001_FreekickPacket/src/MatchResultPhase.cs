@@ -155,7 +155,7 @@ public class MatchResultPhase : Phase
 		// Snaps the bar to its current fill before the animated fill begins.
 		scheduler.AddPeriodOperation(
 			new SetProgressBarValue(_expPB, curBallValue, 0, id, -1),
-			waitStartAni + 0.1f, 0.1f);
+			waitStartAni, 0.1f);
 		
 		if(isLevelup)
 		{

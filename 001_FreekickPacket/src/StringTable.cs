@@ -1244,6 +1244,9 @@ public class StringTable : MonoBehaviour
                     rawItems.Add(currentLang, reader.Value);
                     break;
                 case XmlNodeType.EndElement:
+                    // Text after a SubItem is the untagged fallback again.
+                    if ("SubItem" == reader.Name)
+                        currentLang = string.Empty;
                     if ("Item" == reader.Name)
                     {
                         // 적합한것을 찾아 넣어준다.
@@ -1269,16 +1272,16 @@ public class StringTable : MonoBehaviour
                             }            
                             else if (rawItems.TryGetValue(string.Empty, out value))
                             {
-                                // Unlike the branch above, this Add has no duplicate check, so a
-                                // repeated StringId that falls back to the untagged text throws
-                                // ArgumentException and stops the parse.
-                                _items.Add(stringId, value);
+                                // As above, a repeated StringId keeps the first text.
+                                if(!_items.ContainsKey(stringId))
+                                    _items.Add(stringId, value);
                             }
                             else
                             {
                             // 비어있다.
                             // 다른건 다 찼는데, 이놈만 공백인 경우가 있을 수 있으니 못찾으면 공백으로 넣어준다.
-                            _items.Add(stringId, string.Empty);
+                            if(!_items.ContainsKey(stringId))
+                                _items.Add(stringId, string.Empty);
                             }
                         // Returning on the Item end tag hands the reader back to LoadFromXml
                         // positioned right after this Item, so the outer loop resumes with the

@@ -7,8 +7,8 @@ public static class FlurryAndroid
 {
     public static void onStartSession(string apiKey) { Debug.Log("[flurry] start session " + apiKey); }
     public static void onEndSession() { Debug.Log("[flurry] end session"); }
-    public static void logEvent(string eventName) { Debug.Log("[flurry] " + eventName); }
-    public static void logEvent(string eventName, Dictionary<string, string> parameters) { Debug.Log("[flurry] " + eventName + " " + parameters.toJson()); }
+    public static void logEvent(string eventName, bool isTimed) { Debug.Log("[flurry] " + eventName + (isTimed ? " (timed)" : "")); }
+    public static void logEvent(string eventName, Dictionary<string, string> parameters, bool isTimed) { Debug.Log("[flurry] " + eventName + " " + parameters.toJson() + (isTimed ? " (timed)" : "")); }
     public static void endTimedEvent(string eventName) { Debug.Log("[flurry] end timed event " + eventName); }
 }
 
