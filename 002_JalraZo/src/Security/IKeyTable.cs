@@ -1,7 +1,7 @@
 namespace JalraZo.Security
 {
     /// <summary>
-    /// Only the indexer's read side is part of the contract; key numbers are ushort.
+    /// キーテーブル
     /// </summary>
     public interface IKeyTable
     {
