@@ -123,47 +123,47 @@ public class FreekickSocket : GameSocket
 	// Received packet handler
 	protected override void onHandlePacket( ushort cmd, ReceivedPacket packet ){
 		switch( cmd ){
-		case 1000:	this._handler._loginPhase.ServerInfo_Received((ServerInfo)packet); break;
-		case 1004:	this._handler._loginPhase.ReplyLoginUser_Received((ReplyLoginUser)packet); break;
+		case ServerInfo.ID:	this._handler._loginPhase.ServerInfo_Received((ServerInfo)packet); break;
+		case ReplyLoginUser.ID:	this._handler._loginPhase.ReplyLoginUser_Received((ReplyLoginUser)packet); break;
 
-		case 1011:	this._handler._connectPhase.ReplyConnectUser_Received((ReplyConnectUser)packet); break;
-		case 1002:	this._handler._joinPhase.ReplyCreateUser_Received((ReplyCreateUser)packet); break;
-		case 2022:	this._handler._rankingPhase.ReplyUpdateScoreChart_Received((ReplyUpdateScoreChart)packet); break;
-		case 2020:	this._handler._rankingPhase.ReplyScoreChart_Received((ReplyScoreChart)packet);break;
-		case 2002:	this._handler._matchupPhase.ReplyRivalList_Received((ReplyRivalList)packet); break;
-		case 2004:  this._handler._addRivalPhase.ReplyAddRival_Received((ReplyAddRival)packet); break;
-		case 2006:	this._handler._rivalMenuPhase.ReplyDeleteRival_Received((ReplyDeleteRival)packet);break;
-		case 2009:	this._handler._rivalMenuPhase.ReplyRivalMatch_Received((ReplyRivalMatch)packet);break;
-		case 2018:	this._handler._matchupPhase.ReplyQuickMatchFailed_Received((ReplyQuickMatchFailed)packet); break;
+		case ReplyConnectUser.ID:	this._handler._connectPhase.ReplyConnectUser_Received((ReplyConnectUser)packet); break;
+		case ReplyCreateUser.ID:	this._handler._joinPhase.ReplyCreateUser_Received((ReplyCreateUser)packet); break;
+		case ReplyUpdateScoreChart.ID:	this._handler._rankingPhase.ReplyUpdateScoreChart_Received((ReplyUpdateScoreChart)packet); break;
+		case ReplyScoreChart.ID:	this._handler._rankingPhase.ReplyScoreChart_Received((ReplyScoreChart)packet);break;
+		case ReplyRivalList.ID:	this._handler._matchupPhase.ReplyRivalList_Received((ReplyRivalList)packet); break;
+		case ReplyAddRival.ID:  this._handler._addRivalPhase.ReplyAddRival_Received((ReplyAddRival)packet); break;
+		case ReplyDeleteRival.ID:	this._handler._rivalMenuPhase.ReplyDeleteRival_Received((ReplyDeleteRival)packet);break;
+		case ReplyRivalMatch.ID:	this._handler._rivalMenuPhase.ReplyRivalMatch_Received((ReplyRivalMatch)packet);break;
+		case ReplyQuickMatchFailed.ID:	this._handler._matchupPhase.ReplyQuickMatchFailed_Received((ReplyQuickMatchFailed)packet); break;
 
-		case 2010:	this._handler.RequestConfirmRivalMatch_Received((RequestConfirmRivalMatch)packet); break;
+		case RequestConfirmRivalMatch.ID:	this._handler.RequestConfirmRivalMatch_Received((RequestConfirmRivalMatch)packet); break;
 		
-		case 3001:	this._handler._matchReadyPhase.BroadcastMatchAgreement_Received((BroadcastMatchAgreement)packet); break;
-		case 2013:	this._handler._matchReadyPhase.BroadcastMatchReady_Received((BroadcastMatchReady)packet); break;
+		case BroadcastMatchAgreement.ID:	this._handler._matchReadyPhase.BroadcastMatchAgreement_Received((BroadcastMatchAgreement)packet); break;
+		case BroadcastMatchReady.ID:	this._handler._matchReadyPhase.BroadcastMatchReady_Received((BroadcastMatchReady)packet); break;
 
-		case 2015:	this._handler._matchReadyPhase.BroadcastMatchExit_Received((BroadcastMatchExit)packet); break;
+		case BroadcastMatchExit.ID:	this._handler._matchReadyPhase.BroadcastMatchExit_Received((BroadcastMatchExit)packet); break;
 
-		case 3008:	this._handler._gameplayPhase.LoadGame_Received((LoadGame)packet); break;
+		case LoadGame.ID:	this._handler._gameplayPhase.LoadGame_Received((LoadGame)packet); break;
 		
-		case 3002:	this._handler._gameplayPhase.StartGame_Received((StartGame)packet); break;
-		case 3004:	this._handler._gameplayPhase.BroadcastKick_Received((BroadcastKick)packet); break;
+		case StartGame.ID:	this._handler._gameplayPhase.StartGame_Received((StartGame)packet); break;
+		case BroadcastKick.ID:	this._handler._gameplayPhase.BroadcastKick_Received((BroadcastKick)packet); break;
 		
-		case 3003:	this._handler._matchResultPhase.BroadcastGameResult_Received((BroadcastGameResult)packet); break;
+		case BroadcastGameResult.ID:	this._handler._matchResultPhase.BroadcastGameResult_Received((BroadcastGameResult)packet); break;
 
-		case 1014:	this._handler._matchupPhase.ReplyGameData_Received((ReplyGameData)packet); break;
+		case ReplyGameData.ID:	this._handler._matchupPhase.ReplyGameData_Received((ReplyGameData)packet); break;
 
-		case 3015:	this._handler._gameplayPhase.ReplyKick_Received((ReplyKick)packet); break;
+		case ReplyKick.ID:	this._handler._gameplayPhase.ReplyKick_Received((ReplyKick)packet); break;
 
-		case 3010:	
+		case BroadcastChatMsg.ID:	
 			if (this._handler.curPhase == this._handler._gameplayPhase)
 				this._handler._gameplayPhase.Broadcast_Received((BroadcastChatMsg)packet);
 			else if (this._handler.curPhase == this._handler._matchReadyPhase)
 				this._handler._matchReadyPhase.Broadcast_Received((BroadcastChatMsg)packet);
 			break;
 		
-		case 3005:	this._handler._gameplayPhase.BroadcastAttackerShoot_Received((BroadcastAttackerShoot)packet); break;
+		case BroadcastAttackerShoot.ID:	this._handler._gameplayPhase.BroadcastAttackerShoot_Received((BroadcastAttackerShoot)packet); break;
 
-		case 1005:
+		case FreekickPacket.Ping.ID:
 		{
 			_lastPingReceived = UnityEngine.Time.realtimeSinceStartup;
 			float ping = _lastPingReceived - _lastPingSent;
@@ -565,7 +565,7 @@ public class LinkageSocket : GameSocket
 	// Received packet handler
 	protected override void onHandlePacket( ushort cmd, ReceivedPacket packet ){
 		switch( cmd ){
-		case 772:	this.ReplyGift_Received(packet as FreekickPacket.ReplyGift); break;
+		case FreekickPacket.ReplyGift.ID:	this.ReplyGift_Received(packet as FreekickPacket.ReplyGift); break;
 		default:
 			UnityEngine.Debug.Log("unhandle packet, command_id : " + cmd.ToString() );
 			break;
