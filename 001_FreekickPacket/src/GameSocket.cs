@@ -145,7 +145,7 @@ public abstract class GameSocket
 		swriter.Write( (ushort)(encryptedLen ^ XOR_KEY) );
 		swriter.Write( (ushort)(keyIndex1 ^ XOR_KEY) );
 		swriter.Write( (ushort)(keyIndex2 ^ XOR_KEY) );
-		swriter.Write( (int)(_sequenceIndex ^ XOR_KEY) );
+		swriter.Write( _sequenceIndex ^ XOR_KEY );
 		swriter.Write( encrypted );
 		
 		Send( sms.ToArray() );
