@@ -71,7 +71,7 @@ public class ArcadeRankingGroup : MonoBehaviour
         {
             // Moves the marker under the player's own row and keeps its local offset there.
             Vector3 pos = _mePS.localPosition;
-            _mePS.parent = _itemGroups[ meIndex ].tranform1;
+            _mePS.parent = _itemGroups[ meIndex ].transform;
             _mePS.localPosition = pos;
             _mePS.localScale = Vector3.one;
         }

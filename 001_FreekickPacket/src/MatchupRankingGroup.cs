@@ -127,7 +127,7 @@ public class MatchupRankingGroup : MonoBehaviour
             // Reparenting keeps the local position so the marker sits at the same offset inside
             // the matched row.
             Vector3 backupPosition = _mePS.localPosition;
-            _mePS.parent = _itemGroups[findIndex].tranform1;
+            _mePS.parent = _itemGroups[findIndex].transform;
             _mePS.localPosition = backupPosition;
 
             _mePS.localScale = Vector3.one;

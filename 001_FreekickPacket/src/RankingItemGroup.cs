@@ -10,7 +10,4 @@ public class RankingItemGroup : MonoBehaviour
 	public SpriteTextHelper _scoresSTH;
 	public PackedSprite _flagSP;
 	public PackedSprite _gradeSP;
-
-	// The row's transform; the player's marker is parented under it.
-	public Transform tranform1 { get { return transform; } }
 }

@@ -71,7 +71,7 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 		} else {
 			// Local position is kept so the marker sits at the same offset on its new row.
 			Vector3 backupVector = _mePS.localPosition;
-			_mePS.parent = _itemGroups[foundMeColumn].tranform1;
+			_mePS.parent = _itemGroups[foundMeColumn].transform;
 			_mePS.localPosition = backupVector;
 			_mePS.localScale = Vector3.one;
 		}
