@@ -29,7 +29,7 @@ public class ConnectPhase : Phase
 	public override void Update()
 	{
 		if(_authTime > 0.0f && Time.realtimeSinceStartup >= _authTime)
-		OnEndAuthenticated1();
+		ContinueAfterAuthentication();
 	}
 
 
@@ -45,7 +45,7 @@ public class ConnectPhase : Phase
 		// Time.timeScale, and sends it from Update.
 		_authTime = Time.realtimeSinceStartup + 1.0f;
 	}
-	public void OnEndAuthenticated1()
+	public void ContinueAfterAuthentication()
 	{
 		// The timer is cleared before the phase check, so the resend fires at most once even if
 		// this phase is no longer current.

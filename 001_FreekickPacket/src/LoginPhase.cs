@@ -11,7 +11,7 @@ public class LoginPhase : Phase
 	protected short _tryRequestCount = 0;
     /// <summary>
     /// A negative value means no deferred authentication step is pending. Otherwise it holds the
-    /// realtime moment at which Update runs OnEndAuthenticated1.
+    /// realtime moment at which Update runs ContinueAfterAuthentication.
     /// </summary>
     protected float _authTime = -1.0f;
 	
@@ -35,7 +35,7 @@ public class LoginPhase : Phase
 		// Uses realtime, so the one-second delay set in OnEndAuthenticated also passes while
 		// timeScale is zero.
 		if(_authTime > 0 && Time.realtimeSinceStartup >= _authTime) {
-			OnEndAuthenticated1();
+			ContinueAfterAuthentication();
 		}
 	}
 
@@ -46,7 +46,7 @@ public class LoginPhase : Phase
 	public void OnConnected()
     {
         Debug.Log("NetEventHandler - Connection Succeeded");
-		OnEndAuthenticated1();
+		ContinueAfterAuthentication();
     }
 
 	public void OnEndAuthenticated()
@@ -54,7 +54,7 @@ public class LoginPhase : Phase
         _authTime = Time.realtimeSinceStartup + 1.0f; 
     }
 
-    public void OnEndAuthenticated1()
+    public void ContinueAfterAuthentication()
     {
 		// Cleared first so that Update fires this only once, even though OnConnected can call it
 		// directly.
@@ -77,7 +77,7 @@ public class LoginPhase : Phase
 		if(idText == String.Empty)
 		{			
 			h.BeginPhase(h._joinPhase);
-			Debug.Log("LoginPhase::OnEndAuthenticated1");
+			Debug.Log("LoginPhase::ContinueAfterAuthentication");
 		}
 		else 
 		{
