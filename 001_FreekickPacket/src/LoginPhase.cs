@@ -116,17 +116,15 @@ public class LoginPhase : Phase
 		FreekickPacket.UpdateCostume s = new FreekickPacket.UpdateCostume();
 		// This writes through the _costume instance taken from the packet before it is sent.
 		FreekickPacket.CostumeInfo buf = s._costume;
-        buf._face	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 0);
-        buf._hair	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 1);
-        buf._skin	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 2);
-        buf._jersey	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 3);
-        buf._pants	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 4);
-        buf._shoes	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 5);
-        buf._glove	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 6);
-        // Slot 8 is the expression and slot 7 the accessory, so the order of these lines is not
-        // the order of the slot numbers.
-        buf._expression = (short)SaveData.GetWearedItemID(SaveData.GetGender(), 8);
-        buf._acc	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), 7);
+        buf._face	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.FACE);
+        buf._hair	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.HAIR);
+        buf._skin	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SKIN);
+        buf._jersey	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHIRT);
+        buf._pants	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.PANTS);
+        buf._shoes	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.SHOES);
+        buf._glove	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.GLOVES);
+        buf._expression = (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.EXPRESSION);
+        buf._acc	= (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.ACC);
 
 		h.loginSocket.Send(s);
 	}
@@ -164,34 +162,34 @@ public class LoginPhase : Phase
         Debug.Log("[Addr] ip: " + data._server_addr._ip);
         Debug.Log("[Addr] port: " + data._server_addr._port);
         Debug.Log("[Result] value: " + data._result);
-		if ( data._result == 0 )
+		if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_SUCCESS )
 		{
 			Debug.Log("LoginPhase-LOGINUSERRESULT_SUCCESS");
 			h.BeginPhase(h._connectPhase);
 		}
-		else if ( data._result == 1 )
+		else if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_NO_ID )
 		{
 			// "No ID" offers only the join phase, while an invalid ID or password offers both
 			// joining again and returning to base. All other codes can only return to base.
 			h.BeginPopup(h.BeginJoinPhase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_NoId_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_NoId_Message));
 		}
-		else if ( data._result == 2 )
+		else if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_INVALID_ID_PASSWORD )
 		{
 			h.BeginPopup(h.BeginJoinPhase, h.ReturnToBase, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidIdPassword_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidIdPassword_Message));
 		}
-		else if ( data._result == 3 )
+		else if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_INVALID_VERSION )
 		{
 			h.BeginPopup(h.ReturnToBase, null,	StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidVersion_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InvalidVersion_Message));
 		}
-		else if ( data._result == 4 )
+		else if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_ALREADY_LOGINED )
 		{
 			h.BeginPopup(h.ReturnToBase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_AlreadyLogined_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_AlreadyLogined_Message));
 		}
-		else if ( data._result == 5 )
+		else if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_BLOCKED_DEVICE )
 		{
 			h.BeginPopup(h.ReturnToBase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_BlockedDevice_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_BlockedDevice_Message));
 		}
-		else if ( data._result == 6 )
+		else if ( data._result == (int)FreekickPacket.LoginUserResult.LOGINUSERRESULT_INTERNAL_ERROR )
 		{
 			h.BeginPopup(h.ReturnToBase, null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InternalError_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_InternalError_Message));
 		}
