@@ -62,7 +62,7 @@ public class JoinPhase : Phase
 			s._pass = SaveData.GetPassword();
 			s._country = SaveData.GetCountry();
 			// 0 marks iPhone builds, 1 every other platform.
-			s._device_type = Application.platform == RuntimePlatform.IPhonePlayer ? (byte)0 : (byte)1;
+			s._device_type = Application.platform == RuntimePlatform.IPhonePlayer ? (byte)FreekickPacket.DeviceType.DEVICETYPE_IOS : (byte)FreekickPacket.DeviceType.DEVICETYPE_ANDROID;
 			s._device_id = getUUID();
 			s._pv = Setting.instance.GetIntValue("/setting/build/version/protocol");
 			
@@ -88,7 +88,7 @@ public class JoinPhase : Phase
 		// Results 0 to 6 are handled one by one. 1, 2, 4 and 6 keep the player on the join panel
 		// to try again, while 3 and 5 can only return to base. Anything else shows a generic error
 		// and logs the code.
-		if ( data._result == 0 )
+		if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_SUCCESS )
 		{
 			string idText = _joinID.Text.ToLower();
 			
@@ -101,34 +101,34 @@ public class JoinPhase : Phase
 			
 			h.BeginPhase(h._loginPhase);
 		}
-		else if ( data._result == 1 )
+		else if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_DUPLICATED_ID )
 		{
 			h._uiPanelManager.BringIn(_joinPanel);
 			_joinErrorMsg.Refresh( StringTable._instance.GetItem(StringTable.StringId.Join_ErrorMessage_AlreadyAdded) );
 		}
 		
-		else if ( data._result == 2 )
+		else if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_INVALID_ID_PASSWORD_FORMAT )
 		{
 			h._uiPanelManager.BringIn(_joinPanel);
 			_joinErrorMsg.Refresh( StringTable._instance.GetItem(StringTable.StringId.Join_ErrorMessage_InvalidIdPasswordFormat) );
 		}
 		
-		else if ( data._result == 4 )
+		else if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_ALREADY_LOGINED )
 		{
 			h._uiPanelManager.BringIn(_joinPanel);
 			_joinErrorMsg.Refresh( StringTable._instance.GetItem(StringTable.StringId.Join_ErrorMessage_AlreadyLogined) );
 		}
 		
-		else if ( data._result == 3 )
+		else if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_INVALID_VERSION )
 		{
 			h.BeginPopup(h.ReturnToBase,null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyCreateUserFailed_InvalidVersion_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyCreateUserFailed_InvalidVersion_Message));
 		}
-		else if ( data._result == 6 )
+		else if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_INTERNAL_ERROR )
 		{
 			h._uiPanelManager.BringIn(_joinPanel);
 			_joinErrorMsg.Refresh( StringTable._instance.GetItem(StringTable.StringId.Join_ErrorMessage_InternalError) );
 		}
-		else if ( data._result == 5 )
+		else if ( data._result == (int)FreekickPacket.CreateUserResult.CREATEUSERRESULT_BLOCKED_DEVICE )
 		{
 			h.BeginPopup(h.ReturnToBase,null, StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_BlockedDevice_Title), StringTable._instance.GetItem(StringTable.StringId.POP_ReplyLoginFailed_BlockedDevice_Message));	
 		}
