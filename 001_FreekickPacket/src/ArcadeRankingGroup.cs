@@ -24,7 +24,7 @@ public class ArcadeRankingGroup : MonoBehaviour
             return;
 
 		// Never reads past the available rows or the count the server returned.
-		int showCount = Mathf.Min((int)result._top_score_num, _itemGroups.Length);	// show TOP30
+		int showCount = Mathf.Min(result._top_score_num, _itemGroups.Length);	// show TOP30
 
         string playerId = SaveData.GetRankingID();
         bool meRanking = false;
@@ -86,9 +86,9 @@ public class ArcadeRankingGroup : MonoBehaviour
         sendPacket._top_score_num = ( byte )this._itemGroups.Length;
         // When neither button is on, the chart type is left at the packet default.
         if( _worldRadidButton.Value )   // world chart
-            sendPacket._score_chart_type = 0;
+            sendPacket._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_SINGLEARCADE;
         else if( _nativeRadidButton.Value ) // native chart
-            sendPacket._score_chart_type = 1;
+            sendPacket._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_SINGLEARCADEPERCOUNTRY;
         netEventHandler.socket.Send( sendPacket );
         Debug.Log("RequestScoreChart _score_chart_type=" + sendPacket._score_chart_type);
     }

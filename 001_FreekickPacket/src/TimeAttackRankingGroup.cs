@@ -31,7 +31,7 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 		}
 		
 		// Never reads more entries than the packet reports or the panel has rows for.
-		int itemCount = Mathf.Min((int)packet._top_score_num, _itemGroups.Length);
+		int itemCount = Mathf.Min(packet._top_score_num, _itemGroups.Length);
 		string rankingID = SaveData.GetRankingID();
 		bool foundMe = false;
 		int foundMeColumn = 0;
@@ -87,9 +87,9 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 		
 		// Type 2 is world, 3 is country; if neither tab is on, the type stays unset.
 		if (_worldRadidButton.Value == true) {
-			requestScoreChart._score_chart_type = 2;
+			requestScoreChart._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACK;
 		} else if (_nativeRadidButton.Value == true) {
-			requestScoreChart._score_chart_type = 3;
+			requestScoreChart._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACKPERCOUNTRY;
 		}
 		
 		netEventHandler.socket.Send(requestScoreChart);
