@@ -71,7 +71,7 @@ public class MatchReadyPhase : Phase
         nethandler._uiPanelManager.BringIn(_matchReadyPanel);
         // State 0 counts as the menu. From any other state the running game is finished and the
         // menu state entered first, so the lobby avatars are not placed over a live match.
-        if (GameManager.instance.curStateID != 0) {
+        if (GameManager.instance.curStateID != (int)GameManager.GameStateID.MENU) {
             GameManager.instance.FinishGame();
             GameManager.instance.MenuState();
         }

@@ -105,7 +105,7 @@ public class MatchResultPhase : Phase
 		
 		// The state is switched to the menu before the scene is built, and FinishGame runs only
 		// afterwards. Any state other than 0 goes through both calls (tested once, before MenuState).
-		bool inGame = GameManager.instance.curStateID != 0;
+		bool inGame = GameManager.instance.curStateID != (int)GameManager.GameStateID.MENU;
 		if(inGame)
 		{
 			GameManager.instance.MenuState();
