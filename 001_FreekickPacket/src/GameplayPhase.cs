@@ -394,7 +394,7 @@ public class GameplayPhase : Phase
 			
 		// Result 1 is the value SnapshotKickResult writes for a failed kick; only then is a fail
 		// board made from the rendered frame.
-		if( _lastOpponentResult._score_detail._result == 1 )
+		if( _lastOpponentResult._score_detail._result == (byte)KickResult.KICKRESULT_FAILED )
 		{
 			var goalFailBoard = CommonAction.CreateGameObjectAndAttach(_failScreen , Constants.instance._guiCamera);
 			var goalFailBoardRenderTexture = goalFailBoard.transform.FindChild("RenderTexture").gameObject;
@@ -412,7 +412,7 @@ public class GameplayPhase : Phase
 		// gk turn off 
 		NetEventHandler.instance._oppenentGK.SetActiveRecursively(false);
 		
-		if( _lastOpponentResult._score_detail._result == 0 )
+		if( _lastOpponentResult._score_detail._result == (byte)KickResult.KICKRESULT_SUCCESS )
 		{
 			// goal succeed
 			int finalScore 	= 	_lastOpponentResult._score_detail._basic 		+ 
@@ -678,7 +678,7 @@ public class GameplayPhase : Phase
 			var ge = GameManager.eventHandler;
 			// Result 0 means success; each part is cast to ushort, so values outside 0 to 65535
 			// wrap.
-			data._score_detail	=  new ScoreDetail(	0, 
+			data._score_detail	=  new ScoreDetail(	(byte)KickResult.KICKRESULT_SUCCESS, 
 				(ushort)(ge.basicScore		), 
 				(ushort)(ge.comboBonus		), 
 				(ushort)(ge.techniqueScore	), 
@@ -690,13 +690,13 @@ public class GameplayPhase : Phase
 		}
 		else
 		{
-			data._score_detail	=  new ScoreDetail(	1,   
-				(ushort)(0		), 
-				(ushort)(0		), 
-				(ushort)(0		),   
-				(ushort)(0		), 
-				(ushort)(0		), 
-				(ushort)(0		)
+			data._score_detail	=  new ScoreDetail(	(byte)KickResult.KICKRESULT_FAILED,   
+				0, 
+				0, 
+				0,   
+				0, 
+				0, 
+				0
 				);	
 		}
 		

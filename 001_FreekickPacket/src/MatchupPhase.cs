@@ -105,7 +105,7 @@ public class MatchupPhase : Phase
 		req._gk_ani_time = 0;
 		req._gk_euler_angle = new CalviLor.vector3();
 		req._gk_pos = new CalviLor.vector3();
-		req._score_detail = new FreekickPacket.ScoreDetail( 0, 3000, 0, 0, 0, 0, 0 );
+		req._score_detail = new FreekickPacket.ScoreDetail( (byte)FreekickPacket.KickResult.KICKRESULT_SUCCESS, 3000, 0, 0, 0, 0, 0 );
 		
 		NetEventHandler net = NetEventHandler.instance;
 		net.socket.Send(req);
