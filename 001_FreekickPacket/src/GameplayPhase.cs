@@ -123,18 +123,18 @@ public class GameplayPhase : Phase
 		
 		{
 			// effectPanel이 이미 layer7에 있는 오브젝트들을 넣지 않는다는 가정이 있으므로 이를 수정하려면 강화 필요 
-			var goalKeeperObj = ne._oppenentKicker;
-			var goalKeeperTransform = goalKeeperObj.transform;
+			var kickerObj = ne._oppenentKicker;
+			var kickerTransform = kickerObj.transform;
 			
 			// The opponent kicker is parented to the GUI camera and moved to layer 8 so it draws
 			// in the GUI view; End puts it back on layer 0.
-			goalKeeperTransform.parent = Constants.instance._guiCamera.transform;
-			CommonAction.SetGameObjectLayerRecursively(goalKeeperTransform, 8);
+			kickerTransform.parent = Constants.instance._guiCamera.transform;
+			CommonAction.SetGameObjectLayerRecursively(kickerTransform, 8);
 			// Position, angle and scale are in GUI camera local units, so the scale of 400 matches
 			// the GUI's large unit size.
-			goalKeeperTransform.localPosition = new Vector3(80,0, 200); 	
-			goalKeeperTransform.localEulerAngles = new Vector3(0,200,0);
-			goalKeeperTransform.localScale = new Vector3(400,400,400); 
+			kickerTransform.localPosition = new Vector3(80,0, 200); 	
+			kickerTransform.localEulerAngles = new Vector3(0,200,0);
+			kickerTransform.localScale = new Vector3(400,400,400); 
 		}
 		
 		// Each opponent camera renders into its own texture and never to the screen, so each
@@ -186,9 +186,9 @@ public class GameplayPhase : Phase
 		
 		// effectPanel이 이미 layer7에 있는 오브젝트들을 넣지 않는다는 가정이 있으므로 이를 수정하려면 강화 필요 
 		{
-			var goalKeeperObj = NetEventHandler.instance._oppenentKicker;
-			var goalKeeperTransform = goalKeeperObj.transform;
-			CommonAction.SetGameObjectLayerRecursively(goalKeeperTransform, 0);
+			var kickerObj = NetEventHandler.instance._oppenentKicker;
+			var kickerTransform = kickerObj.transform;
+			CommonAction.SetGameObjectLayerRecursively(kickerTransform, 0);
 		}	
 		
 		Ball.instance.gkCollisionEnterDelegate	= null;
@@ -465,10 +465,10 @@ public class GameplayPhase : Phase
 		
 		_opponentAttackerShootCamera.camera.Render();
 		
-		var goalFailBoard = CommonAction.CreateGameObjectAndAttach(_attackerShootScreen, Constants.instance._guiCamera);
-		var goalFailBoardRenderTexture = goalFailBoard.transform.FindChild("RenderTexture").gameObject;
+		var shootBoard = CommonAction.CreateGameObjectAndAttach(_attackerShootScreen, Constants.instance._guiCamera);
+		var shootBoardRenderTexture = shootBoard.transform.FindChild("RenderTexture").gameObject;
 		
-		var renderer = goalFailBoardRenderTexture.GetComponent<MeshRenderer>();
+		var renderer = shootBoardRenderTexture.GetComponent<MeshRenderer>();
 		renderer.material.SetTextureScale ("_MainTex", new Vector2(1,0.66667f));
 		renderer.material.SetTextureOffset ("_MainTex", new Vector2(0, 0.16667f));
 			
