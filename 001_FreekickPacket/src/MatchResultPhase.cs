@@ -99,9 +99,9 @@ public class MatchResultPhase : Phase
 	/// </summary>
 	public override void Begin ()
 	{
-		NetEventHandler gui = NetEventHandler.instance;
+		NetEventHandler net = NetEventHandler.instance;
 		
-		gui._uiPanelManager.BringIn(_matchResultPanel);
+		net._uiPanelManager.BringIn(_matchResultPanel);
 		
 		// The state is switched to the menu before the scene is built, and FinishGame runs only
 		// afterwards. Any state other than 0 goes through both calls (tested once, before MenuState).
@@ -335,9 +335,9 @@ public class MatchResultPhase : Phase
 
 		NetEventHandler net = NetEventHandler.instance;
 
-		FreekickPacket.RequestAddRival _req2 = new FreekickPacket.RequestAddRival();
-		_req2._id = _opponentResult._new_scoreinfo._id;
-		net.socket.Send(_req2);
+		FreekickPacket.RequestAddRival packet = new FreekickPacket.RequestAddRival();
+		packet._id = _opponentResult._new_scoreinfo._id;
+		net.socket.Send(packet);
 
 		// The button is hidden right after sending, so repeated taps cannot send duplicate
 		// requests.

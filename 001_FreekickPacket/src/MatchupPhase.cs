@@ -50,17 +50,17 @@ public class MatchupPhase : Phase
 	
 	public override void Begin ()
 	{
-		NetEventHandler gui = NetEventHandler.instance;
+		NetEventHandler net = NetEventHandler.instance;
 		
-		gui._uiPanelManager.BringIn(_matchupPanel);
+		net._uiPanelManager.BringIn(_matchupPanel);
 
 		GameManager.instance.BeginSequence(Constants.instance._matchMainSequence);
 
 		// This is throttled, so re-entering the lobby within 10 seconds sends no new request.
 		RefreshRivalList();
 		
-		FreekickPacket.RequestGameData _req = new FreekickPacket.RequestGameData();
-		gui.socket.Send(_req);
+		FreekickPacket.RequestGameData req = new FreekickPacket.RequestGameData();
+		net.socket.Send(req);
 	}
 	
 	public override void End ()
@@ -225,8 +225,8 @@ public class MatchupPhase : Phase
 	
 	public void ReplyQuickMatchFailed_Cancel()
 	{
-		NetEventHandler gui = NetEventHandler.instance;
-		gui._uiPanelManager.BringIn(_matchupPanel);
+		NetEventHandler net = NetEventHandler.instance;
+		net._uiPanelManager.BringIn(_matchupPanel);
 
 		if(!_requestQuickMatchTimer.isStop)
 		{
