@@ -20,8 +20,8 @@ public class SelectCountryPhase : Phase
 	{
 		NetEventHandler		evtHandler = NetEventHandler.instance;
 		
-		UIScrollList		itemsDialogBuddiesList = SelectFlagGroup._instance._countryList;
-		if (itemsDialogBuddiesList.SelectedItem == null)
+		UIScrollList		countryList = SelectFlagGroup._instance._countryList;
+		if (countryList.SelectedItem == null)
 		{
 			evtHandler.BeginPopup(
 				evtHandler.BeginSelectCountryPhase,
@@ -34,7 +34,7 @@ public class SelectCountryPhase : Phase
 		
 		// The selected list entry may have no CountryUIListItem under it; the country is then left
 		// unchanged, but joining still goes ahead.
-		CountryUIListItem		uiListItem		= ((IUIObject)itemsDialogBuddiesList.SelectedItem).gameObject.GetComponentInChildren<CountryUIListItem>();
+		CountryUIListItem		uiListItem		= countryList.SelectedItem.gameObject.GetComponentInChildren<CountryUIListItem>();
 		
 		if(null != uiListItem)
 		{
