@@ -32,8 +32,7 @@ public class RivalMenuPhase : Phase
 		
 		foreach(MatchupPhase.RivalInfo item in evtHandler._matchupPhase.rivalList)
 		{
-			MatchupPhase.RivalInfo		rivalInfo		= item;
-			ScoreInfo					scoreInfo		= rivalInfo._scoreInfo;
+			ScoreInfo					scoreInfo		= item._scoreInfo;
 			
 			// If no rival in the list has this ID, the panel keeps whatever it showed last time.
 			if(scoreInfo._id == _rivalID)
