@@ -48,15 +48,15 @@ public class AddRivalPhase : Phase
 
         // Length limits are 4 to 16 characters, inclusive. The numbers are also passed into the
         // error message text.
-        if (addRivalID.Length < 4)
+        if (addRivalID.Length < NetEventHandler.ID_MIN)
         {
-            _addRivalErrMsg.Refresh(string.Format(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooShort), 4));
+            _addRivalErrMsg.Refresh(string.Format(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooShort), NetEventHandler.ID_MIN));
             return;
         }
 
-        if (addRivalID.Length > 16)
+        if (addRivalID.Length > NetEventHandler.ID_MAX)
         {
-            _addRivalErrMsg.Refresh(string.Format(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooLong), 16));
+            _addRivalErrMsg.Refresh(string.Format(StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooLong), NetEventHandler.ID_MAX));
             return;
         }
 		

@@ -41,13 +41,13 @@ public class JoinPhase : Phase
 		
 		// IDs must be 4 to 16 characters long; the same numbers are passed into the messages so
 		// the text matches the check.
-		if ( text.Length < 4 )
+		if ( text.Length < NetEventHandler.ID_MIN )
 		{
-			_joinErrorMsg.Refresh( string.Format( StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooShort), 4 ) );
+			_joinErrorMsg.Refresh( string.Format( StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooShort), NetEventHandler.ID_MIN ) );
 		}
-		else if ( text.Length > 16 )
+		else if ( text.Length > NetEventHandler.ID_MAX )
 		{
-			_joinErrorMsg.Refresh( string.Format( StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooLong), 16 ) );
+			_joinErrorMsg.Refresh( string.Format( StringTable._instance.GetItem(StringTable.StringId.AddRival_ErrorMessage_TooLong), NetEventHandler.ID_MAX ) );
 		}
 		else
 		{
