@@ -31,7 +31,7 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 		}
 		
 		// Never reads more entries than the packet reports or the panel has rows for.
-		int itemCount = Mathf.Min((int)packet._top_score_num, _itemGroups.Length);
+		int itemCount = Mathf.Min(packet._top_score_num, _itemGroups.Length);
 		string rankingID = SaveData.GetRankingID();
 		bool foundMe = false;
 		int foundMeColumn = 0;
@@ -71,7 +71,7 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 		} else {
 			// Local position is kept so the marker sits at the same offset on its new row.
 			Vector3 backupVector = _mePS.localPosition;
-			_mePS.parent = _itemGroups[foundMeColumn].tranform1;
+			_mePS.parent = _itemGroups[foundMeColumn].transform;
 			_mePS.localPosition = backupVector;
 			_mePS.localScale = Vector3.one;
 		}
@@ -87,9 +87,9 @@ public class TimeAttackRankingGroup : MonoBehaviour {
 		
 		// Type 2 is world, 3 is country; if neither tab is on, the type stays unset.
 		if (_worldRadidButton.Value == true) {
-			requestScoreChart._score_chart_type = 2;
+			requestScoreChart._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACK;
 		} else if (_nativeRadidButton.Value == true) {
-			requestScoreChart._score_chart_type = 3;
+			requestScoreChart._score_chart_type = (byte)FreekickPacket.ScoreChartType.SCORECHARTTYPE_SINGLETIMEATTACKPERCOUNTRY;
 		}
 		
 		netEventHandler.socket.Send(requestScoreChart);
