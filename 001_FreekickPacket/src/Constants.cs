@@ -89,7 +89,7 @@ public class Constants : MonoBehaviour
 	/// One id list per item type, indexed by (int)_itemType. A type value of 22 or more would throw
 	/// in Awake.
 	/// </summary>
-	public List<int>[]			_itemCategories = new List<int>[22];
+	public List<int>[]			_itemCategories = new List<int>[(int)ShopItemInfo.ItemType.TOTAL_COUNT];
 	
 	public int					_wonderfulTechniqueScore = 100;
 	public int					_incredibleTechniqueScore = 200;
