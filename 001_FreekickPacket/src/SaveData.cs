@@ -198,7 +198,7 @@ public class SaveData
 	/// <summary>
 	/// With nothing stored, the gender is the enum value 1.
 	/// </summary>
-	public static ShopItemInfo.Gender GetGender()				{ return (ShopItemInfo.Gender)PlayerPrefsX.GetInt( version + "Gender", 1 ); }
+	public static ShopItemInfo.Gender GetGender()				{ return (ShopItemInfo.Gender)PlayerPrefsX.GetInt( version + "Gender", (int)ShopItemInfo.Gender.Woman ); }
 
 	//	NotificationEnable
 	public static void SetNotificationEnable(bool bEnable)	{ PlayerPrefsX.SetInt( version + "NotificationEnable", (bEnable)?(1):(0) ); RalratiaBindingHelper.SetServerNotification(bEnable); }
