@@ -273,7 +273,7 @@ public class GameManager : MonoBehaviour
                 mode.modeID = i;
         }
 
-        SelectMode( 0 );
+        SelectMode( (int)GameModeID.ARCADE );
         AppStateSetting();
         GameStateSetting();
 
