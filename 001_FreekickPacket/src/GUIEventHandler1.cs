@@ -95,17 +95,17 @@ public class GUIEventHandler1 : MonoBehaviour
 		UIButton skipButton = null;
 		switch(mode)
 		{
-		case 0:
+		case (int)GameManager.GameModeID.ARCADE:
 			if(null == InGameArcadeGroup._instance)
 				return;
 			skipButton = InGameArcadeGroup._instance._skipButton;
 			break;
-		case 2:	// training
+		case (int)GameManager.GameModeID.TRAINING:
 			if(null == InGameTrainingGroup._instance)
 				return;
 			skipButton = InGameTrainingGroup._instance._skipButton;
 			break;
-		case 1:
+		case (int)GameManager.GameModeID.TIME_ATTACK:
 			if(null == InGameTimeAttackGroup._instance)
 				return;
 			skipButton = InGameTimeAttackGroup._instance._skipButton;
@@ -378,17 +378,17 @@ public class GUIEventHandler1 : MonoBehaviour
 		SpriteTextHelper textHelper;
 		switch(modeID)
 		{
-		case 0:
+		case (int)GameManager.GameModeID.ARCADE:
 			if(null == InGameArcadeGroup._instance)
 				return;
 			textHelper = InGameArcadeGroup._instance._bestScoreText;
 			break;
-		case 2:	// training
+		case (int)GameManager.GameModeID.TRAINING:
 			if(null == InGameTrainingGroup._instance)
 				return;
 			textHelper = InGameTrainingGroup._instance._bestScoreText;
 			break;
-		case 1:
+		case (int)GameManager.GameModeID.TIME_ATTACK:
 			if(null == InGameTimeAttackGroup._instance)
 				return;
 			textHelper = InGameTimeAttackGroup._instance._bestScoreText;
@@ -414,17 +414,17 @@ public class GUIEventHandler1 : MonoBehaviour
 		SpriteTextHelper textHelper;
 		switch(modeID)
 		{
-		case 0:
+		case (int)GameManager.GameModeID.ARCADE:
 			if(null == InGameArcadeGroup._instance)
 				return;
 			textHelper = InGameArcadeGroup._instance._modeScoreText;
 			break;
-		case 2:	// training
+		case (int)GameManager.GameModeID.TRAINING:
 			if(null == InGameTrainingGroup._instance)
 				return;
 			textHelper = InGameTrainingGroup._instance._modeScoreText;
 			break;
-		case 1:
+		case (int)GameManager.GameModeID.TIME_ATTACK:
 			if(null == InGameTimeAttackGroup._instance)
 				return;
 			textHelper = InGameTimeAttackGroup._instance._modeScoreText;
