@@ -659,7 +659,7 @@ public class GUIEventHandler1 : MonoBehaviour
 	{
 		// 100910([2.0.0]남자,여자별 상점과 선수대기실 연출 / 의상코드 변경)
 		GameManager.instance.BeginSequence(
-			(int)(SaveData.GetGender()) == 0 ?
+			SaveData.GetGender() == ShopItemInfo.Gender.Man ?
 			Constants.instance._shopSeqPrefabs[(int)itemType] : Constants.instance._womanShopSeqPrefabs[(int)itemType],
 			reset
 		);
@@ -1870,7 +1870,7 @@ public class GUIEventHandler1 : MonoBehaviour
 
 			else
 				// 100910([2.0.0]남자,여자별 상점과 선수대기실 연출 / 의상코드 변경)
-				GameManager.instance.BeginSequence((int)(SaveData.GetGender()) == 0 ? itemInfo._customShopSeqPrefab : itemInfo._womanCustomShopSeqPrefab, false);
+				GameManager.instance.BeginSequence(SaveData.GetGender() == ShopItemInfo.Gender.Man ? itemInfo._customShopSeqPrefab : itemInfo._womanCustomShopSeqPrefab, false);
 		}
 
 		// Dynamic Prop Update
