@@ -1190,7 +1190,7 @@ public class GUIEventHandler1 : MonoBehaviour
 	{
 		Athlete athlete = AthleteManager.instance.mainAthlete;
 		
-        if ((bool)athlete)
+        if (athlete)
         {
 			athlete.equipedItemIDs.Clear();
 			
