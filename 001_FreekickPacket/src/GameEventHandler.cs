@@ -395,10 +395,10 @@ public class GameEventHandler
 
         grp._effectSTH.Refresh( text );
 
-        GameObject bloderiaDialog = (GameObject)ResourceManager.instance.GetResource( (uint)ResourceManager.ResourceId.GUI_NewLegend );
-        if( bloderiaDialog != null )
+        GameObject newLegendDialog = (GameObject)ResourceManager.instance.GetResource( (uint)ResourceManager.ResourceId.GUI_NewLegend );
+        if( newLegendDialog != null )
         {
-            GameManager.instance.BeginSequence( bloderiaDialog );
+            GameManager.instance.BeginSequence( newLegendDialog );
         }
 
     }
@@ -479,10 +479,10 @@ public class GameEventHandler
             Constants.instance._extraScoreChance3.additionPercentage = ExtraScore2 / 100.0f;
         }
 
-        float PowerkButton = athlete.GetStat( (int)ItemEffect.EffectType.POWER_SHOOT_CHANCE );
-        if( PowerkButton > 0.0f )
+        float PowerShoot = athlete.GetStat( (int)ItemEffect.EffectType.POWER_SHOOT_CHANCE );
+        if( PowerShoot > 0.0f )
         {
-            Constants.instance._powerShootChance.additionPercentage = PowerkButton / 100.0f;
+            Constants.instance._powerShootChance.additionPercentage = PowerShoot / 100.0f;
         }
 
         float Revival = athlete.GetStat( (int)ItemEffect.EffectType.REVIVAL_CHANCE );
