@@ -6,7 +6,7 @@ public class GameEventHandler
 
     protected int           _param_CurLevel;
     protected LevelupInfo   _param_CurLevelInfo;
-    protected LevelupInfo   _param_NextLevelInfo;
+    protected LevelupInfo   _param_PrevLevelInfo;
 
     protected GameObject    _chanceTextEffObj;
     protected GameObject    _chanceEffObj;
@@ -357,7 +357,7 @@ public class GameEventHandler
     {
         int curLevel = _param_CurLevel;
         LevelupInfo current = _param_CurLevelInfo;
-        LevelupInfo next = _param_NextLevelInfo;
+        LevelupInfo prev = _param_PrevLevelInfo;
 
         //create levelup prefab
         GameObject obj = CommonAction.CreateGameObjectAndAttach( Constants.instance._levelupPrefab, Constants.instance._guiCamera );
@@ -368,10 +368,10 @@ public class GameEventHandler
 
         //effect string
         string text = string.Empty;
-        int diffCurve = (int)(current._curve - next._curve);
-        int diffPower = (int)(current._power - next._power);
-        int diffSpeed = (int)(current._speed - next._speed);
-        int diffTrapping = (int)(current._trapping - next._trapping);
+        int diffCurve = (int)(current._curve - prev._curve);
+        int diffPower = (int)(current._power - prev._power);
+        int diffSpeed = (int)(current._speed - prev._speed);
+        int diffTrapping = (int)(current._trapping - prev._trapping);
 
         if( diffCurve != 0 )
         {
@@ -564,7 +564,7 @@ public class GameEventHandler
     {
         _param_CurLevel = curLevel;
         _param_CurLevelInfo = info;
-        _param_NextLevelInfo = prevInfo;
+        _param_PrevLevelInfo = prevInfo;
     }
 
     #endregion // Set Function
