@@ -221,7 +221,7 @@ public class PanelGoalKeeperMove : PanelMovement
 	protected void PredictBallPos()
 	{
 		Ball ball = Ball.instance;
-		Vector3 vVelocity = ball.rigidbody1.velocity;		
+		Vector3 vVelocity = ball.cachedRigidbody.velocity;		
 		Vector3 vBallPos =ball.TM.position;
 		Vector3 vPanelPos = _panel.TM.position;
 		

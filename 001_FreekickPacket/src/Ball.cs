@@ -57,8 +57,8 @@ public class Ball : MonoBehaviour
 		
 	public Transform TM { get{ return _TM; } }
 	public GameObject gameObj { get{ return _gameObj; } }
-	public Collider collider1 { get { return _collider; } }
-	public Rigidbody rigidbody1 { get {return _rigidbody;} }
+	public Collider cachedCollider { get { return _collider; } }
+	public Rigidbody cachedRigidbody { get {return _rigidbody;} }
 		
 
 	protected Collider _collider = null;

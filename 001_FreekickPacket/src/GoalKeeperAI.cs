@@ -96,7 +96,7 @@ public class GoalKeeperAI : AI
 	protected	void	PredictBallPos()
 	{
 		Ball ball = Ball.instance;
-		Vector3 vVelocity = ball.rigidbody1.velocity;
+		Vector3 vVelocity = ball.cachedRigidbody.velocity;
 		Vector3 vBallPos = ball.TM.position;
 		float dist = _athlete.TM.position.z - vBallPos.z;
 

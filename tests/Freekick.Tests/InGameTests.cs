@@ -136,7 +136,7 @@ public class InGameTests
             p.Run("wait 1");
             Assert.Equal((int)GameManager.GameStateID.AFTER_KICK, State);
             Assert.True(Ball.instance.isKicked);
-            Assert.True(Ball.instance.rigidbody1.velocity.magnitude > 10f);
+            Assert.True(Ball.instance.cachedRigidbody.velocity.magnitude > 10f);
             Assert.True(Ball.instance.spinForce.magnitude > 0f);
             p.Run("wait 3");
             Assert.True(State == (int)GameManager.GameStateID.GOAL_SUCCEED || State == (int)GameManager.GameStateID.GOAL_FAIL);
@@ -314,10 +314,10 @@ public class InGameTests
             Assert.False(Ball.instance.rigidbody.useGravity);
             Assert.Equal(0.15f, Ball.instance.TM.position.y, 3);
             p.Run("press BallButton 0 5", "wait 0.2", "drag BallButton 0 15", "release BallButton", "wait 1.0");
-            float vy = Ball.instance.rigidbody1.velocity.y;
+            float vy = Ball.instance.cachedRigidbody.velocity.y;
             p.Run("wait 0.1");
             Assert.True(Ball.instance.isKicked && !Ball.instance.rigidbody.useGravity);
-            Assert.InRange(vy - Ball.instance.rigidbody1.velocity.y, 0f, 0.9f);   // only the spin bends it (gravity alone: 0.98)
+            Assert.InRange(vy - Ball.instance.cachedRigidbody.velocity.y, 0f, 0.9f);   // only the spin bends it (gravity alone: 0.98)
             p.Run("wait 3");
             Offer(k._powerShootChance);
             Next(p);
