@@ -392,9 +392,9 @@ public class Ball : MonoBehaviour
 		}
 	}
 	
-	public void OnTriggerEnter(Collider collider1)
+	public void OnTriggerEnter(Collider other)
 	{	
-		if(collider1 == _goalCollider)
+		if(other == _goalCollider)
 		{			
 			GameManager.instance.OnGoalCheckSucceed();
 		}
@@ -403,7 +403,7 @@ public class Ball : MonoBehaviour
 		AthleteManager atMan = AthleteManager.instance;
 
 		// The slow-area sequence plays at most once per kick; Kick clears the flag.
-		if(collider1.tag == "SlowArea")
+		if(other.tag == "SlowArea")
 		{
 			if(!_seqPlayed)
 			{
@@ -417,7 +417,7 @@ public class Ball : MonoBehaviour
 		}
 		else if(_isPowerShootBall)
 		{				
-			if(collider1.tag == "Panel")
+			if(other.tag == "Panel")
 			{
                 if (_isPowerShootBall)
                 {
@@ -429,7 +429,7 @@ public class Ball : MonoBehaviour
 				SetPowerShootGroundEffect(false);
 				
 				// The panel component sits on the parent of the collider that was hit.
-				GameObject panelGameObj = collider1.transform.parent.gameObject;
+				GameObject panelGameObj = other.transform.parent.gameObject;
 
 				if(panelGameObj != null)
 				{
@@ -466,7 +466,7 @@ public class Ball : MonoBehaviour
 					}
 				}
 			}
-			else if(collider1.tag == "GK")
+			else if(other.tag == "GK")
 			{
                 if (_isPowerShootBall)
                 {
@@ -489,9 +489,9 @@ public class Ball : MonoBehaviour
 		}
 	}
 	
-	public void OnTriggerExit(Collider collider1)
+	public void OnTriggerExit(Collider other)
 	{
-		if(collider1 == _validAreaCollider)
+		if(other == _validAreaCollider)
 		{
 			GameManager.instance.OnGoalCheckFail();
 		}
