@@ -296,7 +296,7 @@ public class Ball : MonoBehaviour
 			if(collisionInfo.collider == _groundCollider)
 			{
 				_groundBounce++;
-                GameManager.eventHandler.OnBallCollided(0, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_GROUND, speed);
 			}
 
 			if(collisionInfo.collider == _goalBackCollider)
@@ -314,21 +314,21 @@ public class Ball : MonoBehaviour
 				int postIndex = postOffset + bHigh*3 + 1;
 				_goalPostAnim.CrossFade(postIndex.ToString(), 0.1f);
 
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
 			}
             else if (collisionInfo.collider == _goalLeftCollider)
             {
                 _goalPostAnim.CrossFade("8", 0.1f);
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
             }
             else if (collisionInfo.collider == _goalRightCollider)
             {
                 _goalPostAnim.CrossFade("7", 0.1f);
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
             }
             else if (collisionInfo.collider == _goalUpperCollider)
             {
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
             }
 
 			// The fail timer starts on any hit against a post, panel or keeper; a goal trigger can
@@ -337,17 +337,17 @@ public class Ball : MonoBehaviour
 			if(go.tag == "GoalPostCollider")
 			{
 				StartFailtimeCheck();
-                GameManager.eventHandler.OnBallCollided(2, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_GOALPOST, speed);
 			}
 			else if(go.tag == "Panel")
 			{
 				StartFailtimeCheck();
-                GameManager.eventHandler.OnBallCollided(3, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_BODY, speed);
             }
 			else if(go.tag == "GK")
 			{
 				StartFailtimeCheck();                
-                GameManager.eventHandler.OnBallCollided(4, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_FOOT, speed);
 
 				 if(gkCollisionEnterDelegate != null)
 				{
