@@ -5,21 +5,21 @@ using UnityEngine;
 /// </summary>
 public class PowerShootEffect : MonoBehaviour
 {
-	protected Transform _transform1;
+	protected Transform _TM;
 
-	public Transform transform1
+	public Transform TM
 	{
-		get { return _transform1; }
+		get { return _TM; }
 	}
 	
 	void Awake()
 	{
 		// The Transform is cached once so Update does not have to fetch it each frame.
-		_transform1 = transform;
+		_TM = transform;
 	}
 	
 	void Update()
 	{
-		_transform1.position = Ball.instance.TM.position;
+		_TM.position = Ball.instance.TM.position;
 	}
 }
