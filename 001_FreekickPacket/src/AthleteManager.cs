@@ -133,23 +133,23 @@ public class AthleteManager : MonoBehaviour
 		_panels.Clear();
 	}	
 	
-	public bool IsAthleteTypeExist(Athlete.Type type1)
+	public bool IsAthleteTypeExist(Athlete.Type type)
 	{
         
 
 		foreach(Athlete athlete in _athletes)
 		{
-			if(athlete._type == type1) return true;		
+			if(athlete._type == type) return true;		
 		}
 		
 		return false;
 	}
 
-	public void ActivateAI(Athlete.Type type1, bool bActivate)
+	public void ActivateAI(Athlete.Type type, bool bActivate)
 	{
 		foreach(Athlete athlete in _athletes)
 		{
-            if (athlete._type == type1)
+            if (athlete._type == type)
             {               
                 athlete.runAI = bActivate;
             }
@@ -164,11 +164,11 @@ public class AthleteManager : MonoBehaviour
 		}
 	}
 
-	public Athlete GetFirstAthlete(Athlete.Type type1)
+	public Athlete GetFirstAthlete(Athlete.Type type)
 	{
 		foreach(Athlete athlete in _athletes)
 		{
-			if(type1 == athlete._type)
+			if(type == athlete._type)
 			{
 				return athlete;
 			}
@@ -206,11 +206,11 @@ public class AthleteManager : MonoBehaviour
 		}
 	}
 
-	public void ChangeAthleteCollidersTriggerProperty(Athlete.Type type1, bool bTrigger)
+	public void ChangeAthleteCollidersTriggerProperty(Athlete.Type type, bool bTrigger)
 	{
 		foreach(Athlete athlete in _athletes)
 		{
-			if(athlete._type == type1)
+			if(athlete._type == type)
 			{
 				Component[] comps = athlete.GetComponentsInChildren(typeof(Collider));
 				foreach(Collider col in comps)
