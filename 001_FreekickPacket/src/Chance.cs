@@ -32,7 +32,7 @@ public class Chance
 
         // The chance is offered when a uniform random value is below the current mode's rate plus
         // the added rate. The array needs an entry for every mode id.
-        if (percentage < _selectionPercentages[(int)GameManager.instance.curGameMode.modeID] + _additionPercentage)
+        if (percentage < _selectionPercentages[GameManager.instance.curGameMode.modeID] + _additionPercentage)
         {
             return true;
         }

@@ -17,7 +17,7 @@ public class ExerciseObjGreen : MonoBehaviour
 
 			GameMode gameMode = GameManager.instance.curGameMode;
 
-			if (gameMode.modeID == 2)
+			if (gameMode.modeID == (int)GameManager.GameModeID.TRAINING)
 			{
 				TrainingMode trainingMode = (TrainingMode)gameMode;
 				trainingMode.greenObjCollided++;

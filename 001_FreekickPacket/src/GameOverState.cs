@@ -28,7 +28,7 @@ public class GameOverState : GameState
 			SaveData.SetRecord_Combo(gm.maxCombo);
 		
 		// Mode 2 skips the result data and coin payout.
-		if(gm.curGameMode.modeID != 2)
+		if(gm.curGameMode.modeID != (int)GameManager.GameModeID.TRAINING)
 		{
 			// 결과창을 띄우기 위한 준비
 			int score        = gm.stageScore;
@@ -69,7 +69,7 @@ public class GameOverState : GameState
 		// 슬로우 구역 켜기
 		Constants.instance._slowAreaRoot.SetActiveRecursively(false);
 		
-		if(gm.curModeID == 0)
+		if(gm.curModeID == (int)GameManager.GameModeID.ARCADE)
 		{	// 아케이드 게임
 			FlurryLogger.OnAracdeEnd();
 		}

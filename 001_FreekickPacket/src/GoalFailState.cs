@@ -51,7 +51,7 @@ public class GoalFailState : GameState
 		// Mode 3 is excluded; in that mode the next turn is started elsewhere rather than after
 		// the 3.5 s timeout.
 		if(Time.time - _stateBeginTime > 3.5 &&
-				GameManager.instance.curModeID != 3)
+				GameManager.instance.curModeID != (int)GameManager.GameModeID.MATCHUP)
 		{
 			GameManager.instance.NewTurn();
 		}

@@ -63,7 +63,7 @@ public class GoalSucceedState : GameState
 	{
 		// Waits 6 s for the celebration; mode 3 is skipped, as in GoalFailState.
 		if(Time.time - _stateBeginTime > 6f &&
-				GameManager.instance.curModeID != 3)
+				GameManager.instance.curModeID != (int)GameManager.GameModeID.MATCHUP)
 		{
 			GameManager.instance.NewTurn();
 		}

@@ -15,7 +15,7 @@ public class RevivalChance : Chance
 	{
 		GameMode gameMode = GameManager.instance.curGameMode;
 		
-		if (gameMode.modeID == 0)
+		if (gameMode.modeID == (int)GameManager.GameModeID.ARCADE)
 		{
 			ArcadeMode arcadeMode = (ArcadeMode)gameMode;
 			
@@ -24,7 +24,7 @@ public class RevivalChance : Chance
 				return false;
 			}
 		}
-		else if (gameMode.modeID == 1)
+		else if (gameMode.modeID == (int)GameManager.GameModeID.TIME_ATTACK)
 		{
 			TimeAttackMode arcadeMode = (TimeAttackMode)gameMode;
 			
@@ -45,11 +45,11 @@ public class RevivalChance : Chance
 	{
 		GameMode gameMode = GameManager.instance.curGameMode;
 		
-		if (gameMode.modeID == 0)
+		if (gameMode.modeID == (int)GameManager.GameModeID.ARCADE)
 		{
 			return "Revival Chance!\nReward : Life +" + _rewardLife;
 		}
-		else if (gameMode.modeID == 1)
+		else if (gameMode.modeID == (int)GameManager.GameModeID.TIME_ATTACK)
 		{
 			return "Revival Chance!\nReward : +" + _rewardTime + "sec Time";
 		}
@@ -65,13 +65,13 @@ public class RevivalChance : Chance
 	{
 		GameMode gameMode = GameManager.instance.curGameMode;
 		
-		if (gameMode.modeID == 0)
+		if (gameMode.modeID == (int)GameManager.GameModeID.ARCADE)
 		{
 			ArcadeMode arcadeMode = (ArcadeMode)gameMode;
 			arcadeMode.lifeRemains = Mathf.Min(arcadeMode.lifeRemains + _rewardLife, arcadeMode._life);
 			GameManager.instance.chanceLife = _rewardLife;
 		}
-		else if (gameMode.modeID == 1)
+		else if (gameMode.modeID == (int)GameManager.GameModeID.TIME_ATTACK)
 		{
 			TimeAttackMode timeAttackMode = (TimeAttackMode)gameMode;
 			timeAttackMode.timeLeft = Mathf.Min(timeAttackMode.timeLeft + _rewardTime, timeAttackMode._timeOnStart);
