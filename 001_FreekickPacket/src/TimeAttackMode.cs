@@ -66,8 +66,8 @@ public class TimeAttackMode : GameMode
 	{
 		int stateID = GameManager.instance.curStateID;
 		// The clock is paused in states 5 and 6.
-		if( stateID != 5 &&
-		    stateID != 6 )
+		if( stateID != (int)GameManager.GameStateID.GOAL_SUCCEED &&
+		    stateID != (int)GameManager.GameStateID.GOAL_FAIL )
 		{
 		    _timeLeft -= Time.deltaTime;
 	        if(_timeLeft < 0)
