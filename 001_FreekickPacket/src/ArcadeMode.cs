@@ -27,7 +27,7 @@ public class ArcadeMode : GameMode
         _lifeRemains = _life;
 
         GameManager.instance.SelectChance();
-		GameManager.instance._gkGender = 0;
+		GameManager.instance._gkGender = ShopItemData.GENDER_BOY;
         GameManager.instance.SelectSituation();
 
         GUIEventHandler1.instance.SetArcadeLostBallCount( 0 );
@@ -49,7 +49,7 @@ public class ArcadeMode : GameMode
         GameManager gm = GameManager.instance;
 
         gm.SelectChance();
-		GameManager.instance._gkGender = 0;
+		GameManager.instance._gkGender = ShopItemData.GENDER_BOY;
         gm.SelectSituation();
     }
 
