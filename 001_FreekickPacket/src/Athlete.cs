@@ -39,11 +39,11 @@ public class Athlete : Character
 	/// These five properties map slots 0 to 4 of _stat; the array holds 14 slots, read elsewhere by
 	/// Stat index.
 	/// </summary>
-	public			float						statCurve               		{ get { return _stat[0]; } 					set { _stat[0] = value; } }
-	public			float						statAccuracy              		{ get { return _stat[1]; } 					set { _stat[1] = value; } }
-	public			float						statPower                 		{ get { return _stat[2]; } 					set { _stat[2] = value; } }
-	public			float						statSpeed                 		{ get { return _stat[3]; } 					set { _stat[3] = value; } }
-	public			float						statTrapping              		{ get { return _stat[4]; } 					set { _stat[4] = value; } }
+	public			float						statCurve               		{ get { return _stat[(int)Stat.CURVE]; } 					set { _stat[(int)Stat.CURVE] = value; } }
+	public			float						statAccuracy              		{ get { return _stat[(int)Stat.ACCURACY]; } 					set { _stat[(int)Stat.ACCURACY] = value; } }
+	public			float						statPower                 		{ get { return _stat[(int)Stat.POWER]; } 					set { _stat[(int)Stat.POWER] = value; } }
+	public			float						statSpeed                 		{ get { return _stat[(int)Stat.SPEED]; } 					set { _stat[(int)Stat.SPEED] = value; } }
+	public			float						statTrapping              		{ get { return _stat[(int)Stat.TRAPPING]; } 					set { _stat[(int)Stat.TRAPPING] = value; } }
 	public			float[]						stat							{ get { return _stat; } }
 
 	public			Vector3						kickSpinFactor					{ get { return _kickSpinFactor; } 			set { _kickSpinFactor = value; } }
@@ -98,9 +98,9 @@ public class Athlete : Character
 	protected	float						_jumpPunchingSpeed				= 1.0f;
 	
  	/// <summary>
- 	/// Fourteen slots; the reset loops below hard-code 14 and must match this size.
+ 	/// One slot per stat, indexed by ItemEffect.EffectType.
  	/// </summary>
- 	protected	float[]						_stat							= new float[14];
+ 	protected	float[]						_stat							= new float[(int)Stat.COUNT];
 	
 	protected	Vector3						_kickSpinFactor					= Vector3.zero;
 	protected	Vector3						_kickTorqueFactor				= Vector3.zero;
@@ -447,7 +447,7 @@ public class Athlete : Character
 
 		// Stats are rebuilt from zero: level base first, then item effects added on top, so the
 		// order matters.
-		for( int i = 0; i < 14; ++i )
+		for( int i = 0; i < (int)Stat.COUNT; ++i )
 		{
 			_stat[i] = 0.0f;
 		}
@@ -482,7 +482,7 @@ public class Athlete : Character
 	{
 		Constants	constants = Constants.instance;
 
-		for( int i = 0; i < 14; ++i )
+		for( int i = 0; i < (int)Stat.COUNT; ++i )
 		{
 			_stat[i] = 0.0f;
 		}
@@ -516,7 +516,7 @@ public class Athlete : Character
 		// until either changes.
 		Athlete mainAthlete = AthleteManager.instance.mainAthlete;
 
-		for( int i = 0; i < 14; ++i )
+		for( int i = 0; i < (int)Stat.COUNT; ++i )
 		{
 			_stat[i] = mainAthlete.GetStat(i);
 		}
