@@ -335,10 +335,10 @@ public class TrappingState : GameState {
 					_athlete.attackerShootType = 4;
 					break;
 				case BallTiming.Incredible:
-					if ( AthleteManager.instance.mainAthlete.stat[6] > 0f ) {
+					if ( AthleteManager.instance.mainAthlete.stat[(int)ItemEffect.EffectType.ATTACKER_VOLLEY] > 0f ) {
 						_athlete.attackerShootType = 3;
 					}
-					else if ( AthleteManager.instance.mainAthlete.stat[5] > 0f ) {
+					else if ( AthleteManager.instance.mainAthlete.stat[(int)ItemEffect.EffectType.ATTACKER_SIDEVOLLEY] > 0f ) {
 						_athlete.attackerShootType = 5;
 					}
 					else {
