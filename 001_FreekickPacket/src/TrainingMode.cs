@@ -120,7 +120,7 @@ public class TrainingMode : GameMode
 			// 시퀀스 끝나고 (1초 후) 결과 창 띄우기
 			float sequenceDuration = BeginResultScene(1, 1.0f);			
 			Scheduler.instance.AddOperation(new BringTrainingResultPanel(), sequenceDuration + 1.0f);
-			SoundManager.instance.PlaySound(0, 0);
+			SoundManager.instance.PlaySound((int)SoundManager.SET1.AUDIO, (int)SoundManager.SET1.GOAL_SUCCESS);
 			
 			if(gm.stageScore > SaveData.GetTrainingLevelScore(gm.selectedTrainingLevel) )
 				SaveData.SetTrainingLevelScore(gm.selectedTrainingLevel, gm.stageScore);
@@ -182,7 +182,7 @@ public class TrainingMode : GameMode
 			gm.GameOver();
 			
 			// 팅기는 사운드 플레이
-			SoundManager.instance.PlaySound(0, 6);
+			SoundManager.instance.PlaySound((int)SoundManager.SET1.AUDIO, (int)SoundManager.SET1.GROUND_BOUNCE_BEGIN);
 			
 			// 시퀀스 끝나고 (1초 후) 결과 창 띄우기
 			float sequenceDuration = BeginResultScene(2, 1.0f);			
