@@ -158,8 +158,8 @@ public class StandbyKickState : GameState
 			
 			Vector3 refPos = CommonAction.GetVariedPos(ai._pos, ai._posVariation); 
 			
-			bool ispanel;
-			GameObject newPlayer = AthleteFactory._instance.Grab(prefab, out ispanel);
+			bool created;
+			GameObject newPlayer = AthleteFactory._instance.Grab(prefab, out created);
 			Transform tm = newPlayer.transform;
 			tm.position = refPos;
 			tm.rotation = Quaternion.identity;
@@ -168,8 +168,8 @@ public class StandbyKickState : GameState
 			Athlete at = newPlayer.GetComponent<Athlete>();
 			if(at != null)
 			{
-				// Panels get defender stats and have their stats re-applied before Reset.
-				if(ispanel)
+				// Only a new instance gets the defender stats, applied before Reset.
+				if(created)
 				{
 					at.statSpeed = at._defenderSpeed;
 					at.statTrapping = at._defenderTrapping;
@@ -194,10 +194,10 @@ public class StandbyKickState : GameState
 			{
 				Vector3 refPos = CommonAction.GetVariedPos(ai._pos, ai._posVariation); 
 			
-				bool bSystemMode;
+				bool created;
             	// The attacker's prefab follows the player's saved gender, not the goalkeeper's; with no
             	// woman's prefab set, the girl gets the man's one.
-            	GameObject newPlayer = AthleteFactory._instance.Grab((((int)SaveData.GetGender()) == ShopItemData.GENDER_BOY || ai._womanPrefab == null)? ai._prefab : ai._womanPrefab, out bSystemMode);
+            	GameObject newPlayer = AthleteFactory._instance.Grab((((int)SaveData.GetGender()) == ShopItemData.GENDER_BOY || ai._womanPrefab == null)? ai._prefab : ai._womanPrefab, out created);
 				Transform tm = newPlayer.transform;
 				tm.position = refPos;
 				tm.rotation = Quaternion.identity;	// 이건 에디터에서 기본회전잡아줄때 체크하지 말고 나가자.
