@@ -26,9 +26,9 @@ public class RevivalChance : Chance
 		}
 		else if (gameMode.modeID == (int)GameManager.GameModeID.TIME_ATTACK)
 		{
-			TimeAttackMode arcadeMode = (TimeAttackMode)gameMode;
+			TimeAttackMode timeAttackMode = (TimeAttackMode)gameMode;
 			
-			if (arcadeMode._timeOnStart - arcadeMode.timeLeft < _rewardTime)
+			if (timeAttackMode._timeOnStart - timeAttackMode.timeLeft < _rewardTime)
 			{
 				return false;
 			}
