@@ -32,11 +32,11 @@ public class LODSelector : MonoBehaviour {
 		Vector3 camPos = Camera.main.transform.position;
 		
 		Vector3 dist = _TM.position - camPos;
-		float dist_three = dist.magnitude;
+		float camDist = dist.magnitude;
 		
 		// Each _distancePerLevel of distance steps one level, clamped to the last model. For
 		// example, distance 25 with a step of 10 gives level 2.
-		int level = (int)(dist_three / _distancePerLevel);
+		int level = (int)(camDist / _distancePerLevel);
 		if ( level < 0 ) {
 			level = 0;
 		}
