@@ -42,7 +42,7 @@ public class GameCamera : MonoBehaviour
     {
         instance = this;
         _TM = transform;
-        PushFov( (object)this, camera.fov );
+        PushFov( this, camera.fov );
     }
 
     // LateUpdate関数
@@ -53,11 +53,11 @@ public class GameCamera : MonoBehaviour
             Ball ball = Ball.instance;
             Vector3 posBall = ball.TM.position;
 
-            Vector3 vRight = _TM.rotation * Vector3.forward;
+            Vector3 vForward = _TM.rotation * Vector3.forward;
 
-            Vector3 pos1 = posBall - vRight * _distFromBall;
-            pos1.y += _heightFromBall;
-            _TM.position = pos1;
+            Vector3 pos = posBall - vForward * _distFromBall;
+            pos.y += _heightFromBall;
+            _TM.position = pos;
         }
     }
 
@@ -81,18 +81,18 @@ public class GameCamera : MonoBehaviour
         Quaternion quat = Quaternion.FromToRotation( Vector3.forward, lookDir );
         _TM.rotation = quat;
 
-        Vector3 vRight = quat * Vector3.forward;
+        Vector3 vForward = quat * Vector3.forward;
 
-        Vector3 pos1 = posBall - vRight * _distFromBall;
-        pos1.y = posBall.y + _heightFromBall;
-        _TM.position = pos1;
+        Vector3 pos = posBall - vForward * _distFromBall;
+        pos.y = posBall.y + _heightFromBall;
+        _TM.position = pos;
     }
 
     // Look at
     public void LookTarget( Transform TM, float height, float dist, float addRotX )
     {
-        Vector3 vRight = TM.rotation * Vector3.forward;
-        Vector3 pos = TM.position + vRight * dist;
+        Vector3 vForward = TM.rotation * Vector3.forward;
+        Vector3 pos = TM.position + vForward * dist;
         pos.y += height;
         _TM.position = pos;
 
@@ -147,7 +147,7 @@ public class GameCamera : MonoBehaviour
     {
         _fovObjectOrder.Clear();
         // the base field of view, kept since Awake; the camera may show a pushed one now
-        PushFov( (object)this, _fovDictionary[ GetHashCode() ] );
+        PushFov( this, _fovDictionary[ GetHashCode() ] );
     }
 
     // ToString
