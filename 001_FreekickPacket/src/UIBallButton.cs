@@ -76,7 +76,7 @@ public class UIBallButton : MonoBehaviour
 			}
 			
 			Vector3 kickPointPos = _prevKickPos;
-			kickPointPos.z = -5;;
+			kickPointPos.z = -5;
 			_kickPointTM.localPosition = kickPointPos;
 			_kickPointTM.gameObject.SetActiveRecursively(true);
 		}
@@ -152,8 +152,7 @@ public class UIBallButton : MonoBehaviour
         float percentage = GetKickPercentage();
         _kickStartTime = -1.0f;
 		
-        GameManager g = GameManager.instance;
-        g.curGameMode.Kick(GameCamera.instance.TM.rotation.eulerAngles, deltaPos, percentage);
+        GameManager.instance.curGameMode.Kick(GameCamera.instance.TM.rotation.eulerAngles, deltaPos, percentage);
         _kicked = true;
         InputManager.instance.inputEnabled = false;
     }
