@@ -57,8 +57,8 @@ public class Ball : MonoBehaviour
 		
 	public Transform TM { get{ return _TM; } }
 	public GameObject gameObj { get{ return _gameObj; } }
-	public Collider collider1 { get { return _collider; } }
-	public Rigidbody rigidbody1 { get {return _rigidbody;} }
+	public Collider cachedCollider { get { return _collider; } }
+	public Rigidbody cachedRigidbody { get {return _rigidbody;} }
 		
 
 	protected Collider _collider = null;
@@ -296,7 +296,7 @@ public class Ball : MonoBehaviour
 			if(collisionInfo.collider == _groundCollider)
 			{
 				_groundBounce++;
-                GameManager.eventHandler.OnBallCollided(0, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_GROUND, speed);
 			}
 
 			if(collisionInfo.collider == _goalBackCollider)
@@ -314,21 +314,21 @@ public class Ball : MonoBehaviour
 				int postIndex = postOffset + bHigh*3 + 1;
 				_goalPostAnim.CrossFade(postIndex.ToString(), 0.1f);
 
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
 			}
             else if (collisionInfo.collider == _goalLeftCollider)
             {
                 _goalPostAnim.CrossFade("8", 0.1f);
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
             }
             else if (collisionInfo.collider == _goalRightCollider)
             {
                 _goalPostAnim.CrossFade("7", 0.1f);
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
             }
             else if (collisionInfo.collider == _goalUpperCollider)
             {
-                GameManager.eventHandler.OnBallCollided(1, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_NET, speed);
             }
 
 			// The fail timer starts on any hit against a post, panel or keeper; a goal trigger can
@@ -337,17 +337,17 @@ public class Ball : MonoBehaviour
 			if(go.tag == "GoalPostCollider")
 			{
 				StartFailtimeCheck();
-                GameManager.eventHandler.OnBallCollided(2, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_GOALPOST, speed);
 			}
 			else if(go.tag == "Panel")
 			{
 				StartFailtimeCheck();
-                GameManager.eventHandler.OnBallCollided(3, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_BODY, speed);
             }
 			else if(go.tag == "GK")
 			{
 				StartFailtimeCheck();                
-                GameManager.eventHandler.OnBallCollided(4, speed);
+                GameManager.eventHandler.OnBallCollided((int)GameManager.ColliderType.COLLIDER_TYPE_FOOT, speed);
 
 				 if(gkCollisionEnterDelegate != null)
 				{
@@ -392,9 +392,9 @@ public class Ball : MonoBehaviour
 		}
 	}
 	
-	public void OnTriggerEnter(Collider collider1)
+	public void OnTriggerEnter(Collider other)
 	{	
-		if(collider1 == _goalCollider)
+		if(other == _goalCollider)
 		{			
 			GameManager.instance.OnGoalCheckSucceed();
 		}
@@ -403,7 +403,7 @@ public class Ball : MonoBehaviour
 		AthleteManager atMan = AthleteManager.instance;
 
 		// The slow-area sequence plays at most once per kick; Kick clears the flag.
-		if(collider1.tag == "SlowArea")
+		if(other.tag == "SlowArea")
 		{
 			if(!_seqPlayed)
 			{
@@ -417,7 +417,7 @@ public class Ball : MonoBehaviour
 		}
 		else if(_isPowerShootBall)
 		{				
-			if(collider1.tag == "Panel")
+			if(other.tag == "Panel")
 			{
                 if (_isPowerShootBall)
                 {
@@ -429,7 +429,7 @@ public class Ball : MonoBehaviour
 				SetPowerShootGroundEffect(false);
 				
 				// The panel component sits on the parent of the collider that was hit.
-				GameObject panelGameObj = collider1.transform.parent.gameObject;
+				GameObject panelGameObj = other.transform.parent.gameObject;
 
 				if(panelGameObj != null)
 				{
@@ -466,7 +466,7 @@ public class Ball : MonoBehaviour
 					}
 				}
 			}
-			else if(collider1.tag == "GK")
+			else if(other.tag == "GK")
 			{
                 if (_isPowerShootBall)
                 {
@@ -489,9 +489,9 @@ public class Ball : MonoBehaviour
 		}
 	}
 	
-	public void OnTriggerExit(Collider collider1)
+	public void OnTriggerExit(Collider other)
 	{
-		if(collider1 == _validAreaCollider)
+		if(other == _validAreaCollider)
 		{
 			GameManager.instance.OnGoalCheckFail();
 		}
