@@ -427,8 +427,8 @@ public static partial class GameScene
         TimeScaleManager ts = One<TimeScaleManager>("TimeScaleManager");
         ts._presets = new[]
         {
-            new TimeScaleCurve1 { _curve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(1f, 1f)) },
-            new TimeScaleCurve1 { _curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.3f), new Keyframe(1f, 1f)) },
+            new TimeScaleCurve { _curve = new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(1f, 1f)) },
+            new TimeScaleCurve { _curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.3f), new Keyframe(1f, 1f)) },
         };
     }
 

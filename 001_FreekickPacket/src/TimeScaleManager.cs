@@ -4,7 +4,7 @@ using System;
 public class TimeScaleManager : MonoBehaviour
 {
 	public static TimeScaleManager instance = null;
-	public TimeScaleCurve1[] _presets;
+	public TimeScaleCurve[] _presets;
 
 	public int _testPresetIndex;
 	protected float _beginTime;
@@ -83,7 +83,7 @@ public class TimeScaleManager : MonoBehaviour
 }
 
 [System.Serializable]
-public class TimeScaleCurve1
+public class TimeScaleCurve
 {
 	public AnimationCurve _curve;
 }
