@@ -5,7 +5,7 @@ public class SeqUnitMotionTween : SeqUnit
 	/// <summary>
 	/// Records the target's local transform at Init so tweens can work from base values.
 	/// </summary>
-	public class AnimTarget1 : AnimTarget
+	public class TransformAnimTarget : AnimTarget
 	{
 		public Transform _targetTM;
 		public Material _targetMaterial;
@@ -81,7 +81,7 @@ public class SeqUnitMotionTween : SeqUnit
 	public string _colorName = "_Color";
 	public bool _useRealTime = true;
 
-	protected AnimTarget1 _animTarget = new AnimTarget1();
+	protected TransformAnimTarget _animTarget = new TransformAnimTarget();
 	protected Animator _animator;
 	protected Rigidbody _rigidbody1;
 
