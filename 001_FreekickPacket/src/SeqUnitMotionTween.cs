@@ -83,7 +83,7 @@ public class SeqUnitMotionTween : SeqUnit
 
 	protected TransformAnimTarget _animTarget = new TransformAnimTarget();
 	protected Animator _animator;
-	protected Rigidbody _rigidbody1;
+	protected Rigidbody _targetRigidbody;
 
 	public override void BeginSeq()
 	{
@@ -97,7 +97,7 @@ public class SeqUnitMotionTween : SeqUnit
 		_animTarget.Init(_seqBundle.target.transform, _animMaterial, _colorName);
 		_animator = _animParam.CreateAnimator(_animTarget);
 		_animator.useRealTime = _useRealTime;
-		_rigidbody1 = _seqBundle.target.rigidbody;
+		_targetRigidbody = _seqBundle.target.rigidbody;
 		enabled = true;
 	}
 
@@ -108,7 +108,7 @@ public class SeqUnitMotionTween : SeqUnit
 			_animator.OnDestroy();
 			_animator = null;
 		}
-		_rigidbody1 = null;
+		_targetRigidbody = null;
 		enabled = false;
 	}
 
@@ -117,10 +117,10 @@ public class SeqUnitMotionTween : SeqUnit
 		if (_animator != null)
 		{
 			// Velocities are zeroed every frame so physics does not fight the tweened transform.
-			if (_rigidbody1 != null)
+			if (_targetRigidbody != null)
 			{
-				_rigidbody1.velocity = Vector3.zero;
-				_rigidbody1.angularVelocity = Vector3.zero;
+				_targetRigidbody.velocity = Vector3.zero;
+				_targetRigidbody.angularVelocity = Vector3.zero;
 			}
 			_animator.Update();
 
