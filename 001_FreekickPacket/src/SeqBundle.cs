@@ -119,14 +119,14 @@ public class SeqBundle : MonoBehaviour
 		_curSeqUnit = _startSeqUnit;
 	}
 
-	public void SetTarget(GameObject target1) { SetTarget(target1, false); }
+	public void SetTarget(GameObject target) { SetTarget(target, false); }
 
 	/// <summary>
 	/// 设置序列的目标对象
 	/// </summary>
-	/// <param name="target1"></param>
+	/// <param name="target"></param>
 	/// <param name="destroyOnEnd"></param>
-	public void SetTarget(GameObject target1, bool destroyOnEnd)
+	public void SetTarget(GameObject target, bool destroyOnEnd)
 	{
 		// A previous target that the bundle owned is destroyed before it is replaced.
 		if (_destroyTargetOnEnd && _target != null)
@@ -137,7 +137,7 @@ public class SeqBundle : MonoBehaviour
 				CommonAction.SafeDestroy(_target);
 			}
 		}
-		_target = target1;
+		_target = target;
 		_destroyTargetOnEnd = destroyOnEnd;
 	}
 }
