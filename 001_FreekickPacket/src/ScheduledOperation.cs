@@ -105,7 +105,7 @@ public class SetProgressBarValue : Scheduler.IPeriodOperation
             _progressBar.Value = _startValue + _deltaValue * _t;
         if (_bSoundPlaying == false && _soundIndex >= 0)
         {
-            SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+            SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
             _bSoundPlaying = true;
         }
     }
@@ -147,7 +147,7 @@ public class SetTextMeshValue : Scheduler.IPeriodOperation
                 _textMesh.text = (_startValue + (int)(_deltaValue * _t)).ToString();
             if (_bSoundPlaying == false && _soundIndex >= 0)
             {
-                SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+                SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
                 _bSoundPlaying = true;
             }
             _lastApplyTime = Time.time;
@@ -193,7 +193,7 @@ public class SetSpriteTextValue : Scheduler.IPeriodOperation
                 _spriteText.Text = (_startValue + (int)(_deltaValue * _t)).ToString();
             if (_bSoundPlaying == false && _soundIndex >= 0)
             {
-                SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+                SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
                 _bSoundPlaying = true;
             }
             _lastApplyTime = Time.time;
@@ -237,7 +237,7 @@ public class SetSpriteTextHelperValue : Scheduler.IPeriodOperation
                 _spriteTextHelper.Refresh(new object[] { _startValue + (int)(_deltaValue * _t) });
             if (_bSoundPlaying == false && _soundIndex >= 0)
             {
-                SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+                SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
                 _bSoundPlaying = true;
             }
             _lastApplyTime = Time.time;
@@ -377,7 +377,7 @@ public class SetLocalScaleValue : Scheduler.IPeriodOperation
                 _target.localScale = Vector3.Lerp(_startValue, _startValue + _deltaValue, _t);
             if (_bSoundPlaying == false && _soundIndex >= 0)
             {
-                SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+                SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
                 _bSoundPlaying = true;
             }
             _lastApplyTime = Time.time;
