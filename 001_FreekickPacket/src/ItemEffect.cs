@@ -33,7 +33,7 @@ public class ItemEffect
 	{
 		// The label text id is 87000 plus the effect index, and the comment text id uses 87100.
 		// Adding an enum value needs matching table entries.
-		int key = 87000 + (int)_effectType;
+		int key = (int)StringTable.StringId.ItemEffect_CURVE + (int)_effectType;
 		
 		string org = StringTable._instance.GetItem((StringTable.StringId)key);
 		return string.Format(org, _value);
@@ -41,7 +41,7 @@ public class ItemEffect
 
 	public string GetCommentString()
 	{
-		int key = 87100 + (int)_effectType;
+		int key = (int)StringTable.StringId.ItemEffectComment_CURVE + (int)_effectType;
 		
 		string org = StringTable._instance.GetItem((StringTable.StringId)key);
 		return string.Format(org, _value);
