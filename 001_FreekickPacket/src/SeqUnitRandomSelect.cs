@@ -13,8 +13,7 @@ public class SeqUnitRandomSelect : SeqUnit
 				return null;
 			}
 			// Both bounds are passed as indices, so the upper bound is Length - 1.
-			int k = CommonAction.RandomValue(0, _nextSeqUnits.Length - 1);
-			return _nextSeqUnits[k];
+			return _nextSeqUnits[CommonAction.RandomValue(0, _nextSeqUnits.Length - 1)];
 		}
 	}
 }

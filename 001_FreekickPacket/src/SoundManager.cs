@@ -53,8 +53,7 @@ public class SoundManager : MonoBehaviour
 		
 		// The index is a random 0..99 taken modulo the count, so tracks are not quite evenly
 		// weighted when 100 is not a multiple of the count.
-		int k = (int)(UnityEngine.Random.value * 100.0f);
-		int bgmIndex = k % _bgmArray.Length;
+		int bgmIndex = (int)(UnityEngine.Random.value * 100.0f) % _bgmArray.Length;
 		_bgmAudioObj.clip = _bgmArray[bgmIndex];
 		_bgmAudioObj.Play();
 		_isBGMStopped = false;
