@@ -93,7 +93,7 @@ public class GachaponGroup : MonoBehaviour {
 			{
 				// The description is only set on the final frame, from a string id offset by the
 				// item type.
-				_itemDescST.Text = StringTable._instance.GetItem((StringTable.StringId)(107000 + (int)itemInfo._itemType));
+				_itemDescST.Text = StringTable._instance.GetItem((StringTable.StringId)((int)StringTable.StringId.Gachapon_ItemCategory_Face + (int)itemInfo._itemType));
 			}
 			break;
 			
