@@ -35,11 +35,11 @@ public class GoalSuccessEffectScoreItemHelper : MonoBehaviour {
 		// The multiplier is only appended for a combo of two or more.
 		if (combo < 2)
 		{
-			_kindSTH.Refresh(StringTable._instance.GetItem((StringTable.StringId)(95000 + ((int)kind))));
+			_kindSTH.Refresh(StringTable._instance.GetItem((StringTable.StringId)((int)StringTable.StringId.ScoreItemKind_Combo + ((int)kind))));
 		}
 		else
 		{
-			_kindSTH.Refresh(string.Format("{0} X{1}", StringTable._instance.GetItem((StringTable.StringId)(95000 + ((int)kind))), combo));
+			_kindSTH.Refresh(string.Format("{0} X{1}", StringTable._instance.GetItem((StringTable.StringId)((int)StringTable.StringId.ScoreItemKind_Combo + ((int)kind))), combo));
 		}
 		
 		// Life and time rows switch the score text to their own format.
