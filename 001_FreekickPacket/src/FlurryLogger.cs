@@ -221,9 +221,9 @@ public class FlurryLogger
         FlurryAndroid.onStartSession(apiKey);
     }
 
-    protected static void endTimedEvent(string apiKey)
+    protected static void endTimedEvent(string eventName)
     {
-        FlurryAndroid.endTimedEvent(apiKey);
+        FlurryAndroid.endTimedEvent(eventName);
     }
 
     protected static void logEvent(string eventName, bool isTimed)
