@@ -57,8 +57,8 @@ public class CologEventHandler : MonoBehaviour
 	
 	public void EndTimedEvent(string eventName, Dictionary<string, string> parameters)
 	{
-		long tempInt;
-		if(!_beginTimedEvents.TryGetValue(eventName, out tempInt))
+		long beginTime;
+		if(!_beginTimedEvents.TryGetValue(eventName, out beginTime))
 			return;
 
 		_beginTimedEvents.Remove(eventName);
@@ -66,7 +66,7 @@ public class CologEventHandler : MonoBehaviour
 		Dictionary<string, string> endParameters = new Dictionary<string,string>();
 		foreach(KeyValuePair<string, string> kv in parameters)
 			endParameters.Add(kv.Key, kv.Value);
-		endParameters.Add("BEGIN_TICKS", tempInt.ToString());
+		endParameters.Add("BEGIN_TICKS", beginTime.ToString());
 		
 		PushEvent(eventName + "_END", endParameters);
 	}
