@@ -41,7 +41,7 @@ public class ResultTrainingGroup : MonoBehaviour {
 
 			// Count-up length scales with the value, one second per 1000 points: a score of 2500
 			// animates over 2.5 seconds.
-			float period = (float)_score / 1000f;
+			float period = _score / 1000f;
 			scheduler.AddPeriodOperation(new SetSpriteTextHelperValue(_trainingResultScoreText, startValue, _score, startValue, scaleDigit), delay, period);
 			// Each later animation starts half a second after the previous one ends, so score,
 			// coin and buttons play in sequence.
@@ -51,7 +51,7 @@ public class ResultTrainingGroup : MonoBehaviour {
 			// coins were won.
 			_instance._trainingResultCoinText.Refresh(new object[] {0});
 			if (_coin != 0) {
-				period = (float)_coin / 1000f;
+				period = _coin / 1000f;
 				scheduler.AddPeriodOperation(new SetSpriteTextHelperValue(_trainingResultCoinText, startValue, _coin, startValue, scaleDigit), delay, period);
 				delay += period + 0.5f;
 			}
