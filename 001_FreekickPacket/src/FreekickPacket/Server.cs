@@ -24,7 +24,7 @@ namespace FreekickPacket {
 		
 		public void Read(BinaryReader r) {
 			// The length prefix is one byte, so at most 255 bytes are read.
-			this._ip = System.Text.Encoding.UTF8.GetString(r.ReadBytes((int)r.ReadByte()));
+			this._ip = System.Text.Encoding.UTF8.GetString(r.ReadBytes(r.ReadByte()));
 			this._port = r.ReadUInt16();
 		}
 		
@@ -133,8 +133,8 @@ namespace FreekickPacket {
 		
 		public void Read(BinaryReader r) {
 			// Each string has its own 1-byte length prefix, so each is at most 255 bytes.
-			this._id = System.Text.Encoding.UTF8.GetString(r.ReadBytes((int)r.ReadByte()));
-			this._country = System.Text.Encoding.UTF8.GetString(r.ReadBytes((int)r.ReadByte()));
+			this._id = System.Text.Encoding.UTF8.GetString(r.ReadBytes(r.ReadByte()));
+			this._country = System.Text.Encoding.UTF8.GetString(r.ReadBytes(r.ReadByte()));
 			this._league = r.ReadInt32();
 			this._grade = r.ReadInt32();
 			this._score = r.ReadInt32();
