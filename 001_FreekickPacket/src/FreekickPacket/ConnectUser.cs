@@ -34,7 +34,7 @@ public class RequestConnectUser : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._session_key.ToByteArray() );
     }
 }

@@ -65,7 +65,7 @@ public class RequestGameData : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
     }
 }
 

@@ -98,7 +98,7 @@ public class RequestCreateUser : SendPacket
         byte[] b1 = Encoding.UTF8.GetBytes( this._pass );
         byte[] b2 = Encoding.UTF8.GetBytes( this._country );
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         // The byte cast wraps strings over 255 UTF-8 bytes, so the prefix would no longer match
         // the bytes that follow.
         w.Write( (byte)b0.Length );
@@ -185,7 +185,7 @@ public class RequestLoginUser : SendPacket
         byte[] b0 = Encoding.UTF8.GetBytes( this._id );
         byte[] b1 = Encoding.UTF8.GetBytes( this._pass );
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( (byte)b0.Length );
         w.Write( b0 );
         w.Write( (byte)b1.Length );

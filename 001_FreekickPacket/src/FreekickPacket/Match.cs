@@ -26,7 +26,7 @@ public class MatchReady : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
     }
 }
 
@@ -79,7 +79,7 @@ public class MatchExit : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._reason );
     }
 }
@@ -132,7 +132,7 @@ public class RequestQuickMatch : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
     }
 }
 
@@ -158,7 +158,7 @@ public class RequestCancelQuickMatch : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
     }
 }
 

@@ -49,7 +49,7 @@ public class Ping : SendPacket, ReceivedPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._sequence );
         w.Write( this._network_type );
     }
@@ -102,7 +102,7 @@ public class UpdatePing : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._sequence );
         w.Write( this._network_type );
     }

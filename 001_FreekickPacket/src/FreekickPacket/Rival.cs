@@ -26,7 +26,7 @@ public class RequestRivalList : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
     }
 }
 
@@ -114,7 +114,7 @@ public class RequestAddRival : SendPacket
     {
         byte[] b0 = Encoding.UTF8.GetBytes( this._id );
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( (byte)b0.Length );
         w.Write( b0 );
     }

@@ -30,7 +30,7 @@ public class RequestDeleteRival : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         byte[] b_id = Encoding.UTF8.GetBytes( this._id );
         w.Write( (byte)b_id.Length );
         w.Write( b_id );
@@ -86,7 +86,7 @@ public class RequestRivalMatch : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         byte[] b_id = Encoding.UTF8.GetBytes( this._id );
         w.Write( (byte)b_id.Length );
         w.Write( b_id );
@@ -115,7 +115,7 @@ public class RequestCancelRivalMatch : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
     }
 }
 
@@ -191,7 +191,7 @@ public class ReplyConfirmRivalMatch : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._result );
     }
 }

@@ -33,7 +33,7 @@ public class RequestScoreChart : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._score_chart_type );
         w.Write( this._top_score_num );
     }
@@ -111,7 +111,7 @@ public class RequestUpdateScoreChart : SendPacket
     public override void Write( BinaryWriter w, byte flag )
     {
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( this._score_update_type );
         w.Write( this._score );
         w.Write( this._score_param_len );
