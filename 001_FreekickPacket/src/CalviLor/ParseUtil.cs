@@ -156,7 +156,7 @@ namespace CalviLor
 			{
 				try
 				{
-					System.Object obj = fi._field.GetValue((System.Object)data);
+					System.Object obj = fi._field.GetValue(data);
 					switch(fi._data_type)
 					{
 					case data_type.TYPE_SINT8:
