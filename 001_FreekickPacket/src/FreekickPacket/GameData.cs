@@ -105,7 +105,7 @@ public class ReplyGameData : ReceivedPacket
             _gameDataList.Capacity = num;
         }
         // Non-seekable streams skip the check; a short stream then fails inside GameData.Read.
-        for ( int o0 = 0; o0 < num; ++o0 ) {
+        for ( int i = 0; i < num; ++i ) {
             this._gameDataList.Add( new GameData( r ) );
         }
     }

@@ -108,8 +108,8 @@ public class RequestCreateUser : SendPacket
         w.Write( (byte)b2.Length );
         w.Write( b2 );
         w.Write( this._device_type );
-        foreach ( byte o0 in this._device_id ) {
-            w.Write( o0 );
+        foreach ( byte byte_elem in this._device_id ) {
+            w.Write( byte_elem );
         }
         w.Write( this._pv );
     }

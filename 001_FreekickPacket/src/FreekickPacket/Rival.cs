@@ -71,13 +71,13 @@ public class ReplyRivalList : ReceivedPacket
         // Capacity is set to the received count. Read on an instance whose lists already hold
         // entries would append to them and could throw when capacity drops below the count.
         this._rival_winpoint.Capacity = this._rival_num;
-        for ( int o0 = 0; o0 < this._rival_num; ++o0 ) {
+        for ( int i = 0; i < this._rival_num; ++i ) {
             this._rival_winpoint.Add( new ScoreInfo( r ) );
         }
         this._rival_status.Capacity = this._rival_num;
         // Statuses come after all ScoreInfo records, not interleaved with them; the index pairs
         // each status with its rival.
-        for ( int o1 = 0; o1 < this._rival_num; ++o1 ) {
+        for ( int i = 0; i < this._rival_num; ++i ) {
             this._rival_status.Add( r.ReadByte() );
         }
     }
@@ -159,11 +159,11 @@ public class ReplyAddRival : ReceivedPacket
         this._result = r.ReadByte();
         this._rival_num = r.ReadByte();
         this._rival_winpoint.Capacity = this._rival_num;
-        for ( int o0 = 0; o0 < this._rival_num; ++o0 ) {
+        for ( int i = 0; i < this._rival_num; ++i ) {
             this._rival_winpoint.Add( new ScoreInfo( r ) );
         }
         this._rival_status.Capacity = this._rival_num;
-        for ( int o1 = 0; o1 < this._rival_num; ++o1 ) {
+        for ( int i = 0; i < this._rival_num; ++i ) {
             this._rival_status.Add( r.ReadByte() );
         }
     }

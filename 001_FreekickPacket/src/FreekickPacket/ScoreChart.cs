@@ -115,8 +115,8 @@ public class RequestUpdateScoreChart : SendPacket
         w.Write( this._score_update_type );
         w.Write( this._score );
         w.Write( this._score_param_len );
-        foreach ( byte o0 in this._score_param ) {
-            w.Write( o0 );
+        foreach ( byte byte_elem in this._score_param ) {
+            w.Write( byte_elem );
         }
     }
 }
