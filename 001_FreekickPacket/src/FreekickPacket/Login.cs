@@ -98,7 +98,7 @@ public class RequestCreateUser : SendPacket
         byte[] b1 = Encoding.UTF8.GetBytes( this._pass );
         byte[] b2 = Encoding.UTF8.GetBytes( this._country );
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         // The byte cast wraps strings over 255 UTF-8 bytes, so the prefix would no longer match
         // the bytes that follow.
         w.Write( (byte)b0.Length );
@@ -108,8 +108,8 @@ public class RequestCreateUser : SendPacket
         w.Write( (byte)b2.Length );
         w.Write( b2 );
         w.Write( this._device_type );
-        foreach ( byte o0 in this._device_id ) {
-            w.Write( o0 );
+        foreach ( byte byte_elem in this._device_id ) {
+            w.Write( byte_elem );
         }
         w.Write( this._pv );
     }
@@ -185,7 +185,7 @@ public class RequestLoginUser : SendPacket
         byte[] b0 = Encoding.UTF8.GetBytes( this._id );
         byte[] b1 = Encoding.UTF8.GetBytes( this._pass );
         w.Write( Length );
-        w.Write( (ushort)ID );
+        w.Write( ID );
         w.Write( (byte)b0.Length );
         w.Write( b0 );
         w.Write( (byte)b1.Length );
