@@ -395,10 +395,10 @@ public class GameEventHandler
 
         grp._effectSTH.Refresh( text );
 
-        GameObject newLegendDialog = (GameObject)ResourceManager.instance.GetResource( (uint)ResourceManager.ResourceId.GUI_NewLegend );
-        if( newLegendDialog != null )
+        GameObject bloderiaDialog = (GameObject)ResourceManager.instance.GetResource( (uint)ResourceManager.ResourceId.GUI_NewLegend );
+        if( bloderiaDialog != null )
         {
-            GameManager.instance.BeginSequence( newLegendDialog );
+            GameManager.instance.BeginSequence( bloderiaDialog );
         }
 
     }

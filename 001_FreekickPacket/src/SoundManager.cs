@@ -5,9 +5,8 @@ public class SoundManager : MonoBehaviour
 {
 	public static SoundManager instance;
 
-	// Indices the code names: channels into _audioObjs (0 and 2 also passed as numbers, 2 for the
-	// score count) and clips into _soundArray (numbers passed: 0 training success = GOAL_SUCCESS,
-	// 6 a bounce = GROUND_BOUNCE_BEGIN, 8 the score count). BEGIN..END ranges are inclusive.
+	// Indices the code names: channels into _audioObjs and clips into _soundArray (channel 2 and
+	// clip 8, the score count, are passed as numbers). BEGIN..END ranges are inclusive.
 	public enum SET1
 	{
 		AUDIO = 0, VOICE = 1, AUDIO_ATHLETE_HIT_BODY = 3, AUDIO_KICK_VOICE = 4, AUDIO_BONCE = 5, AUDIO_COLLIDE_OBJECT = 6,
