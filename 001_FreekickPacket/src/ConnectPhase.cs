@@ -78,8 +78,7 @@ public class ConnectPhase : Phase
         NetEventHandler network = NetEventHandler.instance;
 
 		FreekickPacket.UpdateCostume packet = new FreekickPacket.UpdateCostume();
-		// Fills the packet's costume info in place. This only reaches the packet if CostumeInfo is
-		// a reference type; if it is a struct, info is a copy.
+		// Fills the packet's costume info in place (CostumeInfo is a class).
 		FreekickPacket.CostumeInfo info = packet._costume;
 		// Item IDs are narrowed to short, so values beyond the short range wrap.
 		info._face = (short)SaveData.GetWearedItemID(SaveData.GetGender(), (int)ShopItemInfo.ItemType.FACE);
